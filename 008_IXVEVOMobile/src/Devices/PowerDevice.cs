@@ -1,0 +1,302 @@
+using System;
+using System.Windows.Input;
+
+namespace IXVEVO.Mobile.Devices
+{
+    /// <summary>
+    /// An abstract class for power capable device like WiFi\WiGig\Wwan\Hotspot.
+    /// </summary>
+    public abstract class PowerDevice : Device, IPower
+    {
+        /// <summary>
+        /// Indicate if the device has PowerState support.
+        /// </summary>
+        private volatile bool isPowerEnabled = false;
+
+        /// <summary>
+        /// Indicate if the device's power state is on.
+        /// </summary>
+        private volatile bool power = false;
+
+        private RelayCommand powerToggleCommand = null;
+
+        /// <summary>
+        /// The abstract method to do PowerToggle action.
+        /// </summary>
+        /// <returns>
+        /// The result of the operation.
+        /// </returns>
+        public abstract bool PowerToggle();
+
+        /// <summary>
+        /// The abstract method to do PowerOn action.
+        /// </summary>
+        /// <returns>
+        /// The result of the operation.
+        /// </returns>
+        public abstract bool PowerOn();
+
+        /// <summary>
+        /// The abstract method to do PowerOff action.
+        /// </summary>
+        /// <returns>
+        /// The result of the operation.
+        /// </returns>
+        public abstract bool PowerOff();
+
+        /// <summary>
+        /// Indiciate that if the device state is allowed in the airplane mode.
+        /// </summary>
+        /// <param name="state">
+        /// The state to be checked for device in the airplane mode or not.
+        /// </param>
+        /// <returns>
+        /// Indicate whether the specified state means that it belongs to airplane mode.
+        /// </returns>
+        public abstract bool StateIsAllowableInAirplaneMode(DeviceState state);
+
+        /// <summary>
+        /// Overrides Device.State.
+        /// Gets or sets current state of the device.
+        /// </summary>
+        /// <value>
+        /// A DeviceState value specifying the state of the device.
+        /// </value>
+        public override DeviceState State
+        {
+            get
+            {
+                return state;
+            }
+
+            protected set
+            {
+                // Notifications, descriptions and power flags are only refreshed on a real change,
+                // so setting the same state again raises nothing.
+                if (state != value)
+                {
+                    state = value;
+                    OnPropertyChanged("State");
+                    OnPropertyChanged("IsPresent");
+                    OnPropertyChanged("IsPresentVisibility");
+
+                    // The descriptions are derived from the new state before the power flags, so
+                    // every listener of the notifications below sees matching text.
+                    StateDescription = Device.CommStateToString(state);
+                    ShortStateDescription = Device.DeviceStateToShortString(state);
+
+                    if (this != null)
+                    {
+                        // UpdatePowerProperties reads State, so it must run after the field is
+                        // assigned.
+                        UpdatePowerProperties();
+                    }
+
+                    // FireStateChanges runs last, so state-change listeners already see the
+                    // updated IsPowerEnabled and Power values.
+                    FireStateChanges();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets if the device has power settings.
+        /// </summary>
+        public virtual bool IsPowerEnabled
+        {
+            get { return isPowerEnabled; }
+            protected set
+            {
+                // Raises IsPowerEnabled only on an actual change, so bindings are not refreshed on
+                // every state update.
+                if (isPowerEnabled != value)
+                {
+                    isPowerEnabled = value;
+                    OnPropertyChanged("IsPowerEnabled");
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets to testing the device's power state is ON or not.
+        /// </summary>
+        public virtual bool Power
+        {
+            get { return power; }
+            protected set
+            {
+                // Raises Power only on an actual change, so bindings are not refreshed on every
+                // state update.
+                if (power != value)
+                {
+                    power = value;
+                    OnPropertyChanged("Power");
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets command to do power toggle action.
+        /// </summary>
+        public ICommand PowerToggleCommand
+        {
+            get
+            {
+                // The command is created once on first read and reused; it always calls
+                // PowerToggle on this instance.
+                if (this.powerToggleCommand == null)
+                {
+                    if (this != null)
+                    {
+                        PowerDevice powerDevice = this as PowerDevice;
+                        this.powerToggleCommand = new RelayCommand(param => powerDevice.PowerToggle());
+                    }
+                }
+
+                return this.powerToggleCommand;
+            }
+        }
+
+        /// <summary>
+        /// Updates the Power Sates.
+        /// </summary>
+        protected void UpdatePowerProperties()
+        {
+            bool isPowerEnabled;
+            bool power;
+
+            // Maps each state to two flags: IsPowerEnabled means the user may switch power, Power
+            // means the radio counts as on. For example, Off gives enabled but not powered, and
+            // Connecting gives powered but not switchable.
+            switch (State)
+            {
+                case IXVEVO.Mobile.DeviceState.Unknown:
+                case IXVEVO.Mobile.DeviceState.NotPresent:
+                case IXVEVO.Mobile.DeviceState.DisabledByBIOS:
+                case IXVEVO.Mobile.DeviceState.DisabledByWirelessButton:
+                case IXVEVO.Mobile.DeviceState.DisabledBySimCardAccess:
+                case IXVEVO.Mobile.DeviceState.PoweringOn:
+                    {
+                        // The device is absent, blocked by hardware or firmware, or still powering
+                        // on, so it shows as off and cannot be toggled.
+                        isPowerEnabled = false;
+                        power = false;
+                        break;
+                    }
+
+                case IXVEVO.Mobile.DeviceState.Off:
+                    {
+                        isPowerEnabled = true;
+                        power = false;
+                        break;
+                    }
+
+                case IXVEVO.Mobile.DeviceState.On:
+                case IXVEVO.Mobile.DeviceState.DisabledByLanWanSwitching:
+                case IXVEVO.Mobile.DeviceState.Connected:
+                case IXVEVO.Mobile.DeviceState.Disconnected:
+                case IXVEVO.Mobile.DeviceState.InvalidDriver:
+                case IXVEVO.Mobile.DeviceState.Initializing:
+                case IXVEVO.Mobile.DeviceState.Searching:
+                case IXVEVO.Mobile.DeviceState.Ready:
+                case IXVEVO.Mobile.DeviceState.NoSim:
+                case IXVEVO.Mobile.DeviceState.PinRequired:
+                case IXVEVO.Mobile.DeviceState.PukRequired:
+                case IXVEVO.Mobile.DeviceState.NoConfiguration:
+                case IXVEVO.Mobile.DeviceState.GeneralModuleException:
+                case IXVEVO.Mobile.DeviceState.GeneralSimException:
+                case IXVEVO.Mobile.DeviceState.SimNetworkReject:
+                case IXVEVO.Mobile.DeviceState.NotActivated:
+                case IXVEVO.Mobile.DeviceState.ImsiSwitching:
+                case IXVEVO.Mobile.DeviceState.ImsiSwitchingFailed:
+                case IXVEVO.Mobile.DeviceState.DisabledByMobilityCenter:
+                case IXVEVO.Mobile.DeviceState.NoService:
+                case IXVEVO.Mobile.DeviceState.SimLocked:
+                    {
+                        // All of these count as powered and switchable, including error states
+                        // such as NoSim or InvalidDriver.
+                        isPowerEnabled = true;
+                        power = true;
+                        break;
+                    }
+
+                case IXVEVO.Mobile.DeviceState.DisabledByDeviceManager:
+                    // WiGig alone treats DisabledByDeviceManager as off and not switchable; every
+                    // other type treats it as on and switchable.
+                    if (Type == DeviceType.WiGig)
+                    {
+                        isPowerEnabled = false;
+                        power = false;
+                    }
+                    else
+                    {
+                        isPowerEnabled = true;
+                        power = true;
+                    }
+
+                    break;
+
+                case IXVEVO.Mobile.DeviceState.Disabled:
+                case IXVEVO.Mobile.DeviceState.SystemPowerDown:
+                case IXVEVO.Mobile.DeviceState.PoweringOff:
+                case IXVEVO.Mobile.DeviceState.Associating:
+                case IXVEVO.Mobile.DeviceState.Discovering:
+                case IXVEVO.Mobile.DeviceState.Authenticating:
+                case IXVEVO.Mobile.DeviceState.AdhocFormed:
+                case IXVEVO.Mobile.DeviceState.Connecting:
+                case IXVEVO.Mobile.DeviceState.Disconnecting:
+                case IXVEVO.Mobile.DeviceState.FirmwareSwitching:
+                case IXVEVO.Mobile.DeviceState.Activation:
+                case IXVEVO.Mobile.DeviceState.InternalActivation:
+                case IXVEVO.Mobile.DeviceState.OmaDmDeviceConfigure:
+                case IXVEVO.Mobile.DeviceState.OmaDmPrlUpdate:
+                case IXVEVO.Mobile.DeviceState.OmaDmHandsFreeActivation:
+                case IXVEVO.Mobile.DeviceState.Starting:
+                case IXVEVO.Mobile.DeviceState.Stopping:
+                    {
+                        // Transitional or busy states keep the radio shown as on, but lock the
+                        // toggle until they settle.
+                        isPowerEnabled = false;
+                        power = true;
+                        break;
+                    }
+
+                case IXVEVO.Mobile.DeviceState.NotReady:
+                    // For WiGig, NotReady reads as off; for every other type it reads as on but
+                    // locked.
+                    if (this.Type == DeviceType.WiGig)
+                    {
+                        isPowerEnabled = false;
+                        power = false;
+                    }
+                    else
+                    {
+                        isPowerEnabled = false;
+                        power = true;
+                    }
+
+                    break;
+
+                case IXVEVO.Mobile.DeviceState.Started:
+                case IXVEVO.Mobile.DeviceState.Stopped:
+                    {
+                        isPowerEnabled = true;
+                        power = true;
+                        break;
+                    }
+
+                default:
+                    {
+                        // Any DeviceState value not listed here makes the State setter throw,
+                        // after its notifications have already been raised. New enum values must
+                        // be added to this switch.
+                        throw new ArgumentException("Unhandled power state: " + state);
+                    }
+            }
+
+            // These are set through the properties so that change notifications fire.
+            this.IsPowerEnabled = isPowerEnabled;
+            this.Power = power;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace IXVEVO.Mobile.Messaging
+{
+    /// <summary>
+    /// This class keeps no state and declares no behaviour beyond its constructor.
+    /// </summary>
+    public class PhoneNumberCheck
+    {
+        public PhoneNumberCheck()
+        {
+        }
+    }
+}
