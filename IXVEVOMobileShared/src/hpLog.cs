@@ -4,7 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using Microsoft.Win32;
 
-namespace OBRANOCustomerFeedBack
+namespace IXVEVO.Mobile.Shared
 {
     /// <summary>
     /// Lower values are more detailed; a listener logs messages whose level is at or below its own
@@ -20,6 +20,8 @@ namespace OBRANOCustomerFeedBack
         Warning=4,
         Error=5,
         Diag=6,
+        Trace3=7,
+        Debug=8,
 
         // These are special and indicate not to log or the most critical
         Never = 99,
@@ -36,6 +38,56 @@ namespace OBRANOCustomerFeedBack
         /// only messages sent to the log that are less than or equal to this level will be logged.
         /// </summary>
         public Level level = Level.Information;
+    }
+
+    /// <summary>
+    /// The log: hands each entry, with its time, thread and calling method, to every listener
+    /// whose level admits it.
+    /// </summary>
+    public class hpLog
+    {
+        public List<LogListener> Listeners = new List<LogListener>();
+
+        public void TraceIn() { Write(Level.TraceIn, ""); }
+        public void TraceIn(string format, params object[] args) { Write(Level.TraceIn, format, args); }
+        public void TraceOut() { Write(Level.TraceOut, ""); }
+        public void TraceOut(string format, params object[] args) { Write(Level.TraceOut, format, args); }
+        public void Verbose(string format, params object[] args) { Write(Level.Verbose, format, args); }
+        public void Information(string format, params object[] args) { Write(Level.Information, format, args); }
+        public void Warning(string format, params object[] args) { Write(Level.Warning, format, args); }
+        public void Error(string format, params object[] args) { Write(Level.Error, format, args); }
+
+        public void Write(Level severity, string format, params object[] args)
+        {
+            string value = (args == null || args.Length == 0) ? format : String.Format(format, args);
+            DateTime timeStamp = DateTime.Now;
+            int threadId = System.Threading.Thread.CurrentThread.ManagedThreadId;
+            string caller = null;
+            foreach (LogListener listener in Listeners.ToArray())
+            {
+                if (severity <= listener.level)
+                {
+                    if (caller == null)
+                    {
+                        caller = Caller();
+                    }
+                    listener.WriteLine(severity, timeStamp, threadId, caller, value);
+                }
+            }
+        }
+
+        private static string Caller()
+        {
+            foreach (StackFrame frame in new StackTrace().GetFrames())
+            {
+                System.Reflection.MethodBase method = frame.GetMethod();
+                if (method != null && method.DeclaringType != null && !typeof(hpLog).IsAssignableFrom(method.DeclaringType))
+                {
+                    return method.DeclaringType.Name + "." + method.Name;
+                }
+            }
+            return String.Empty;
+        }
     }
 
     /// <summary>
