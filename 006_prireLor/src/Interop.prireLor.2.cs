@@ -45,7 +45,7 @@ namespace prireLor
 	/// object. All sinks share one connection point, which is looked up on the first add and
 	/// released when the last sink is removed.
 	/// </summary>
-	internal sealed class _IBluetoothEvents_EventProvider : _IBluetoothEvents_Event, IDisposable
+	internal sealed partial class _IBluetoothEvents_EventProvider : _IBluetoothEvents_Event, IDisposable
 	{
 		private IConnectionPointContainer m_ConnectionPointContainer = null;
 
@@ -206,7 +206,7 @@ namespace prireLor
 	/// SignalStrengthChanged and IpAddressChanged sinks all share one list and one connection
 	/// point.
 	/// </summary>
-	internal sealed class _IWLANEvents_EventProvider : _IWLANEvents_Event, IDisposable
+	internal sealed partial class _IWLANEvents_EventProvider : _IWLANEvents_Event, IDisposable
 	{
 		private IConnectionPointContainer m_ConnectionPointContainer = null;
 
@@ -415,7 +415,7 @@ namespace prireLor
 			m_dwCookie = 0;
 		}
 	}
-	internal sealed class _IGPSEvents_EventProvider : _IGPSEvents_Event, IDisposable
+	internal sealed partial class _IGPSEvents_EventProvider : _IGPSEvents_Event, IDisposable
 	{
 		private IConnectionPointContainer m_ConnectionPointContainer = null;
 
@@ -454,7 +454,7 @@ namespace prireLor
 			m_dwCookie = 0;
 		}
 	}
-	internal sealed class _IHotSpotEvents_EventProvider : _IHotSpotEvents_Event, IDisposable
+	internal sealed partial class _IHotSpotEvents_EventProvider : _IHotSpotEvents_Event, IDisposable
 	{
 		private IConnectionPointContainer m_ConnectionPointContainer = null;
 
@@ -519,7 +519,7 @@ namespace prireLor
 	/// Uses the same scheme as the WLAN provider. StateChanged and IpAddressChanged sinks share one
 	/// list, and the connection point is released only when no sink of either kind is left.
 	/// </summary>
-	internal sealed class _ILANEvents_EventProvider : _ILANEvents_Event, IDisposable
+	internal sealed partial class _ILANEvents_EventProvider : _ILANEvents_Event, IDisposable
 	{
 		private IConnectionPointContainer m_ConnectionPointContainer = null;
 
@@ -682,7 +682,7 @@ namespace prireLor
 	/// <summary>
 	/// Uses the same single-event scheme as the Bluetooth provider.
 	/// </summary>
-	internal sealed class _IWiGigEvents_EventProvider : _IWiGigEvents_Event, IDisposable
+	internal sealed partial class _IWiGigEvents_EventProvider : _IWiGigEvents_Event, IDisposable
 	{
 		private IConnectionPointContainer m_ConnectionPointContainer = null;
 
@@ -789,7 +789,7 @@ namespace prireLor
 	/// <summary>
 	/// Uses the same single-event scheme as the Bluetooth provider.
 	/// </summary>
-	internal sealed class _IWimaxEvents_EventProvider : _IWimaxEvents_Event, IDisposable
+	internal sealed partial class _IWimaxEvents_EventProvider : _IWimaxEvents_Event, IDisposable
 	{
 		private IConnectionPointContainer m_ConnectionPointContainer = null;
 
@@ -880,7 +880,7 @@ namespace prireLor
 	[ComSourceInterfaces("prireLor._IBluetoothEvents\0\0")]
 	[Guid("2A8DDB1F-EE72-4FB7-A2F8-7B1530D94850")]
 	[ClassInterface(ClassInterfaceType.None)]
-	public class BluetoothClass : IBluetooth, Bluetooth, _IBluetoothEvents_Event
+	public partial class BluetoothClass : IBluetooth, Bluetooth, _IBluetoothEvents_Event
 	{
 		/// <summary>
 		/// The body has no managed code. The runtime forwards the call to the COM object through
@@ -899,7 +899,7 @@ namespace prireLor
 	[TypeLibType(TypeLibTypeFlags.FCanCreate)]
 	[Guid("C1369024-5C63-4633-A1F9-7D29EB7D77A3")]
 	[ClassInterface(ClassInterfaceType.None)]
-	public class GPSClass : IGPS, GPS, _IGPSEvents_Event
+	public partial class GPSClass : IGPS, GPS, _IGPSEvents_Event
 	{
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(2)]
