@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using IXVEVO.Mobile.Shared;
 
 
 
@@ -17,10 +18,10 @@ namespace OBRANOCustomerFeedBack
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             hpLog m_IhpLog = new hpLog();
-            m_IhpLog.Listeners.Add(new LogListenerTrace(OBRANOCustomerFeedBack.Level.Information));
+            m_IhpLog.Listeners.Add(new LogListenerTrace(IXVEVO.Mobile.Shared.Level.Information));
             // The policy subkey name ends with a space, and the size value is read from
             // "MaxLogSize" rather than the default name.
-            m_IhpLog.Listeners.Add(new LogListenerFile(OBRANOCustomerFeedBack.Level.Information, "OBRANO Customer Feedback ", "MinLogLevel", "OBRANOCustomerFeedBack.log", "MaxLogSize"));
+            m_IhpLog.Listeners.Add(new LogListenerFile(IXVEVO.Mobile.Shared.Level.Information, "OBRANO Customer Feedback ", "MinLogLevel", "OBRANOCustomerFeedBack.log", "MaxLogSize"));
             m_IhpLog.TraceIn();
             try
             {
@@ -48,7 +49,7 @@ namespace OBRANOCustomerFeedBack
         }
 
         /// <summary>
-        /// This nested enum is distinct from OBRANOCustomerFeedBack.Level, which is why the listener
+        /// This nested enum is distinct from IXVEVO.Mobile.Shared.Level, which is why the listener
         /// calls above fully qualify the name.
         /// </summary>
         public enum Level : int
