@@ -82,6 +82,10 @@ namespace Installer.DBUpdate
         //
         public static void AddFileSecurity(string fileName, string account, FileSystemRights rights, AccessControlType controlType)
         {
+            // Windows ACLs only: under Mono on Linux File.GetAccessControl throws PlatformNotSupportedException
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+                return;
+
             // get the current DACL
             FileSecurity fSecurity = File.GetAccessControl(fileName);
 

@@ -1,6 +1,5 @@
 using System;
 using System.Data.EntityClient;
-using IXVEVO.Mobile.Shared;
 
 namespace IXVEVO.Mobile.Data
 {
@@ -10,6 +9,16 @@ namespace IXVEVO.Mobile.Data
     /// </summary>
     public class Helper
     {
+        /// <summary>
+        /// Mono's System.Data.Entity lacks its schema resources (System.Data.Resources.*.xsd) that
+        /// loading the model needs; EF6's assembly holds the same resources under the same names.
+        /// </summary>
+        static Helper()
+        {
+            AppDomain.CurrentDomain.ResourceResolve += (sender, args) => args.Name.StartsWith("System.Data.Resources.")
+                ? System.Reflection.Assembly.Load("EntityFramework, Version=6.0.0.0, Culture=neutral, PublicKeyToken=b77a5c561934e089") : null;
+        }
+
         //common application data + IXVEVO
         public static string AllUsersProfileHPFolder
         {
