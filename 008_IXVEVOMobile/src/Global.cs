@@ -44,7 +44,7 @@ namespace IXVEVO.Mobile
             // The app-error listener forwards through InternalLogAppError, so subscribers attached
             // to LogAppError later still receive entries.
             Log.Listeners.Add(new LogListenerAppError(InternalLogAppError));
-            Log.Listeners.Add(new LogListenerTrace(Level.INFORMATION));
+            Log.Listeners.Add(new LogListenerTrace(Level.Information));
         } // end InitializeLogging()
 
         private static void InitializeFirstRun()

@@ -2,11 +2,9 @@ using System;
 using System.Reflection;
 using IXVEVO.Mobile.Shared;
 using IXVEVO.Mobile.Policies;
-using IXVEVO.Mobile.DataAccess;
 using IXVEVO.Mobile.Devices;
 using System.Diagnostics.Eventing.Reader;
 using Microsoft.Win32;
-using IXVEVO.Mobile.Diagnostics;
 using IXVEVO.Mobile;
 
 namespace IXVEVO.Mobile
@@ -352,6 +350,7 @@ namespace IXVEVO.Mobile
         #region BulkMessaging
 
         #region BulkMessagingActivation
+#if WITH_DEVICES // the activation details read Devices.Wwan and Diagnostics.LanInfo
 
         /// <summary>
         /// Indicates the Activation Billing Information
@@ -600,6 +599,7 @@ namespace IXVEVO.Mobile
                 Global.Log.Error("Exception: " + ex.Message);
             }
         }
+#endif
         #endregion
 
         /// <summary>

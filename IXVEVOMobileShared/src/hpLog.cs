@@ -38,6 +38,44 @@ namespace IXVEVO.Mobile.Shared
         /// only messages sent to the log that are less than or equal to this level will be logged.
         /// </summary>
         public Level level = Level.Information;
+
+        /// <summary>
+        /// Reads the listener's level from the logging policy, where one is set.
+        /// </summary>
+        protected void ReadPolicyLevel(string sPolicySubkeyName, string sLogLevelPolicyName)
+        {
+            try
+            {
+                // A policy string such as "Verbose" (case-insensitive) overrides the level passed
+                // in. An unparsable or non-string value falls back to Information, but a missing
+                // key keeps the level from the argument.
+                RegistryKey loggingPolicySubkey = Registry.LocalMachine.OpenSubKey("Software\\Policies\\MellaDor\\" + sPolicySubkeyName);
+                if (loggingPolicySubkey != null)
+                {
+                    object logLevelValue = null;
+                    logLevelValue = loggingPolicySubkey.GetValue(sLogLevelPolicyName);
+                    if ((logLevelValue != null) && (logLevelValue.GetType() == typeof(string)))
+                    {
+                        try
+                        {
+                            level = (Level)(Enum.Parse(typeof(Level), logLevelValue as string, true));
+                        }
+                        catch
+                        {
+                            level = Level.Information;
+                        }
+                    }
+                    else
+                    {
+                        level = Level.Information;
+                    }
+                }
+            }
+            catch
+            {
+                level = Level.Information;
+            }
+        }
     }
 
     /// <summary>
@@ -161,37 +199,7 @@ namespace IXVEVO.Mobile.Shared
             m_sLogLevelPolicyName = sLogLevelPolicyName;
             m_sFileSizePolicyName = sLogFileSizePolicyName;
 
-            try
-            {
-                // A policy string such as "Verbose" (case-insensitive) overrides the level passed
-                // in. An unparsable or non-string value falls back to Information, but a missing
-                // key keeps the level from the argument.
-                RegistryKey loggingPolicySubkey = Registry.LocalMachine.OpenSubKey("Software\\Policies\\MellaDor\\" + sPolicySubkeyName);
-                if (loggingPolicySubkey != null)
-                {
-                    object logLevelValue = null;
-                    logLevelValue = loggingPolicySubkey.GetValue(sLogLevelPolicyName);
-                    if ((logLevelValue != null) && (logLevelValue.GetType() == typeof(string)))
-                    {
-                        try
-                        {
-                            level = (Level)(Enum.Parse(typeof(Level), logLevelValue as string, true));
-                        }
-                        catch
-                        {
-                            level = Level.Information;
-                        }
-                    }
-                    else
-                    {
-                        level = Level.Information;
-                    }
-                }
-            }
-            catch
-            {
-                level = Level.Information;
-            }
+            ReadPolicyLevel(sPolicySubkeyName, sLogLevelPolicyName);
 
             string sLogFilePath = Environment.ExpandEnvironmentVariables(@"%appdata%\hpqlog"); 
             try
@@ -364,6 +372,14 @@ namespace IXVEVO.Mobile.Shared
         public LogListenerEvent(Level logLevel, string sourceName)
             : this(logLevel, sourceName, "Application")
         {
+        }
+        /// <summary>
+        /// Writes to the Application log; the level comes from the logging policy where one is set.
+        /// </summary>
+        public LogListenerEvent(Level logLevel, string sourceName, string sPolicySubkeyName, string sLogLevelPolicyName, string sLogSizePolicyName)
+            : this(logLevel, sourceName)
+        {
+            ReadPolicyLevel(sPolicySubkeyName, sLogLevelPolicyName);
         }
         public LogListenerEvent(Level logLevel, string sourceName, string logName)
         {

@@ -214,11 +214,11 @@ namespace IXVEVO.Mobile.Helper
 
         public static string GetCaslFileVersion()
         {
-            CaslCommand casl = (CaslCommand)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("931CEBEA-D6CC-437B-A514-393DC314B9B5")));
             string mstrCaslFileVersion = string.Empty;
 
             try
             {
+                CaslCommand casl = (CaslCommand)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("931CEBEA-D6CC-437B-A514-393DC314B9B5")));
                 object caslResult = new object();
                 casl.Get("Casl.FileVersion", out caslResult);
                 if (caslResult != null)
@@ -235,11 +235,11 @@ namespace IXVEVO.Mobile.Helper
 
         public static string GetBiosVersion()
         {
-            CaslCommand casl = (CaslCommand)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("931CEBEA-D6CC-437B-A514-393DC314B9B5")));
             string mstrBiosVersion = string.Empty;
 
             try
             {
+                CaslCommand casl = (CaslCommand)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("931CEBEA-D6CC-437B-A514-393DC314B9B5")));
                 object caslResult = new object();
                 casl.Get("Platform.BIOSVersionLong", out caslResult);
                 if (caslResult != null)

@@ -36,14 +36,14 @@ namespace IXVEVO.Mobile.Helper
         /// <param name="policyType">type of the policy</param>
         private void GetProperty(string policyName, ref string policyValue, ref enPolicyType policyType)
         {
-            // The policy type passed in is replaced by Local before every read.
+            // The policy type passed in is replaced by e_PT_Machine before every read.
             Policy policy = new Policy(IXVEVO.Mobile.Properties.Resources.Policies);
-            policyType = enPolicyType.Local;
+            policyType = enPolicyType.e_PT_Machine;
 
             try
             {
                 // Read failures are swallowed, so policyValue keeps the caller's default.
-                policy.Get(policyName, ref policyValue, ref policyType);
+                policy.GetProperty(policyName, ref policyValue, ref policyType);
             }
             catch
             {
@@ -59,7 +59,7 @@ namespace IXVEVO.Mobile.Helper
             {
                 // File is the default when the policy cannot be read.
                 string value = KnownLoggingType.File.ToString();
-                IXVEVO.Mobile.Shared.enPolicyType policyType = IXVEVO.Mobile.Shared.enPolicyType.Hive_LocalMachine;
+                IXVEVO.Mobile.Shared.enPolicyType policyType = IXVEVO.Mobile.Shared.enPolicyType.e_PT_Machine;
 
                 this.GetProperty("LoggingType", ref value, ref policyType);
 

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Timers;
 using IXVEVO.Mobile.Helper;
-using IXVEVO.Mobile.Runtime;
 using Microsoft.Win32;
 using System.IO;
 

@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
 using IXVEVO.Mobile.Helper;
-using IXVEVO.Mobile.Locations;
 
 
 namespace IXVEVO.Mobile.Policies

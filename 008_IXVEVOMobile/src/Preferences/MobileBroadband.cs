@@ -37,7 +37,7 @@ namespace IXVEVO.Mobile.Preferences
                 bool isRoamingEnabled = false;
                 // The policy type is passed by reference and is overwritten by GetProperty with
                 // the scope the value actually came from.
-                enPolicyType policyType = enPolicyType.MACHINE;
+                enPolicyType policyType = enPolicyType.e_PT_Machine;
                 Global.obranoPolicies.GetProperty(IsRoamingEnabledName, ref isRoamingEnabled, ref policyType);
 
                 return isRoamingEnabled;
@@ -49,7 +49,7 @@ namespace IXVEVO.Mobile.Preferences
                 {
                     // Writes always go to the per-user scope; a machine-scope value is never
                     // changed from here.
-                    Global.obranoPolicies.SetProperty(IsRoamingEnabledName, value, enPolicyType.CURRENT_USER);
+                    Global.obranoPolicies.SetProperty(IsRoamingEnabledName, value, enPolicyType.e_PT_User);
                     OnPropertyChanged(IsRoamingEnabledName);
                 }
             }
@@ -65,12 +65,12 @@ namespace IXVEVO.Mobile.Preferences
             get
             {
                 bool isRoamingEnabled = false;
-                enPolicyType policyType = enPolicyType.MACHINE;
+                enPolicyType policyType = enPolicyType.e_PT_Machine;
                 Global.obranoPolicies.GetProperty(IsRoamingEnabledName, ref isRoamingEnabled, ref policyType);
 
                 // This tests only where the value came from, not the value itself: any value from
                 // machine scope returns false, and any value from another scope returns true.
-                if (policyType.Equals(enPolicyType.MACHINE))
+                if (policyType.Equals(enPolicyType.e_PT_Machine))
                 {
                     isRoamingEnabled = false;
                     Global.Log.Verbose("HKLM IsRoamingEnabled is false, IsRoamingEnabled dropdown text is Disabled");
@@ -92,7 +92,7 @@ namespace IXVEVO.Mobile.Preferences
             get
             {
                 bool LaunchUsageAppOnConnect = false;
-                enPolicyType policyType = enPolicyType.CURRENT_USER;
+                enPolicyType policyType = enPolicyType.e_PT_User;
 
                 // When changing preferences is not allowed, or a profile is set, this returns
                 // false without reading the stored value, so a user value saved earlier is hidden.
@@ -116,7 +116,7 @@ namespace IXVEVO.Mobile.Preferences
                 // returning false.
                 if (LaunchUsageAppOnConnect != value)
                 {
-                    Global.obranoPolicies.SetProperty(LaunchUsageAppOnConnectName, value, enPolicyType.CURRENT_USER);
+                    Global.obranoPolicies.SetProperty(LaunchUsageAppOnConnectName, value, enPolicyType.e_PT_User);
                     OnPropertyChanged(LaunchUsageAppOnConnectName);
                 }
             }

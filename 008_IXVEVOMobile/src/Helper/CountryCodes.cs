@@ -1,0 +1,68 @@
+namespace IXVEVO.Mobile.Helper
+{
+    /// <summary>
+    /// Countries whose phone number layouts PhoneNumber knows. Each value is the country's
+    /// international dialling code (the North American plan, code 1, is listed as AmericanSamoa);
+    /// PhoneNumber relies on that. Unknown stands for no country.
+    /// </summary>
+    public enum CountryCodes
+    {
+        Unknown = 0,
+        AmericanSamoa = 1,
+        Russia = 7,
+        Netherlands = 31,
+        Belgium = 32,
+        France = 33,
+        Spain = 34,
+        Italy = 39,
+        Switzerland = 41,
+        Austria = 43,
+        UnitedKingdom = 44,
+        Denmark = 45,
+        Norway = 47,
+        Germany = 49,
+        Peru = 51,
+        Cuba = 53,
+        Brazil = 55,
+        Chile = 56,
+        Colambia = 57,
+        Australia = 61,
+        Singapore = 65,
+        China = 86,
+        India = 91,
+        Afghanistan = 93,
+        Algeria = 213,
+        BurkinaFas = 226,
+        Benin = 229,
+        Chad = 235,
+        Cameroon = 237,
+        CapeVerde = 238,
+        Congo = 242,
+        CongoDemocraticRepublic = 243,
+        Angola = 244,
+        AscensionIsland = 247,
+        Burundi = 257,
+        Botswana = 267,
+        Comoros = 269,
+        Aruba = 297,
+        Albania = 355,
+        Cyprus = 357,
+        Armenia = 374,
+        Belarus = 375,
+        Andorra = 376,
+        Croatia = 385,
+        BosniaAndHerzegovina = 387,
+        CzechRepublic = 420,
+        Belize = 501,
+        Honduras = 504,
+        CostaRica = 506,
+        Bolivia = 591,
+        Brunei = 673,
+        CookIslands = 682,
+        Cambodia = 855,
+        Bangladesh = 880,
+        Bahrain = 973,
+        Bhutan = 975,
+        Azerbaijan = 994
+    }
+}

@@ -1,0 +1,13 @@
+namespace IXVEVO.Mobile.Helper
+{
+    /// <summary>
+    /// The predefined registry root handles, as RegOpenKeyEx takes them.
+    /// </summary>
+    public enum RegistryRoots : uint
+    {
+        HKEY_CLASSES_ROOT = 0x80000000,
+        HKEY_CURRENT_USER = 0x80000001,
+        HKEY_LOCAL_MACHINE = 0x80000002,
+        HKEY_USERS = 0x80000003
+    }
+}
