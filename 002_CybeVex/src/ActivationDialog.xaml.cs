@@ -8,13 +8,11 @@ using System.Runtime.InteropServices;
 
 using prireLor;
 using hpUIFramework;
-using hpUIFramework.StyleWindow.Platform;
 
 using IXVEVO.Mobile;
 using IXVEVO.Mobile.AppUsage;
 using IXVEVO.Mobile.Helper;
 using IXVEVO.Mobile.Devices;
-using IXVEVO.Mobile.Resource.Manager;
 using IXVEVO.Mobile.Resource.Properties;
 
 using Microsoft.WindowsAPICodePack.Taskbar;

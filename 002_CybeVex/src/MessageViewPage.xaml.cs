@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
-using IXVEVO.Mobile.Collections;
 using IXVEVO.Mobile.Helper;
 using IXVEVO.Mobile.Messaging;
 using IXVEVO.Mobile.Resource.Properties;

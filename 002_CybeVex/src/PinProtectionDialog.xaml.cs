@@ -1,10 +1,7 @@
 using System;
 using System.Threading;
-using IXVEVO.Mobile.Controls;
 using IXVEVO.Mobile.Devices;
 using IXVEVO.Mobile.Helper;
-using IXVEVO.Mobile.Identity;
-using IXVEVO.Mobile.Onekey;
 using IXVEVO.Mobile.Resource.Properties;
 using Microsoft.Win32;
 using IXVEVO.Mobile.Policies;

@@ -1,14 +1,10 @@
 using System;
 using System.Windows;
 using IXVEVO.Mobile.AppUsage;
-using IXVEVO.Mobile.Controls;
 using IXVEVO.Mobile.Devices;
-using IXVEVO.Mobile.Devices.Properties;
 using IXVEVO.Mobile.Devices.ViewModel;
 using IXVEVO.Mobile.Helper;
-using IXVEVO.Mobile.MnoStrategy;
 using IXVEVO.Mobile.Resource.Properties;
-using IXVEVO.Mobile.Utility;
 
 namespace CybeVex.Dialogs
 {

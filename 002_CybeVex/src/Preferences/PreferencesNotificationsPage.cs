@@ -1,5 +1,5 @@
 using IXVEVO.Mobile;
-using IXVEVO.Mobile.Global;
+using static IXVEVO.Mobile.Global;
 using IXVEVO.Mobile.Helper;
 using IXVEVO.Mobile.Messaging;
 using IXVEVO.Mobile.Policies;
