@@ -19,7 +19,7 @@ namespace prireLor
 		[DispId(4)] uint TechnologyType { get; }
 		[DispId(5)] string Imsi { get; }
 		[DispId(6)] string DefaultSmsCenter { get; }
-		[DispId(7)] string ConnectionSettings { get; }
+		[DispId(7)] string ConnectionSettings { get; set; }
 		[DispId(8)] string Plmn { get; }
 		[DispId(9)] string OperatorName { get; }
 		[DispId(10)] uint SignalStrength { get; }
@@ -101,7 +101,7 @@ namespace prireLor
 		[DispId(4)] public virtual extern uint TechnologyType { get; }
 		[DispId(5)] public virtual extern string Imsi { get; }
 		[DispId(6)] public virtual extern string DefaultSmsCenter { get; }
-		[DispId(7)] public virtual extern string ConnectionSettings { get; }
+		[DispId(7)] public virtual extern string ConnectionSettings { get; set; }
 		[DispId(8)] public virtual extern string Plmn { get; }
 		[DispId(9)] public virtual extern string OperatorName { get; }
 		[DispId(10)] public virtual extern uint SignalStrength { get; }
@@ -312,8 +312,8 @@ namespace prireLor
 	}
 
 	/// <summary>
-	/// Default interface of the WiMAX service object. No caller uses a member of it; the service
-	/// object is only created.
+	/// Default interface of the WiMAX service object: its power and state, in the slots the other
+	/// radios use for them.
 	/// </summary>
 	[ComImport]
 	[Guid("E10E8F5B-DA1A-49D1-9E6A-11C884299650")]
@@ -321,6 +321,8 @@ namespace prireLor
 	[TypeLibType(TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDispatchable)]
 	public interface IWimax
 	{
+		[DispId(1)] bool Power { get; set; }
+		[DispId(2)] uint State { get; }
 	}
 
 	[ComImport]
@@ -337,12 +339,14 @@ namespace prireLor
 	[ClassInterface(ClassInterfaceType.None)]
 	public class WimaxClass : IWimax, Wimax, _IWimaxEvents_Event
 	{
+		[DispId(1)] public virtual extern bool Power { get; set; }
+		[DispId(2)] public virtual extern uint State { get; }
 		public virtual extern event _IWimaxEvents_StateChangedEventHandler StateChanged;
 	}
 
 	/// <summary>
-	/// Default interface of the Bluetooth service object. RefreshPolicies keeps the DispId that
-	/// BluetoothClass gives it.
+	/// Default interface of the Bluetooth service object. Power and state take the slots the other
+	/// radios use for them; RefreshPolicies keeps the DispId that BluetoothClass gives it.
 	/// </summary>
 	[ComImport]
 	[Guid("88E0BCCB-137D-4E32-920A-602C408E6144")]
@@ -350,6 +354,8 @@ namespace prireLor
 	[TypeLibType(TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDispatchable)]
 	public interface IBluetooth
 	{
+		[DispId(1)] bool Power { get; set; }
+		[DispId(2)] uint State { get; }
 		[DispId(6)] void RefreshPolicies();
 	}
 
@@ -362,6 +368,8 @@ namespace prireLor
 
 	public partial class BluetoothClass
 	{
+		[DispId(1)] public virtual extern bool Power { get; set; }
+		[DispId(2)] public virtual extern uint State { get; }
 		public virtual extern event _IBluetoothEvents_StateChangedEventHandler StateChanged;
 	}
 

@@ -5,6 +5,7 @@ namespace IXVEVO.Mobile.AirplaneMode
     using System.ComponentModel;
     using System.Threading;
     using IXVEVO.Mobile.Devices;
+    using Devices = IXVEVO.Mobile.Devices;
     using IXVEVO.Mobile.Helper;
     using IXVEVO.Mobile.Preferences;
     using IXVEVO.Mobile.Resource.Properties;

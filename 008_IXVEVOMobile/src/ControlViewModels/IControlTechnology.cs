@@ -1,4 +1,4 @@
-using IXVEVO.Mobile.Devices.Wwan;
+using static IXVEVO.Mobile.Devices.Wwan;
 
 namespace IXVEVO.Mobile.ControlViewModels
 {

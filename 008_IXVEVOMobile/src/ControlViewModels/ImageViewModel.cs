@@ -1,5 +1,4 @@
 using System.Windows.Media;
-using IXVEVO.Mobile.Resource.Helper;
 using IXVEVO.Mobile.Resource.Properties;
 
 namespace IXVEVO.Mobile.ControlViewModels

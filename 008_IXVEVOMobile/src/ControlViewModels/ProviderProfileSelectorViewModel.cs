@@ -1,7 +1,7 @@
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using IXVEVO.Mobile.Devices;
-using IXVEVO.Mobile.Devices.Wwan;
+using static IXVEVO.Mobile.Devices.Wwan;
 using IXVEVO.Mobile.ProviderProfiles;
 using IXVEVO.Mobile.Resource.Properties;
 

@@ -1,5 +1,4 @@
 using System;
-using IXVEVO.Mobile.Account.DataPass;
 using IXVEVO.Mobile.Devices;
 using IXVEVO.Mobile.ProviderProfiles;
 using IXVEVO.Mobile.Resource.Properties;

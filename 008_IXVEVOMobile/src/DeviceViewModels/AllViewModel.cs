@@ -1,6 +1,5 @@
 using IXVEVO.Mobile.Devices;
 using IXVEVO.Mobile.AirplaneMode;
-using IXVEVO.Mobile.Bluetooth;
 using IXVEVO.Mobile.ControlViewModels;
 using System;
 using System.Collections.ObjectModel;

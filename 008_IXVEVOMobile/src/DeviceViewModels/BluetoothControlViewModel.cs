@@ -48,7 +48,7 @@ namespace IXVEVO.Mobile.DeviceViewModels
         {
             switch (e.PropertyName)
             {
-                case BluetoothPolicies.PolicyName_AllowBluetooth:
+                case "AllowBluetooth":
                     break;
             }
         }

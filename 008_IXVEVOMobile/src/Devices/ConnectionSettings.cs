@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 
-using IXVEVO.Mobile.Account.DataPass;
 using IXVEVO.Mobile.Helper;
 using IXVEVO.Mobile.ProviderProfiles;
 

@@ -22,6 +22,18 @@ namespace IXVEVO.Mobile.Devices
         private const int RpcServerUnavailable = unchecked((int)0x800706BA);
 
         /// <summary>
+        /// Names of the device properties whose changes the view models follow.
+        /// </summary>
+        public static class PropertyNames
+        {
+            public const string PropertyName_Name = "Name";
+            public const string PropertyName_ShortName = "ShortName";
+            public const string PropertyName_State = "State";
+            public const string PropertyName_Description = "Description";
+            public const string PropertyName_IsPresent = "IsPresent";
+        }
+
+        /// <summary>
         /// Delegate called when device changes its state 
         /// </summary>
         public delegate void StateChangedHandler(Device device);
@@ -548,12 +560,12 @@ namespace IXVEVO.Mobile.Devices
                         // through all the retries and ends in the exception below.
                         switch (deviceType)
                         {
-                            case DeviceType.WiGig: _retVal = new WiGig(); break;
-                            case DeviceType.HotSpot: _retVal = new HotSpot(); break;
-                            case DeviceType.Bluetooth: _retVal = new Bluetooth(); break;
+                            case DeviceType.WiGig: _retVal = new prireLor.WiGig(); break;
+                            case DeviceType.HotSpot: _retVal = new prireLor.HotSpot(); break;
+                            case DeviceType.Bluetooth: _retVal = new prireLor.Bluetooth(); break;
                             case DeviceType.Wwan: _retVal = new WWAN(); break;
                             case DeviceType.Wlan: _retVal = new WLAN(); break;
-                            case DeviceType.Wimax: _retVal = new Wimax(); break;
+                            case DeviceType.Wimax: _retVal = new prireLor.Wimax(); break;
                             case DeviceType.Gps: _retVal = new GPS(); break;
                         }
                     }

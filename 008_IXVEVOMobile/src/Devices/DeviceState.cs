@@ -1,7 +1,8 @@
 namespace IXVEVO.Mobile.Devices
 {
     /// <summary>
-    /// State of a device, its connection or its service, as the devices report it.
+    /// State of a device, its connection or its service, as the devices report it. The service
+    /// reports PoweringOff as 15 and PoweringOn as 16 (see WiGig).
     /// </summary>
     public enum DeviceState
     {
@@ -12,8 +13,6 @@ namespace IXVEVO.Mobile.Devices
         Ready,
         Off,
         On,
-        PoweringOn,
-        PoweringOff,
         PoweredOn,
         PoweredOff,
         PowerOff,
@@ -22,6 +21,8 @@ namespace IXVEVO.Mobile.Devices
         DisabledByDeviceManager,
         DisabledByLanWanSwitching,
         DisabledByMobilityCenter,
+        PoweringOff,
+        PoweringOn,
         DisabledBySimCardAccess,
         DisabledByWirelessButton,
         HardwareBlocked,

@@ -16,6 +16,8 @@ using Strings = IXVEVO.Mobile.Resource.Properties.Strings;
 
 namespace IXVEVO.Mobile.Devices
 {
+    using General = IXVEVO.Mobile.Preferences.General;
+
     /// <summary>
     /// Class responsible for interacting with the hotspot device
     /// </summary>

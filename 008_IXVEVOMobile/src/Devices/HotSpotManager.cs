@@ -7,6 +7,8 @@ using IXVEVO.Mobile.Resource.Properties;
 
 namespace IXVEVO.Mobile.Devices
 {
+    using General = IXVEVO.Mobile.Preferences.General;
+
     /// <summary>
     /// Singleton that watches the LAN, WLAN and WWAN connection states while the hotspot runs. In
     /// automatic mode it restarts the hotspot on the best connected link; otherwise it warns the

@@ -170,12 +170,12 @@ namespace IXVEVO.Mobile.Devices
             // Connecting gives powered but not switchable.
             switch (State)
             {
-                case IXVEVO.Mobile.DeviceState.Unknown:
-                case IXVEVO.Mobile.DeviceState.NotPresent:
-                case IXVEVO.Mobile.DeviceState.DisabledByBIOS:
-                case IXVEVO.Mobile.DeviceState.DisabledByWirelessButton:
-                case IXVEVO.Mobile.DeviceState.DisabledBySimCardAccess:
-                case IXVEVO.Mobile.DeviceState.PoweringOn:
+                case DeviceState.Unknown:
+                case DeviceState.NotPresent:
+                case DeviceState.DisabledByBIOS:
+                case DeviceState.DisabledByWirelessButton:
+                case DeviceState.DisabledBySimCardAccess:
+                case DeviceState.PoweringOn:
                     {
                         // The device is absent, blocked by hardware or firmware, or still powering
                         // on, so it shows as off and cannot be toggled.
@@ -184,34 +184,34 @@ namespace IXVEVO.Mobile.Devices
                         break;
                     }
 
-                case IXVEVO.Mobile.DeviceState.Off:
+                case DeviceState.Off:
                     {
                         isPowerEnabled = true;
                         power = false;
                         break;
                     }
 
-                case IXVEVO.Mobile.DeviceState.On:
-                case IXVEVO.Mobile.DeviceState.DisabledByLanWanSwitching:
-                case IXVEVO.Mobile.DeviceState.Connected:
-                case IXVEVO.Mobile.DeviceState.Disconnected:
-                case IXVEVO.Mobile.DeviceState.InvalidDriver:
-                case IXVEVO.Mobile.DeviceState.Initializing:
-                case IXVEVO.Mobile.DeviceState.Searching:
-                case IXVEVO.Mobile.DeviceState.Ready:
-                case IXVEVO.Mobile.DeviceState.NoSim:
-                case IXVEVO.Mobile.DeviceState.PinRequired:
-                case IXVEVO.Mobile.DeviceState.PukRequired:
-                case IXVEVO.Mobile.DeviceState.NoConfiguration:
-                case IXVEVO.Mobile.DeviceState.GeneralModuleException:
-                case IXVEVO.Mobile.DeviceState.GeneralSimException:
-                case IXVEVO.Mobile.DeviceState.SimNetworkReject:
-                case IXVEVO.Mobile.DeviceState.NotActivated:
-                case IXVEVO.Mobile.DeviceState.ImsiSwitching:
-                case IXVEVO.Mobile.DeviceState.ImsiSwitchingFailed:
-                case IXVEVO.Mobile.DeviceState.DisabledByMobilityCenter:
-                case IXVEVO.Mobile.DeviceState.NoService:
-                case IXVEVO.Mobile.DeviceState.SimLocked:
+                case DeviceState.On:
+                case DeviceState.DisabledByLanWanSwitching:
+                case DeviceState.Connected:
+                case DeviceState.Disconnected:
+                case DeviceState.InvalidDriver:
+                case DeviceState.Initializing:
+                case DeviceState.Searching:
+                case DeviceState.Ready:
+                case DeviceState.NoSim:
+                case DeviceState.PinRequired:
+                case DeviceState.PukRequired:
+                case DeviceState.NoConfiguration:
+                case DeviceState.GeneralModuleException:
+                case DeviceState.GeneralSimException:
+                case DeviceState.SimNetworkReject:
+                case DeviceState.NotActivated:
+                case DeviceState.ImsiSwitching:
+                case DeviceState.ImsiSwitchingFailed:
+                case DeviceState.DisabledByMobilityCenter:
+                case DeviceState.NoService:
+                case DeviceState.SimLocked:
                     {
                         // All of these count as powered and switchable, including error states
                         // such as NoSim or InvalidDriver.
@@ -220,7 +220,7 @@ namespace IXVEVO.Mobile.Devices
                         break;
                     }
 
-                case IXVEVO.Mobile.DeviceState.DisabledByDeviceManager:
+                case DeviceState.DisabledByDeviceManager:
                     // WiGig alone treats DisabledByDeviceManager as off and not switchable; every
                     // other type treats it as on and switchable.
                     if (Type == DeviceType.WiGig)
@@ -236,23 +236,23 @@ namespace IXVEVO.Mobile.Devices
 
                     break;
 
-                case IXVEVO.Mobile.DeviceState.Disabled:
-                case IXVEVO.Mobile.DeviceState.SystemPowerDown:
-                case IXVEVO.Mobile.DeviceState.PoweringOff:
-                case IXVEVO.Mobile.DeviceState.Associating:
-                case IXVEVO.Mobile.DeviceState.Discovering:
-                case IXVEVO.Mobile.DeviceState.Authenticating:
-                case IXVEVO.Mobile.DeviceState.AdhocFormed:
-                case IXVEVO.Mobile.DeviceState.Connecting:
-                case IXVEVO.Mobile.DeviceState.Disconnecting:
-                case IXVEVO.Mobile.DeviceState.FirmwareSwitching:
-                case IXVEVO.Mobile.DeviceState.Activation:
-                case IXVEVO.Mobile.DeviceState.InternalActivation:
-                case IXVEVO.Mobile.DeviceState.OmaDmDeviceConfigure:
-                case IXVEVO.Mobile.DeviceState.OmaDmPrlUpdate:
-                case IXVEVO.Mobile.DeviceState.OmaDmHandsFreeActivation:
-                case IXVEVO.Mobile.DeviceState.Starting:
-                case IXVEVO.Mobile.DeviceState.Stopping:
+                case DeviceState.Disabled:
+                case DeviceState.SystemPowerDown:
+                case DeviceState.PoweringOff:
+                case DeviceState.Associating:
+                case DeviceState.Discovering:
+                case DeviceState.Authenticating:
+                case DeviceState.AdhocFormed:
+                case DeviceState.Connecting:
+                case DeviceState.Disconnecting:
+                case DeviceState.FirmwareSwitching:
+                case DeviceState.Activation:
+                case DeviceState.InternalActivation:
+                case DeviceState.OmaDmDeviceConfigure:
+                case DeviceState.OmaDmPrlUpdate:
+                case DeviceState.OmaDmHandsFreeActivation:
+                case DeviceState.Starting:
+                case DeviceState.Stopping:
                     {
                         // Transitional or busy states keep the radio shown as on, but lock the
                         // toggle until they settle.
@@ -261,7 +261,7 @@ namespace IXVEVO.Mobile.Devices
                         break;
                     }
 
-                case IXVEVO.Mobile.DeviceState.NotReady:
+                case DeviceState.NotReady:
                     // For WiGig, NotReady reads as off; for every other type it reads as on but
                     // locked.
                     if (this.Type == DeviceType.WiGig)
@@ -277,8 +277,8 @@ namespace IXVEVO.Mobile.Devices
 
                     break;
 
-                case IXVEVO.Mobile.DeviceState.Started:
-                case IXVEVO.Mobile.DeviceState.Stopped:
+                case DeviceState.Started:
+                case DeviceState.Stopped:
                     {
                         isPowerEnabled = true;
                         power = true;

@@ -36,6 +36,42 @@ namespace IXVEVO.Mobile.Devices
         private UiPromptHandler _uiPromptCallback;
         private readonly object _uiPromptCallbackLock = new object();
 
+        private WiGig()
+        {
+            Global.Log.TraceIn();
+            try
+            {
+                wigig = (prireLor.WiGig)GetServiceInterfaceFromType(DeviceType.WiGig);
+                wigig.StateChanged += InternalStateChanged;
+            }
+            catch (Exception exception)
+            {
+                Global.Log.Error(exception.Message);
+                if (!DeviceException.HandleBadDeviceError(exception))
+                    DeviceException.ShowError(this, exception);
+                State = DeviceState.NotPresent;
+            }
+            IXVEVO.Mobile.Policies.WiGigPolicies.Instance.PropertyChanged += PolicyChanged;
+            InitializeInternalProperties();
+            Global.Log.TraceOut();
+        }
+
+        public void Dispose()
+        {
+            IXVEVO.Mobile.Policies.WiGigPolicies.Instance.PropertyChanged -= PolicyChanged;
+            if (wigig != null)
+            {
+                try
+                {
+                    wigig.StateChanged -= InternalStateChanged;
+                }
+                catch (Exception exception)
+                {
+                    Global.Log.Verbose(exception.Message);
+                }
+            }
+        }
+
         public override DeviceType Type
         {
             get { return DeviceType.WiGig; }
@@ -212,12 +248,12 @@ namespace IXVEVO.Mobile.Devices
             // return false.
             switch (state)
             {
-                case IXVEVO.Mobile.DeviceState.Disabled:
-                case IXVEVO.Mobile.DeviceState.DisabledByBIOS:
-                case IXVEVO.Mobile.DeviceState.DisabledByWirelessButton:
-                case IXVEVO.Mobile.DeviceState.Off:
-                case IXVEVO.Mobile.DeviceState.DisabledByDeviceManager:
-                case IXVEVO.Mobile.DeviceState.PoweringOff:
+                case DeviceState.Disabled:
+                case DeviceState.DisabledByBIOS:
+                case DeviceState.DisabledByWirelessButton:
+                case DeviceState.Off:
+                case DeviceState.DisabledByDeviceManager:
+                case DeviceState.PoweringOff:
                     result = true;
                     break;
                 default:

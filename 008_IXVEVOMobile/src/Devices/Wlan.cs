@@ -13,7 +13,6 @@ using System.Windows.Input;
 
 using prireLor;
 using IXVEVO.Mobile.Helper;
-using IXVEVO.Mobile.Services;
 using IXVEVO.Mobile.Diagnostics;
 using IXVEVO.Mobile.Resource.Properties;
 

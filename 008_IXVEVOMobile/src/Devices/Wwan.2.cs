@@ -6,15 +6,10 @@ using System.ServiceProcess;
 using System.Threading;
 
 using IXVEVO.Mobile.Account;
-using IXVEVO.Mobile.Collections;
 using IXVEVO.Mobile.Data;
-using IXVEVO.Mobile.Devices.Internal;
-using IXVEVO.Mobile.ExtensionsCodePlex;
 using IXVEVO.Mobile.Helper;
-using IXVEVO.Mobile.tmpAvServiceClient;
 using IXVEVO.Mobile.Preferences;
 using IXVEVO.Mobile.ProviderProfiles;
-using IXVEVO.Mobile.TelecommunicationsManagementService;
 
 using StringHelper = IXVEVO.Mobile.Helper.StringHelper;
 
@@ -807,7 +802,7 @@ namespace IXVEVO.Mobile.Devices
 
                 // Connection settings are refreshed only after the module accepts the selection.
                 // Any failure returns false.
-                UpdateConnectionSettingsProperties();
+                UpdateConnectionSettings();
             }
             catch (Exception ex)
             {

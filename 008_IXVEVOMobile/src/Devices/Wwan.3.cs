@@ -16,7 +16,6 @@ using IXVEVO.Mobile.Data;
 using Mobile = IXVEVO.Mobile.Data;
 
 using IXVEVO.Mobile.Helper;
-using IXVEVO.ScApp.CoreService.ADO;
 
 using IXVEVO.Mobile.Resource.Properties;
 using IXVEVO.Mobile.ProviderProfiles;
@@ -895,7 +894,7 @@ namespace IXVEVO.Mobile.Devices
                 NetworkSelectionScanning = false;
                 if (ja != null)
                 {
-                    var list = ParseNetworkList(networkList);
+                    var list = ParseAndFilterNetworkList(networkList);
 
                     ja(networkSelectionScanResult, list);
                 }                
@@ -1183,7 +1182,7 @@ namespace IXVEVO.Mobile.Devices
 
                             if (passPreference)
                             {
-                                NetworkSelectionScanItem networkSelectionScanItem = new NetworkSelectionScanItem(name, plmn, state, dataClass);
+                                NetworkSelectionScanItem networkSelectionScanItem = new NetworkSelectionScanItem(plmn, name, state, dataClass);
                                 this.ProcessNetworkScanItem(filteredNetworkList, networkSelectionScanItem);
                             }
                         }

@@ -86,7 +86,7 @@ namespace IXVEVO.Mobile.Devices
             }
             // The connection settings are refreshed after DefaultSmsCenter, because an empty
             // stored SMS center falls back to it.
-            UpdateConnectionSettingsProperties();
+            UpdateConnectionSettings();
             Global.Log.TraceOut();
         }
 

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace IXVEVO.Mobile.Devices
 {
     public partial class Wwan
@@ -38,5 +40,169 @@ namespace IXVEVO.Mobile.Devices
             Cdma = 2,
             GsmCdma = Gsm | Cdma
         }
+
+        /// <summary>
+        /// Kind of PIN the SIM or module asks for, as the Windows mobile broadband PIN types number
+        /// them (Pin is PIN1).
+        /// </summary>
+        public enum PinType : uint
+        {
+            None,
+            Custom,
+            Pin,
+            Pin2,
+            DeviceSimPin,
+            DeviceFirstSimPin,
+            NetworkPin,
+            NetworkSubsetPin,
+            ServiceProviderPin,
+            CorporatePin,
+            SubsidyLock
+        }
+
+        /// <summary>
+        /// What the PIN asks for: nothing, the PIN, or the unblock code (PUK). Unknown stands for a
+        /// state that could not be read.
+        /// </summary>
+        public enum PinState : uint
+        {
+            None,
+            Enter,
+            Unblock,
+            Unknown
+        }
+
+        /// <summary>
+        /// Result code of a PIN/PUK operation, as the service reports it.
+        /// </summary>
+        public enum PinPukResult : uint
+        {
+        }
+
+        /// <summary>
+        /// Progress of an activation session as the service reports it; the first values follow
+        /// the module's OTASP activation states.
+        /// </summary>
+        public enum ActivationSessionState : uint
+        {
+            ServiceNotActivated,
+            ServiceActivated,
+            Connecting,
+            Connected,
+            Authenticated,
+            NamDownloaded,
+            MdnDownloaded,
+            ImsiDownloaded,
+            PrlDownloaded,
+            SpcDownloaded,
+            SettingsCommitted,
+            ServiceActivatedNeedReset,
+            AuthenticationFailed,
+            DeviceNotInReadyState,
+            NetworkNotInReadyState,
+            NoAvailableSignal,
+            NoNetworkFound
+        }
+
+        /// <summary>
+        /// Client-initiated OMA DM session kinds.
+        /// </summary>
+        public enum OmaDmSessionType : uint
+        {
+            DeviceConfigure,
+            PrlUpdate,
+            HandsFreeActivation
+        }
+
+        /// <summary>
+        /// Progress of an OMA DM session as the service reports it; the first values follow the
+        /// module's OMA DM session states.
+        /// </summary>
+        public enum OmaDmSessionState : uint
+        {
+            CompleteInfoUpdated,
+            CompleteInfoUnavailable,
+            ErrorBase,
+            Retrying,
+            Connecting,
+            Connected,
+            Authenticated,
+            MdnDownloaded,
+            MsidDownloaded,
+            PrlDownloaded,
+            MipDownloaded,
+            AuthenticationFailed,
+            IotaBeingProvisioned,
+            IotaFailedButProvisioned,
+            IotaProvisioned,
+            IotaProvisioningStarted,
+            MaxRetryExceeded,
+            NetworkInitiatedDeviceConfig,
+            NetworkInitiatedPrlUpdate,
+            NetworkUnavailable,
+            ServerUnavailable,
+            ServiceActivated,
+            ServiceNotActivated,
+            SessionCancelled,
+            StatusBase,
+            ErrorQcBase,
+            Unknown
+        }
+
+        /// <summary>
+        /// Prompts the device asks the user interface to show; see FireUiPrompt.
+        /// </summary>
+        public enum UiPromptType
+        {
+            AlreadyConnectedWarning,
+            ChangeProfile,
+            ConnectFailedBecauseNetworkRetry,
+            ConnectFailedBecauseNonActiveDevice,
+            ConnectFailedRetry,
+            ConnectRoamingWarning,
+            ConnectUsernamePassword,
+            CustomizeProfile,
+            CustomizeProfilePrompt,
+            DisconnectFailedRetry,
+            EnterPin,
+            EnterPuk,
+            LaunchAccountWebDashboard,
+            NetworkScanFailedRetry,
+            PostConnect,
+            ProfileAutomaticallyConfigured,
+            RegisterGsmDataPass,
+            SelectDefaultProfile,
+            SelectProfile,
+            SmsMovedFromSimCardToComputer,
+            StartActivation,
+            UnableToConnect,
+            UpdateDriver
+        }
+
+        public delegate bool UiPromptHandler(UiPromptType type);
+
+        /// <summary>
+        /// Subscribers of the Notifications event; nothing raises it yet.
+        /// </summary>
+        public delegate void NotificationHandler();
+
+        public delegate void PinPukCompletedHandler(uint triesLeft, PinPukResult pinPukResult);
+
+        public delegate void ActivationSessionStateChangedHandler(ActivationSessionState activationSessionState);
+
+        public delegate void OmaDmSessionStateChangedHandler(OmaDmSessionState omaDmSessionState);
+
+        public delegate void NetworkSelectionScanResultHandler(uint networkSelectionScanResult, List<NetworkSelectionScanItem> networkList);
+
+        /// <summary>
+        /// Handles an error code the service reports; returns true when the error was acted on.
+        /// </summary>
+        public delegate bool ErrorEventHandler(uint errorCode);
+
+        public delegate void SmsEventHandler(uint smsRecordIndex);
+
+        public delegate void DetailedSmsEventHandler(uint smsRecordIndex, string displayName);
+
+        public delegate void SmsConversationEventHandler(string displayName);
     }
 }

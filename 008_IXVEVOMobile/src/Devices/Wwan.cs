@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
-using IXVEVO.Mobile.ComInterface;
 
 namespace IXVEVO.Mobile.Devices
 {
@@ -171,7 +170,7 @@ namespace IXVEVO.Mobile.Devices
         {
             get
             {
-                return IXVEVO.Mobile.ProviderProfiles.NetworkPreference.GetType(_networkPreferenceClass, _technology);
+                return NetworkPreference.GetType(_networkPreferenceClass, _technology);
             }
         }
 
@@ -791,7 +790,7 @@ namespace IXVEVO.Mobile.Devices
 
                     // After a failed save, the properties are reloaded so they show what the
                     // device still holds rather than the rejected values.
-                    this.UpdateConnectionSettingsProperties();
+                    this.UpdateConnectionSettings();
                 }
 
             }

@@ -9,7 +9,6 @@ namespace IXVEVO.Mobile.Helper
     using System.IO;
     using System.Security.AccessControl;
     using System.Security.Principal;
-    using IXVEVO.Mobile.Data;
     using IXVEVO.Mobile.Diagnostics;
     using IXVEVO.Mobile.Properties;
     using IXVEVO.Mobile.Devices;

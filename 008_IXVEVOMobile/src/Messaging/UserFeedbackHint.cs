@@ -1,0 +1,12 @@
+namespace IXVEVO.Mobile.Messaging
+{
+    /// <summary>
+    /// How the user interface should show an address book error.
+    /// </summary>
+    public enum UserFeedbackHint
+    {
+        Hide,
+        MessageBox,
+        ModelessTextPersistent
+    }
+}
