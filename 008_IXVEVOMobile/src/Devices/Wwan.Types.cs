@@ -111,7 +111,11 @@ namespace IXVEVO.Mobile.Devices
         {
             DeviceConfigure,
             PrlUpdate,
-            HandsFreeActivation
+            HandsFreeActivation,
+            // The names the activation and PRL dialogs use for the same sessions.
+            DeviceConfig = DeviceConfigure,
+            Configuration = DeviceConfigure,
+            PrlUpdateSession = PrlUpdate
         }
 
         /// <summary>
