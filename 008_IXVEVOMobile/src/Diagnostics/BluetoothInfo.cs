@@ -5,11 +5,7 @@ using System.Management;
 using System.Windows.Automation.Peers;
 using IXVEVO.Mobile.Helper;
 using IXVEVO.Mobile.Resource.Properties;
-using IXVEVO.Mobile.OEM;
 using IXVEVO.Mobile.Devices;
-using IXVEVO.Mobile.Enums;
-using IXVEVO.Mobile.ERT.Logger;
-using IXVEVO.Mobile.Controls;
 
 namespace IXVEVO.Mobile.Diagnostics
 {
