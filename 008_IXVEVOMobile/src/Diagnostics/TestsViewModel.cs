@@ -5,7 +5,6 @@ namespace IXVEVO.Mobile.Diagnostics
     using System;
     using System.Collections.Generic;
     using System.Threading;
-    using System.Windows.Threading;
 
     /// <summary>
     /// Drives a test run through the states Stopped, Running, Cancelling, and back to Stopped, and
@@ -15,9 +14,6 @@ namespace IXVEVO.Mobile.Diagnostics
     {
         private List<Test> _testList;
         private RunState _state = RunState.Stopped;
-        // The view model is built on the UI thread (a resource of the diagnostics page), so this is
-        // that thread's dispatcher.
-        private Dispatcher _dispatcher = Dispatcher.CurrentDispatcher;
 
         public TestsViewModel()
         {
@@ -135,7 +131,7 @@ namespace IXVEVO.Mobile.Diagnostics
         {
             // Each state change is applied on the UI thread, so button updates are safe. A new
             // background thread is then started for the new state; only Running does work there.
-            this._dispatcher.BeginInvoke(new ThreadStart(delegate {
+            ProcessHelper.UiThreadBeginInvoke(new ThreadStart(delegate {
                 Global.Log.Information("New state: " + newState);
                 this._state = newState;
                 this.UpdateProperties();
