@@ -350,7 +350,6 @@ namespace IXVEVO.Mobile
         #region BulkMessaging
 
         #region BulkMessagingActivation
-#if WITH_DEVICES // the activation details read Devices.Wwan and Diagnostics.LanInfo
 
         /// <summary>
         /// Indicates the Activation Billing Information
@@ -599,7 +598,6 @@ namespace IXVEVO.Mobile
                 Global.Log.Error("Exception: " + ex.Message);
             }
         }
-#endif
         #endregion
 
         /// <summary>
