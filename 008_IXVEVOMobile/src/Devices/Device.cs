@@ -61,6 +61,7 @@ namespace IXVEVO.Mobile.Devices
                 if (this.state != value)
                 {
                     this.state = value;
+                    this.stateChangedAt = DateTime.Now;
                     base.OnPropertyChanged("State");
                     base.OnPropertyChanged("IsPresent");
                     base.OnPropertyChanged("IsPresentVisibility");
@@ -540,6 +541,16 @@ namespace IXVEVO.Mobile.Devices
         /// a lock.
         /// </summary>
         protected volatile DeviceState state = DeviceState.Unknown;
+
+        private DateTime stateChangedAt = DateTime.Now;
+
+        /// <summary>
+        /// How long the device has been in its present state.
+        /// </summary>
+        public TimeSpan TimeElapsedSinceLastStateChange
+        {
+            get { return DateTime.Now - this.stateChangedAt; }
+        }
 
         /// <summary>
         /// Creates the service object for the given device type, making up to 5 attempts with a
