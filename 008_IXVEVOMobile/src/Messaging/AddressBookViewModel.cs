@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using IXVEVO.Mobile.Utilities;
 using IXVEVO.Mobile.Resource.Properties;
 using IXVEVO.Mobile.Preferences;
 using IXVEVO.Mobile.Helper;

@@ -101,7 +101,7 @@ namespace IXVEVO.Mobile.Messaging
                 string str;
                 if (MessageCount == 1)
                 {
-                    str = string.Format(IXVEVO.Mobile.Resource.Properties.Strings.SmsMessageCountSingle);
+                    str = string.Format(IXVEVO.Mobile.Resource.Properties.Strings.SmsMessageCountOneMessage);
                 }
                 else
                 {

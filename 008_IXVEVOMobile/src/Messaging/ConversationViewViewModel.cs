@@ -6,10 +6,8 @@ using System.ComponentModel;
 
 using IXVEVO.Mobile.Data;
 using IXVEVO.Mobile.Devices;
-using IXVEVO.Mobile.View;
 using IXVEVO.Mobile.Helper;
 using IXVEVO.Mobile.Devices.ViewModel;
-using IXVEVO.Mobile.View.Messages;
 
 namespace IXVEVO.Mobile.Messaging
 {
@@ -79,12 +77,12 @@ namespace IXVEVO.Mobile.Messaging
             Conversation = new ConversationViewModel();
             InitContactItemList();
             // Subscriptions are made once for the lifetime of the singleton and never removed.
-            Sms.Instance.MessageAdded += new IXVEVO.Mobile.Data.Sms.MessageAddedHandler(sms_MessageAdded);
-            Sms.Instance.MessageSent += new IXVEVO.Mobile.Data.Sms.MessageSentHandler(sms_MessageSent);
-            Sms.Instance.MessageRead += new IXVEVO.Mobile.Data.Sms.MessageReadHandler(sms_MessageRead);
+            Sms.Instance.MessageAdded += new Sms.MessageAddedHandler(sms_MessageAdded);
+            Sms.Instance.MessageSent += new Sms.MessageSentHandler(sms_MessageSent);
+            Sms.Instance.MessageRead += new Sms.MessageReadHandler(sms_MessageRead);
             Sms.Instance.ConversationRead += new Sms.ConversationReadHandler(sms_ConversationRead);
-            Sms.Instance.MessageDeleted += new IXVEVO.Mobile.Data.Sms.MessageDeletedHandler(sms_MessageDeleted);
-            Sms.Instance.ConversationDeleted += new IXVEVO.Mobile.Data.Sms.ConversationDeletedHandler(sms_ConversationDeleted);
+            Sms.Instance.MessageDeleted += new Sms.MessageDeletedHandler(sms_MessageDeleted);
+            Sms.Instance.ConversationDeleted += new Sms.ConversationDeletedHandler(sms_ConversationDeleted);
             Wwan.Instance.StateChanged += new Device.StateChangedHandler(wwan_StateChanged);
         }
 

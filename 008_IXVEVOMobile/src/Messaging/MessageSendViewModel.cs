@@ -263,7 +263,7 @@ namespace IXVEVO.Mobile.Messaging
 
                 if (messages <= 1)
                 {
-                    characterCountText = String.Format(Strings.SmsMessageCountOneMessage, this.characterCount, this.segmentBoundary);
+                    characterCountText = String.Format(Strings.SmsMessageCountSingle, this.characterCount, this.segmentBoundary);
                 }
                 else
                 {

@@ -10,7 +10,6 @@ using IXVEVO.Mobile.Devices;
 using IXVEVO.Mobile.Helper;
 using IXVEVO.Mobile.Messaging;
 using IXVEVO.Mobile.Resource.Properties;
-using IXVEVO.Mobile.Error;
 using IXVEVO.Mobile.Devices.ViewModel;
 
 namespace IXVEVO.Mobile.Messaging

@@ -1,9 +1,6 @@
-using IXVEVO.Mobile.LanguageViewModels;
 using IXVEVO.Mobile.ControlViewModels;
 using System.Windows;
 using IXVEVO.Mobile.Messaging;
-using IXVEVO.Mobile.Messaging.Entities;
-using IXVEVO.Mobile.Messaging.SmsCenter;
 using IXVEVO.Mobile.Resource.Properties;
 
 namespace IXVEVO.Mobile.Messaging

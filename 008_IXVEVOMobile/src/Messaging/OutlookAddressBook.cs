@@ -224,7 +224,7 @@ namespace IXVEVO.Mobile.Messaging
 						}
 						if (!string.IsNullOrEmpty(strMobile))
 						{
-							cont = new Contact(strName, "", strMobile, AddressBookType.Outlook);
+							cont = new Contact(strName, strMobile, "", AddressBookType.Outlook);
 							Add2ContactsHelper(cont);
 						}
 					}
