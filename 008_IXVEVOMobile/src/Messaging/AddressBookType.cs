@@ -1,8 +1,7 @@
 namespace IXVEVO.Mobile.Messaging
 {
     /// <summary>
-    /// Where a contact comes from. The name of the chosen book is stored as the default book
-    /// preference; Unknown stands for a stored name that matches no book, None for no source.
+    /// Where a contact comes from.
     /// </summary>
     public enum AddressBookType
     {

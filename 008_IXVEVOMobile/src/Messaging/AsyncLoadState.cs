@@ -1,7 +1,7 @@
 namespace IXVEVO.Mobile.Messaging
 {
     /// <summary>
-    /// Progress of an address book's background load of its contacts.
+    /// Progress of an address book that loads in the background (the SIM phonebook).
     /// </summary>
     public enum AsyncLoadState
     {

@@ -1,13 +1,12 @@
 namespace IXVEVO.Mobile.Messaging
 {
     /// <summary>
-    /// How an AddressBookException is shown: a message box, a warning text that stays on the
-    /// address book screen, or only the log.
+    /// How the user interface should show an address book error.
     /// </summary>
     public enum UserFeedbackHint
     {
+        Hide,
         MessageBox,
-        ModelessTextPersistent,
-        Hide
+        ModelessTextPersistent
     }
 }
