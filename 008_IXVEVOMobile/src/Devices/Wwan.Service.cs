@@ -878,6 +878,7 @@ namespace IXVEVO.Mobile.Devices
             wwan.SmsDeleted += InternalSmsDeleted;
             wwan.SmsConversationRead += InternalSmsConversationRead;
             wwan.SmsConversationDeleted += InternalSmsConversationDeleted;
+            wwan.SimPhonebookData += InternalSimPhonebookData;
         }
 
         private void UnsubscribeEvents()
@@ -901,6 +902,7 @@ namespace IXVEVO.Mobile.Devices
             wwan.SmsDeleted -= InternalSmsDeleted;
             wwan.SmsConversationRead -= InternalSmsConversationRead;
             wwan.SmsConversationDeleted -= InternalSmsConversationDeleted;
+            wwan.SimPhonebookData -= InternalSimPhonebookData;
         }
 
         private void InternalErrorEvent(uint errorCode)
@@ -956,6 +958,51 @@ namespace IXVEVO.Mobile.Devices
         private void InternalSmsDeleted(uint smsRecordIndex, string displayName) { SmsDeleted(smsRecordIndex, displayName); }
         private void InternalSmsConversationRead(string displayName) { SmsConversationRead(displayName); }
         private void InternalSmsConversationDeleted(string displayName) { SmsConversationDeleted(displayName); }
+
+        /// <summary>
+        /// The SIM phonebook read that SimContacts starts delivers one entry per call, as an hpSml
+        /// string with its name (NAM) and number (PHN); a call without an entry ends the read, with
+        /// ERR set when the read failed. Entries without a name or a number are left out.
+        /// </summary>
+        private void InternalSimPhonebookData(string data)
+        {
+            hpSml entry = new hpSml(data);
+            string name = entry.Get("NAM");
+            string phone = entry.Get("PHN");
+
+            ProcessHelper.UiThreadTryInvoke(delegate
+            {
+                if (_simContacts == null)
+                {
+                    // not a read of this program
+                }
+                else if (name != null || phone != null)
+                {
+                    if (!string.IsNullOrEmpty(name) && !string.IsNullOrEmpty(phone))
+                    {
+                        _simContacts.Add(new IXVEVO.Mobile.Messaging.Contact(name, phone, string.Empty, IXVEVO.Mobile.Messaging.AddressBookType.Sim));
+                    }
+                }
+                else if (entry.Get("ERR") != null)
+                {
+                    Global.Log.Error("SIM phonebook read failed: " + entry.Get("ERR"));
+                    SimContactsLastError = new IXVEVO.Mobile.Messaging.AddressBookException(Strings.AddressBookReadSIMTerminatedWithError, IXVEVO.Mobile.Messaging.UserFeedbackHint.ModelessTextPersistent, null);
+                    SimContactsLoadState = IXVEVO.Mobile.Messaging.AsyncLoadState.Error;
+                }
+                else
+                {
+                    SimContactsLoadState = IXVEVO.Mobile.Messaging.AsyncLoadState.Loaded;
+                }
+            });
+        }
+
+        /// <summary>
+        /// Text messages to an email address are carried by CDMA networks only.
+        /// </summary>
+        public bool IsEmailSupported
+        {
+            get { return Technology == TechnologyType.Cdma; }
+        }
 
         #endregion
     }
