@@ -80,11 +80,11 @@ namespace IXVEVO.Mobile.JumpLists
                             break;
 
                         case DeviceType.HotSpot:
-                            if (HotSpot.Instance.IsSupported && state == DeviceState.HotSpotOff)
+                            if (Devices.HotSpot.Instance.IsSupported && state == DeviceState.HotSpotOff)
                             {
                                 jumpList.JumpItems.Add(Task(Strings.JumpListStartDevice, device, NamedPipe.Command.StartHotSpot, device.Type));
                             }
-                            else if (HotSpot.Instance.IsSupported && state == DeviceState.HotSpotOn)
+                            else if (Devices.HotSpot.Instance.IsSupported && state == DeviceState.HotSpotOn)
                             {
                                 jumpList.JumpItems.Add(Task(Strings.JumpListStopDevice, device, NamedPipe.Command.StopHotSpot, device.Type));
                             }
