@@ -293,7 +293,7 @@ namespace CybeVex
             {
                 switch (di.Type)
                 {
-                    case IXVEVO.Mobile.Devices.DeviceType.Blutetooth:
+                    case IXVEVO.Mobile.Devices.DeviceType.Bluetooth:
                     case IXVEVO.Mobile.Devices.DeviceType.WirelessLED:
                     case IXVEVO.Mobile.Devices.DeviceType.BLodge:   //this is to accomodate BL since it is different
                     case IXVEVO.Mobile.Devices.DeviceType.WirelessWPLEx:

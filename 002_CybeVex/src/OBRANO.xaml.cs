@@ -49,7 +49,7 @@ namespace CybeVex
             // Comparison ignores case. Event logging is chosen only for a matching policy value;
             // any other value, empty included, logs to file.
             if (IXVEVO.Mobile.Policies.GeneralPolicies.Instance.LoggingType.ToLowerInvariant() ==
-                KnownLoggingType.Event.ToString().ToLowerInvariant())
+                KnownLoggingType.EventLog.ToString().ToLowerInvariant())
             {
                 Log.Listeners.Add(new IXVEVO.Mobile.Shared.LogListenerEvent(IXVEVO.Mobile.Shared.Level.Information, "CybeVex", "IXVEVO Connection Manager", "MinLogLevel", "MaxLogSize"));
             }

@@ -96,7 +96,7 @@ namespace CybeVex.Dialogs
             {
                 switch (device.Type)
                 {
-                    case DeviceType.Ethernet:
+                    case DeviceType.Lan:
                         if (DeviceIsConnected(device))
                         {
                             fConnected = true;
@@ -104,7 +104,7 @@ namespace CybeVex.Dialogs
                         }
                         break;
 
-                    case DeviceType.Wifi:
+                    case DeviceType.Wlan:
                         if (DeviceIsConnected(device))
                         {
                             fConnected = true;

@@ -15,6 +15,12 @@ namespace IXVEVO.Mobile.Devices
         HotSpot,
         Vpn,
         WiGig,
-        Wimax
+        Wimax,
+        // Kinds of devices that the main window's height allows for; no device here reports them.
+        WirelessLED,
+        BLodge,
+        WirelessWPLEx,
+        ConformalLanWPAN,
+        WinMobile
     }
 }

@@ -40,7 +40,10 @@ namespace IXVEVO.Mobile.Devices
         public enum UiPromptType
         {
             Connect,
-            AlreadyConnectedWarning
+            AlreadyConnectedWarning,
+            // The names WindowManager uses for the same prompts.
+            ShowWlanConnectionDialog = Connect,
+            ConnectionWarningAlreadyConnected = AlreadyConnectedWarning
         }
 
         public delegate bool UiPromptHandler(UiPromptType type);
@@ -52,7 +55,9 @@ namespace IXVEVO.Mobile.Devices
             WpaPsk,
             RsnaPsk,
             Wpa,
-            Rnsa
+            Rnsa,
+            // The name WindowManager uses.
+            Rsna = Rnsa
         }
 
         private const string _profileNamespace = "http://www.microsoft.com/networking/WLAN/profile/v1";

@@ -180,7 +180,39 @@ namespace IXVEVO.Mobile.Devices
             SmsMovedFromSimCardToComputer,
             StartActivation,
             UnableToConnect,
-            UpdateDriver
+            UpdateDriver,
+            // The names WindowManager and the pipe commands use: the same prompts as above, and the
+            // prompts only they name.
+            ConnectionWarningAlreadyConnected = AlreadyConnectedWarning,
+            RoamingWarning = ConnectRoamingWarning,
+            ConnectUsernamePasswordWarning = ConnectUsernamePassword,
+            Activation = StartActivation,
+            MultipleSimCardDetected = SelectProfile,
+            WarningNotDefaultProfile = SelectDefaultProfile,
+            UnknownSimCardWarning = CustomizeProfilePrompt,
+            WarningSmsMovedFromSim = SmsMovedFromSimCardToComputer,
+            DataPassServiceIsNotActiveOnDevice = ConnectFailedBecauseNonActiveDevice,
+            DataPassNotConfiguredCubic = ProfileAutomaticallyConfigured,
+            ConnectDisconnectFailedWarning = ConnectFailedRetry,
+            DisconnectTimeExceeded = DisconnectFailedRetry,
+            ConnectNetworkRegistrationFailedTemporarilyRetry = ConnectFailedBecauseNetworkRetry,
+            DataPassServiceNotActiveOnLine = UnableToConnect,
+            DataPassDriverNotSupported = UpdateDriver,
+            WarningNetworkScanNotComplete = NetworkScanFailedRetry,
+            ShowAccountDetailsOnWebBrowser = LaunchAccountWebDashboard,
+            DataPassRegisterGsmDataPass = RegisterGsmDataPass,
+            LaunchUsageApp = UpdateDriver + 1,
+            DataPassWaitingDisconnectedTimer,
+            DataPassLowBalanceWithRecharge,
+            DataPassLowBalanceWithoutRecharge,
+            DataPassNegativeBalanceWithRecharge,
+            DataPassNegativeBalanceWithoutRecharge,
+            DataPassShowTeaser,
+            DataPassUsageExceedThreshold,
+            MobileConnectIntroduction,
+            MobileConnectReminder,
+            UnableToActivateMobileConnect,
+            MobileConnectActivation
         }
 
         public delegate bool UiPromptHandler(UiPromptType type);
