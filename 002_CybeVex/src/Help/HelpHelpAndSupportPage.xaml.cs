@@ -86,7 +86,7 @@ namespace CybeVex.Help
                 {
                     RunHpsfPopCipExe(0);
                 }
-                else if (IXVEVO.Mobile.Shared.AppUsage.IsHPSFInstalled)
+                else if (IXVEVO.Mobile.AppUsage.OBRANOAppUsage.IsHPSFInstalled)
                 {
                     // The window is disabled now and enabled again inside the queued call. The
                     // user cannot click again until the pop-up call has returned on the
@@ -136,7 +136,7 @@ namespace CybeVex.Help
 
             try
             {
-                if (IXVEVO.Mobile.Shared.AppUsage.IsHPSFInstalled)
+                if (IXVEVO.Mobile.AppUsage.OBRANOAppUsage.IsHPSFInstalled)
                 {
                     Dispatcher.BeginInvoke(new ThreadStart(() => { Global.AppUsage.MADSendCustomerFeedback(m_template, m_AppName, m_Context); Window.GetWindow(this).IsEnabled = true; }));
                     Window.GetWindow(this).IsEnabled = false;
