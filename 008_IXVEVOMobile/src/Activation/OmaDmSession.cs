@@ -16,9 +16,11 @@ namespace IXVEVO.Mobile.Activation
         {
             Success,
             Succeed = Success,
+            Succeeded = Success,
             RunError,
             ErrorCannotStart = RunError,
             Failed = RunError,
+            FailedToStart = RunError,
             Timeout,
             ErrorTimedOut = Timeout,
             Timedout = Timeout,

@@ -115,6 +115,7 @@ namespace IXVEVO.Mobile.Devices
             // The names the activation and PRL dialogs use for the same sessions.
             DeviceConfig = DeviceConfigure,
             Configuration = DeviceConfigure,
+            DeviceConfigurationSession = DeviceConfigure,
             PrlUpdateSession = PrlUpdate
         }
 
