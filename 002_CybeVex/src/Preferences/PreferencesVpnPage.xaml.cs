@@ -85,18 +85,18 @@ namespace CybeVex.Preferences
                     }
                     if (!isDirty)
                     {
-                        VPNPreferences.VpnTypes newVpnType = VPNPreferences.VpnTypes.none;
+                        VPNPreferences.VpnTypes newVpnType = VPNPreferences.VpnTypes.None;
                         if (radioButtonNoneVpn.IsChecked == true)
                         {
-                            newVpnType = VPNPreferences.VpnTypes.none;
+                            newVpnType = VPNPreferences.VpnTypes.None;
                         }
                         else if (radioButtonMicrosoftVpn.IsChecked == true)
                         {
-                            newVpnType = VPNPreferences.VpnTypes.microsoft;
+                            newVpnType = VPNPreferences.VpnTypes.MicrosoftVpn;
                         }
                         else if (radioButtonCustomVpn.IsChecked == true)
                         {
-                            newVpnType = VPNPreferences.VpnTypes.custom;
+                            newVpnType = VPNPreferences.VpnTypes.CustomVpn;
                         }
                         if (vpnPreferences.VpnType != newVpnType) isDirty = true;
                     }
@@ -127,11 +127,11 @@ namespace CybeVex.Preferences
             get
             {
                 bool isValid = true;
-                if (_vpnType == VPNPreferences.VpnTypes.microsoft)
+                if (_vpnType == VPNPreferences.VpnTypes.MicrosoftVpn)
                 {
                     isValid = IsValidMicrosoftVpn();
                 }
-                if (_vpnType == VPNPreferences.VpnTypes.custom)
+                if (_vpnType == VPNPreferences.VpnTypes.CustomVpn)
                 {
                     isValid = ParseAndValidateCustomVpnPath();
                 }
@@ -158,25 +158,25 @@ namespace CybeVex.Preferences
             checkBoxAutoConnectVpn.IsChecked = _autoConnect;
             InitializeMicrosoftVpnComboBox();
             InitializeCustomVpnExecutableTextBox();
-            if (_lastVpnType == VPNPreferences.VpnTypes.none)
+            if (_lastVpnType == VPNPreferences.VpnTypes.None)
             {
                 radioButtonNoneVpn.IsChecked = true;
             }
-            else if (_lastVpnType == VPNPreferences.VpnTypes.microsoft)
+            else if (_lastVpnType == VPNPreferences.VpnTypes.MicrosoftVpn)
             {
                 // A stored Microsoft choice with no connections left falls back to none, so the
                 // page never selects an empty list.
                 if (comboBoxMicrosoftVpn.Items.Count == 0)
                 {
                     radioButtonNoneVpn.IsChecked = true;
-                    _vpnType = VPNPreferences.VpnTypes.none;
+                    _vpnType = VPNPreferences.VpnTypes.None;
                 }
                 else
                 {
                     radioButtonMicrosoftVpn.IsChecked = true;
                 }
             }
-            else if (_lastVpnType == VPNPreferences.VpnTypes.custom)
+            else if (_lastVpnType == VPNPreferences.VpnTypes.CustomVpn)
             {
                 radioButtonCustomVpn.IsChecked = true;
             }
@@ -235,16 +235,16 @@ namespace CybeVex.Preferences
             {
                 switch (VPNPreferences.Instance.VpnType)
                 {
-                    case VPNPreferences.VpnTypes.none:
+                    case VPNPreferences.VpnTypes.None:
                         radioButtonNoneVpn.IsChecked = true;
                         stackPanelMicrosoftEnable = false;
                         stackPanelCustomEnable = false;
                         break;
-                    case VPNPreferences.VpnTypes.custom:
+                    case VPNPreferences.VpnTypes.CustomVpn:
                         stackPanelMicrosoftEnable = false;
                         radioButtonCustomVpn.IsChecked = true;  
                         break;
-                    case VPNPreferences.VpnTypes.microsoft:
+                    case VPNPreferences.VpnTypes.MicrosoftVpn:
                         stackPanelCustomEnable = false;
                         radioButtonMicrosoftVpn.IsChecked = true;
                         break;
@@ -254,7 +254,7 @@ namespace CybeVex.Preferences
             {
                 if (radioButtonNoneVpn.IsChecked == true)
                 {
-                    _vpnType = VPNPreferences.VpnTypes.none;
+                    _vpnType = VPNPreferences.VpnTypes.None;
                     // Auto-connect can be changed only while some VPN is chosen or the type comes
                     // from policy.
                     stackPanelWrapperforAutoConnectEnable = false;
@@ -264,12 +264,12 @@ namespace CybeVex.Preferences
                 }
                 else if (radioButtonCustomVpn.IsChecked == true)
                 {
-                    _vpnType = VPNPreferences.VpnTypes.custom;
+                    _vpnType = VPNPreferences.VpnTypes.CustomVpn;
                     stackPanelMicrosoftEnable = false;
                 }
                 else if (radioButtonMicrosoftVpn.IsChecked == true)
                 {
-                    _vpnType = VPNPreferences.VpnTypes.microsoft;
+                    _vpnType = VPNPreferences.VpnTypes.MicrosoftVpn;
                     stackPanelCustomEnable = false;
                 }
             }
@@ -290,21 +290,21 @@ namespace CybeVex.Preferences
             {
                 switch (_vpnType)
                 {
-                    case VPNPreferences.VpnTypes.none:
-                        vpnPreferences.VpnType = VPNPreferences.VpnTypes.none;
+                    case VPNPreferences.VpnTypes.None:
+                        vpnPreferences.VpnType = VPNPreferences.VpnTypes.None;
                         break;
-                    case VPNPreferences.VpnTypes.custom:                        
-                        vpnPreferences.VpnType = VPNPreferences.VpnTypes.custom;
+                    case VPNPreferences.VpnTypes.CustomVpn:                        
+                        vpnPreferences.VpnType = VPNPreferences.VpnTypes.CustomVpn;
                         vpnPreferences.VpnCustomExePath.Value = _customVpnFileName;
                         vpnPreferences.VpnCustomParams.Value = _customVpnParams;
                         break;
-                    case VPNPreferences.VpnTypes.microsoft:
+                    case VPNPreferences.VpnTypes.MicrosoftVpn:
                         // With no connections, the stored Microsoft entry and type are left
                         // unchanged.
                         if (comboBoxMicrosoftVpn.Items.Count > 0)
                         {
                             vpnPreferences.MicrosoftVpnEntry.Value = comboBoxMicrosoftVpn.SelectedValue.ToString();
-                            vpnPreferences.VpnType = VPNPreferences.VpnTypes.microsoft;
+                            vpnPreferences.VpnType = VPNPreferences.VpnTypes.MicrosoftVpn;
                         }
                         break;
 
