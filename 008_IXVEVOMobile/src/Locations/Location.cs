@@ -7,10 +7,7 @@ using System.IO;
 using System.Text;
 
 using System.Threading;
-using IXVEVO.Mobile.Configuration.ExtensionSettings;
 using IXVEVO.Mobile.Helper;
-using Win32API;
-using IXVEVO.Mobile.Log;
 using IXVEVO.Mobile.Resource.Properties;
 
 namespace IXVEVO.Mobile.Locations

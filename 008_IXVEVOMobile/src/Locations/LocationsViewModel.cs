@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Windows;
 using IXVEVO.Mobile.Helper;
-using IXVEVO.Mobile.Log;
 using IXVEVO.Mobile.Policies;
 
 namespace IXVEVO.Mobile.Locations

@@ -1,4 +1,5 @@
 using IXVEVO.Mobile.ControlViewModels;
+using IXVEVO.Mobile.Preferences;
 using IXVEVO.Mobile.Resource.Properties;
 
 namespace IXVEVO.Mobile.PreferenceViewModels
@@ -7,7 +8,7 @@ namespace IXVEVO.Mobile.PreferenceViewModels
     /// Disables the checkbox and shows the policy tooltip whenever policy forbids mobile broadband
     /// preference changes.
     /// </summary>
-    public class AutoConnectCheckboxViewModel : CheckBoxViewModel, IPolicyAllowMbbChangePreferences
+    public class AutoConnectCheckboxViewModel : PreferenceCheckBoxViewModel, IPolicyAllowMbbChangePreferences
     {
         /// <summary>
         /// Starts as allowed, so the checkbox is enabled until an update says otherwise.
@@ -15,11 +16,12 @@ namespace IXVEVO.Mobile.PreferenceViewModels
         private bool _allowMbbChangePreferences = true;
 
         public AutoConnectCheckboxViewModel()
+            : base(MobileBroadbandPreferences.Instance.IsAutoConnectEnabled)
         {
             UpdateProperties();
         }
 
-        private void UpdateProperties()
+        protected override void UpdateProperties()
         {
             string tooltip = null;
             bool isEnabled = true;

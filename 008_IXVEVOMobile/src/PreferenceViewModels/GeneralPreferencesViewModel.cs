@@ -1,8 +1,6 @@
 using IXVEVO.Mobile.ControlViewModels;
 using IXVEVO.Mobile.Devices;
-using IXVEVO.Mobile.EventArgs;
 using IXVEVO.Mobile.Extensions;
-using IXVEVO.Mobile.Logging;
 using IXVEVO.Mobile.Policies;
 using IXVEVO.Mobile.Preferences;
 using IXVEVO.Mobile.Resource.Properties;

@@ -7,7 +7,6 @@ using IXVEVO.Mobile.Extensions;
 using IXVEVO.Mobile.Preferences;
 using IXVEVO.Mobile.Policies;
 using IXVEVO.Mobile.Resource.Properties;
-using IXVEVO.Mobile.EventArgs;
 using System.Linq;
 
 namespace IXVEVO.Mobile.PreferenceViewModels

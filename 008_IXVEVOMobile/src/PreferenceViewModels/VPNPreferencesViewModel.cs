@@ -1,19 +1,12 @@
 using System;
 using System.ComponentModel;
 using System.Windows;
-using IXVEVO.Mobile.Comparers;
 using IXVEVO.Mobile.ControlViewModels;
 using IXVEVO.Mobile.Extensions;
-using IXVEVO.Mobile.PropertyWrappers;
 using IXVEVO.Mobile.Preferences;
 using IXVEVO.Mobile.Resource.Properties;
-using IXVEVO.Mobile.Util;
-using IXVEVO.Mobile.Vpn;
-using IXVEVO.Mobile.Vpn.MicrosoftNetworkConnection;
-using IXVEVO.Mobile.Vpn.WinProductivity;
 using IXVEVO.Mobile.Policies;
 using IXVEVO.Mobile.Devices;
-using IXVEVO.Mobile.Preferences.Preference;
 
 namespace IXVEVO.Mobile.PreferenceViewModels
 {
