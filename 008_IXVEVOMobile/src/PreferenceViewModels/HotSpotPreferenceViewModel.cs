@@ -56,7 +56,7 @@ namespace IXVEVO.Mobile.PreferenceViewModels
         private HotSpotPreferenceViewModel()
         {
             Initialize();
-            HotSpot.Instance.PropertyChanged += HotSpotPropertyChanged;
+            Devices.HotSpot.Instance.PropertyChanged += HotSpotPropertyChanged;
         }
 
         private void Initialize()
@@ -64,7 +64,7 @@ namespace IXVEVO.Mobile.PreferenceViewModels
             HotSpotPreferenceCheckBox = new HotSpotPreferenceCheckBoxViewModel(HotSpotPreferences.Instance.ShutdownStopHotSpot);
             _controlViewModelList.Add(HotSpotPreferenceCheckBox);
 
-            UpdateControlStates(HotSpot.Instance.State);
+            UpdateControlStates(Devices.HotSpot.Instance.State);
         }
 
         private void HotSpotPropertyChanged(Object sender, PropertyChangedEventArgs e)
@@ -72,7 +72,7 @@ namespace IXVEVO.Mobile.PreferenceViewModels
             switch(e.PropertyName)
             {
                 case "State":
-                    UpdateControlStates(HotSpot.Instance.State);
+                    UpdateControlStates(Devices.HotSpot.Instance.State);
                     break;
 
                 default:

@@ -34,6 +34,7 @@ namespace IXVEVO.Mobile.PreferenceViewModels
             ShowConnectivityNotificationCheckBox = new PreferenceCheckBoxViewModel(NotificationPreferences.Instance.ShowConnectivityNotification);
             ShowSMSNotificationCheckBox = new PreferenceCheckBoxViewModel(NotificationPreferences.Instance.ShowSMSNotification);
             ShowBearerClassNotificationCheckBox = new PreferenceCheckBoxViewModel(NotificationPreferences.Instance.ShowBearerClassNotification);
+            ShowCaldeRixConnectServiceReminderNotificationCheckBox = new PreferenceCheckBoxViewModel(NotificationPreferences.Instance.ShowCaldeRixConnectServiceReminderNotification);
         }
     }
 }
