@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using IXVEVO.Mobile;
 using IXVEVO.Mobile.Devices;
 using IXVEVO.Mobile.Helper;
@@ -13,12 +14,20 @@ using Xunit;
 
 namespace IXVEVO.Tests
 {
+    // Mono's emulated registry does not bear other tests writing the same key at the same time:
+    // this class runs alone, after the others.
+    [CollectionDefinition(nameof(PreferencesLocationsTests), DisableParallelization = true)]
+    public class PreferencesLocationsCollection
+    {
+    }
+
     /// <summary>
     /// Preference pages and locations: a page's check box writing its preference to the
     /// (Mono-emulated) registry, a location kept in its file, and the automatic location choice.
     /// The registry values used are removed before and after each test, and the locations folder
     /// is emptied before the location manager first loads it.
     /// </summary>
+    [Collection(nameof(PreferencesLocationsTests))]
     public class PreferencesLocationsTests : IDisposable
     {
         const string UserKey = @"Software\IXVEVO\IXVEVO Connection Manager";
@@ -27,7 +36,14 @@ namespace IXVEVO.Tests
         static PreferencesLocationsTests()
         {
             Environment.SetEnvironmentVariable("appdata", Path.Combine(Path.GetTempPath(), "preferences-locations-tests"));
+            Prepare();
+        }
 
+        // Location's folder comes from %appdata% when the type is first used; kept apart so that
+        // Mono does not set it up when it compiles the constructor, before %appdata% is set.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static void Prepare()
+        {
             string directory = Path.GetDirectoryName(Location.FileNamePattern);
             if (Directory.Exists(directory))
             {
@@ -64,26 +80,25 @@ namespace IXVEVO.Tests
         }
 
         [Fact]
-        public void PreferenceCheckBoxWritesAndFollowsTheStoredPreference()
+        public void PreferenceCheckBoxFollowsAndWritesTheStoredPreference()
         {
             PreferenceCheckBoxViewModel checkBox = GeneralPreferencesViewModel.Instance.ShowTrayIconCheckBox;
             List<string> changed = new List<string>();
             checkBox.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
             Assert.True(checkBox.IsChecked);
 
-            checkBox.IsChecked = false;
+            // A change made elsewhere shows in the check box.
+            GeneralPreferences.Instance.ShowTrayIcon.Value = false;
+            Assert.Contains("IsChecked", changed);
+            Assert.False(checkBox.IsChecked);
 
-            Assert.False(GeneralPreferences.Instance.ShowTrayIcon.Value);
+            checkBox.IsChecked = true;
+
+            Assert.True(GeneralPreferences.Instance.ShowTrayIcon.Value);
             using (RegistryKey key = Registry.CurrentUser.OpenSubKey(UserKey))
             {
-                Assert.Equal(0, key.GetValue("ShowTrayIcon"));
+                Assert.Equal(1, key.GetValue("ShowTrayIcon"));
             }
-
-            // A change made elsewhere shows in the check box.
-            changed.Clear();
-            GeneralPreferences.Instance.ShowTrayIcon.Value = true;
-            Assert.Contains("IsChecked", changed);
-            Assert.True(checkBox.IsChecked);
         }
 
         [Fact]

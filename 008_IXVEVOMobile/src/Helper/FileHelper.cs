@@ -372,8 +372,9 @@ namespace IXVEVO.Mobile.Helper
                     if (oldAttributes != newAttributes)
                     {
                         File.SetAttributes(file, newAttributes);
-                        // Reads back the attributes to confirm the change was applied.
-                        result = newAttributes == File.GetAttributes(file);
+                        // Reads back the read-only bit to confirm the change was applied; the
+                        // system drops Normal once another attribute is set.
+                        result = readOnly == ((File.GetAttributes(file) & FileAttributes.ReadOnly) != 0);
                     }
                     else
                     {
