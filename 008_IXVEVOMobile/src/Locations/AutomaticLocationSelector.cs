@@ -200,7 +200,7 @@ namespace IXVEVO.Mobile.Locations
               if (location.IsEnabled && location.Trigger != null && location.Trigger.LanEnabled)
               {
                 // A LAN trigger with no type matches any wired connection.
-                if (location.Trigger.LanType == LocationTrigger.LanTypeSelection.None)
+                if (location.Trigger.LanType == LocationTrigger.LanTypeSelection.Any)
                 {
                   matchLocation = location;
                   break;

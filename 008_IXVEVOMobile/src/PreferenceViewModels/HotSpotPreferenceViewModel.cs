@@ -7,7 +7,6 @@ using IXVEVO.Mobile.Extensions;
 using IXVEVO.Mobile.Preferences;
 using IXVEVO.Mobile.Policies;
 using IXVEVO.Mobile.Resource.Properties;
-using IXVEVO.Mobile.EventArgs;
 using System.Linq;
 
 namespace IXVEVO.Mobile.PreferenceViewModels
@@ -57,7 +56,7 @@ namespace IXVEVO.Mobile.PreferenceViewModels
         private HotSpotPreferenceViewModel()
         {
             Initialize();
-            HotSpot.Instance.PropertyChanged += HotSpotPropertyChanged;
+            Devices.HotSpot.Instance.PropertyChanged += HotSpotPropertyChanged;
         }
 
         private void Initialize()
@@ -65,7 +64,7 @@ namespace IXVEVO.Mobile.PreferenceViewModels
             HotSpotPreferenceCheckBox = new HotSpotPreferenceCheckBoxViewModel(HotSpotPreferences.Instance.ShutdownStopHotSpot);
             _controlViewModelList.Add(HotSpotPreferenceCheckBox);
 
-            UpdateControlStates(HotSpot.Instance.State);
+            UpdateControlStates(Devices.HotSpot.Instance.State);
         }
 
         private void HotSpotPropertyChanged(Object sender, PropertyChangedEventArgs e)
@@ -73,7 +72,7 @@ namespace IXVEVO.Mobile.PreferenceViewModels
             switch(e.PropertyName)
             {
                 case "State":
-                    UpdateControlStates(HotSpot.Instance.State);
+                    UpdateControlStates(Devices.HotSpot.Instance.State);
                     break;
 
                 default:
