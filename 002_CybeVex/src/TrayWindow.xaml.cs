@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Forms;
+using IXVEVO.Mobile.Locations;
 using IXVEVO.Mobile.Policies;
 using IXVEVO.Mobile.Preferences;
 using IXVEVO.Mobile.Resource.Properties;
@@ -77,7 +78,8 @@ namespace CybeVex
         }
 
         /// <summary>
-        /// Hides itself, starts listening for commands and device events, opens the main window
+        /// Hides itself, starts listening for commands and device events (and the automatic choice
+        /// of location, where location profiles are allowed), opens the main window
         /// unless started minimized (or the full application is to show at start), then closes
         /// the splash screen.
         /// </summary>
@@ -88,6 +90,10 @@ namespace CybeVex
 
             NamedPipeManager.Start();
             WindowManager.StartMonitoring();
+            if (GeneralPolicies.Instance.AllowLocationProfiles)
+            {
+                AutomaticLocationSelector.Instance.Start();
+            }
 
             if ((!WindowManager.StartMinimized || GeneralPreferences.Instance.ShowFullApp.Value) && !GeneralPolicies.Instance.PowerMode)
             {
@@ -107,6 +113,7 @@ namespace CybeVex
         {
             Global.Log.TraceIn();
             GeneralPreferences.Instance.ShowTrayIcon.PropertyChanged -= new PropertyChangedEventHandler(ShowTrayIcon_PropertyChanged);
+            AutomaticLocationSelector.Instance.Stop();
             WindowManager.StopMonitoring();
             NamedPipeManager.Stop();
             notifyIcon.Visible = false;
