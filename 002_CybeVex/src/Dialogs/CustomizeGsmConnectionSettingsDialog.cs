@@ -10,6 +10,7 @@ namespace CybeVex.Dialogs
     using IXVEVO.Mobile.Helper;
     using IXVEVO.Mobile.ProviderProfiles;
     using IXVEVO.Mobile.Resource.Properties;
+    using MessageNotification = CybeVex.MessageNotification;
 
     public partial class CustomizeGsmConnectionSettingsDialog : hpUIFramework.StyleWindow
     {

@@ -17,6 +17,7 @@ namespace CybeVex.Dialogs
   using IXVEVO.Mobile.Helper;                  // for BrowserHelper, BrowserInfo
   using IXVEVO.Mobile.ProviderProfiles;        // for ProviderProfileManager, ProviderProfile
   using IXVEVO.Mobile.Resource.Properties;     // for resources
+  using MessageNotification = CybeVex.MessageNotification;
 
   /// <summary>
   /// Provides UI dialog for modifying properties of a Location object.

@@ -26,7 +26,7 @@ namespace CybeVex.Dialogs
         private bool Load()
         {
             checkBoxAutoVpn.IsChecked = _vpnSettings.AutoConnect;
-            radioButtonCustom.IsChecked = _vpnSettings.VpnType == VPNPreferences.VpnTypes.Custom;
+            radioButtonCustom.IsChecked = _vpnSettings.VpnType == VPNPreferences.VpnTypes.CustomVpn;
             radioButtonNone.IsChecked = _vpnSettings.VpnType == VPNPreferences.VpnTypes.None;
             radioButtonMicrosoftVpn.IsChecked = _vpnSettings.VpnType == VPNPreferences.VpnTypes.MicrosoftVpn;
             // A saved entry that is no longer in the list shows as no selection, and HasChanged
@@ -61,7 +61,7 @@ namespace CybeVex.Dialogs
             }
             else if (radioButtonCustom.IsChecked.GetValueOrDefault())
             {
-                vpnType = VPNPreferences.VpnTypes.Custom;
+                vpnType = VPNPreferences.VpnTypes.CustomVpn;
             }
             return vpnType;
         }
@@ -93,7 +93,7 @@ namespace CybeVex.Dialogs
             if (_vpnSettings.AutoConnect == checkBoxAutoVpn.IsChecked.GetValueOrDefault() &&
                 (_vpnSettings.VpnType != VPNPreferences.VpnTypes.None || !radioButtonNone.IsChecked.GetValueOrDefault()) &&
                 (_vpnSettings.VpnType != VPNPreferences.VpnTypes.MicrosoftVpn || !radioButtonMicrosoftVpn.IsChecked.GetValueOrDefault()) &&
-                (_vpnSettings.VpnType != VPNPreferences.VpnTypes.Custom || !radioButtonCustom.IsChecked.GetValueOrDefault()) &&
+                (_vpnSettings.VpnType != VPNPreferences.VpnTypes.CustomVpn || !radioButtonCustom.IsChecked.GetValueOrDefault()) &&
                 (
                     (_vpnSettings.MicrosoftVpn == null && comboBoxMicrosoftVpn.SelectedItem == null) ||
                     (comboBoxMicrosoftVpn.SelectedItem != null && _vpnSettings.MicrosoftVpn == comboBoxMicrosoftVpn.SelectedItem.ToString())

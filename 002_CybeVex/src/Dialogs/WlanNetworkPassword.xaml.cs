@@ -8,6 +8,7 @@ using IXVEVO.Mobile.Helper;
 using IXVEVO.Mobile.Resource.Properties;
 using DeviceState = IXVEVO.Mobile.Devices.DeviceState;
 using Visibility = System.Windows.Visibility;
+using MessageNotification = CybeVex.MessageNotification;
 
 /// <summary>
 /// Interaction logic for WlanNetworkPassword.xaml

@@ -45,14 +45,14 @@ namespace IXVEVO.Mobile.Activation
         /// Starts the session and blocks until it ends or the timeout passes (then the session is
         /// cancelled).
         /// </summary>
-        public Result Run(Wwan.OmaDmSessionType omaDmSessionType, int timeoutMilliseconds)
+        public Result Run(Wwan.OmaDmSessionType type, int timeoutMilliseconds)
         {
-            Global.Log.TraceIn("omaDmSessionType={0}, timeoutMilliseconds={1}", omaDmSessionType, timeoutMilliseconds);
+            Global.Log.TraceIn("type={0}, timeoutMilliseconds={1}", type, timeoutMilliseconds);
             Result result;
             Wwan.Instance.OmaDmSessionStateChanged += Wwan_OmaDmSessionStateChanged;
             try
             {
-                if (!Wwan.Instance.OmaDmStartSession(omaDmSessionType))
+                if (!Wwan.Instance.OmaDmStartSession(type))
                 {
                     result = Result.RunError;
                 }
