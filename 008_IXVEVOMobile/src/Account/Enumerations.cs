@@ -14,6 +14,7 @@ namespace IXVEVO.Mobile.Account
     public enum DataPassProviderId
     {
         Unknown,
-        Cubic
+        Cubic,
+        Verizon
     }
 }

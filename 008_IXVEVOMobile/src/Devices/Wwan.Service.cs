@@ -97,6 +97,7 @@ namespace IXVEVO.Mobile.Devices
         private ulong _accountBalanceBytesLeft = 0;
         private bool _accountHasWebDashboard = false;
         private Uri _accountWebDashboardUrl = null;
+        private Uri _accountWebRechargeUrl = null;
 
         public override DeviceType Type
         {
@@ -620,6 +621,22 @@ namespace IXVEVO.Mobile.Devices
                 {
                     _accountWebDashboardUrl = value;
                     OnPropertyChanged("AccountWebDashboardUrl");
+                }
+            }
+        }
+
+        /// <summary>
+        /// The account's recharge page, which the data pass recharge dialog opens.
+        /// </summary>
+        public Uri AccountWebRechargeUrl
+        {
+            get { return _accountWebRechargeUrl; }
+            private set
+            {
+                if (_accountWebRechargeUrl != value)
+                {
+                    _accountWebRechargeUrl = value;
+                    OnPropertyChanged("AccountWebRechargeUrl");
                 }
             }
         }

@@ -38,7 +38,10 @@ namespace IXVEVO.Mobile.Devices
             Unknown = 0,
             Gsm = 1,
             Cdma = 2,
-            GsmCdma = Gsm | Cdma
+            GsmCdma = Gsm | Cdma,
+            // The names the activation dialog uses for the two radio families.
+            WCDMA = Gsm,
+            CDMA = Cdma
         }
 
         /// <summary>
@@ -101,7 +104,26 @@ namespace IXVEVO.Mobile.Devices
             DeviceNotInReadyState,
             NetworkNotInReadyState,
             NoAvailableSignal,
-            NoNetworkFound
+            NoNetworkFound,
+            // The three codes that end an automatic (Verizon) activation or update well, under the
+            // activation dialog's names.
+            VERIZON_SUCCESS,
+            VERIZON_PREVIOUSLY_ACTIVATED,
+            VERIZON_ALREADY_ACTIVATED,
+            // The names the activation and update dialogs use: 0, which the service sends when
+            // the handler is registered and, for a manual activation, on completion without error;
+            // the bit every error code carries; and the same three success codes (each dialog
+            // accepts all three).
+            NoState = 0,
+            None = 0,
+            NoError = 0,
+            ERROR_BIT = 0x80000000,
+            Verizon_UpdateSuccess = VERIZON_SUCCESS,
+            Verizon_FileUpdateSuccess = VERIZON_PREVIOUSLY_ACTIVATED,
+            Verizon_AlreadyUpdated = VERIZON_ALREADY_ACTIVATED,
+            PostActivationSuccess = VERIZON_SUCCESS,
+            PostActivationStepSuccessComplete = VERIZON_PREVIOUSLY_ACTIVATED,
+            SpcUnsuppPreActivationSuccessComplete = VERIZON_ALREADY_ACTIVATED
         }
 
         /// <summary>
@@ -202,12 +224,14 @@ namespace IXVEVO.Mobile.Devices
             WarningNetworkScanNotComplete = NetworkScanFailedRetry,
             ShowAccountDetailsOnWebBrowser = LaunchAccountWebDashboard,
             DataPassRegisterGsmDataPass = RegisterGsmDataPass,
+            // The data pass teaser's name for the same registration prompt.
+            DataPassRegistration = RegisterGsmDataPass,
             LaunchUsageApp = UpdateDriver + 1,
             DataPassWaitingDisconnectedTimer,
-            DataPassLowBalanceWithRecharge,
-            DataPassLowBalanceWithoutRecharge,
-            DataPassNegativeBalanceWithRecharge,
-            DataPassNegativeBalanceWithoutRecharge,
+            DataPassDataUsageLow,
+            DataPassDataUsageZero,
+            DataPassTimeExpiring,
+            DataPassExpired,
             DataPassShowTeaser,
             DataPassUsageExceedThreshold,
             MobileConnectIntroduction,
