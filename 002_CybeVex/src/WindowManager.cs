@@ -546,10 +546,10 @@ namespace CybeVex
                     break;
 
                 // All four balance prompts share one dialog, which receives the prompt type.
-                case Wwan.UiPromptType.DataPassLowBalanceWithRecharge:
-                case Wwan.UiPromptType.DataPassLowBalanceWithoutRecharge:
-                case Wwan.UiPromptType.DataPassNegativeBalanceWithRecharge:
-                case Wwan.UiPromptType.DataPassNegativeBalanceWithoutRecharge:
+                case Wwan.UiPromptType.DataPassDataUsageLow:
+                case Wwan.UiPromptType.DataPassDataUsageZero:
+                case Wwan.UiPromptType.DataPassTimeExpiring:
+                case Wwan.UiPromptType.DataPassExpired:
                     ShowDataPassRechargeDialog(type);
                     break;
 
