@@ -56,7 +56,7 @@ namespace CybeVex.Dialogs
         {
             switch (uiAction)
             {
-                case DataPassCubicRegistrationViewModel.UiActionType.LaunchSignupUrl:
+                case DataPassCubicRegistrationViewModel.UiActionType.LaunchRegistrationWebpage:
                     LaunchRegistrationWebpage();
                     break;
                 case DataPassCubicRegistrationViewModel.UiActionType.CloseDialog:

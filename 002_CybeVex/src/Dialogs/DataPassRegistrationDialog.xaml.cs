@@ -4,6 +4,7 @@ namespace CybeVex.Dialogs
     using System.ComponentModel;
     using hpUIFramework;
     using IXVEVO.Mobile.Devices.ViewModel;
+    using DataPassRegistrationViewModel = IXVEVO.Mobile.Devices.ViewModel.DataPassCubicRegistrationViewModel;
     using IXVEVO.Mobile.Resource.Properties;
     using System.Windows;
     using System.Windows.Forms;

@@ -34,7 +34,7 @@ namespace CybeVex.Dialogs
 
             // This provider gets no Activate option: that button is hidden and disabled, and
             // Cancel becomes a default Close button.
-            if (Wwan.Instance.DataPassProviderId == Account.DataPassProviderId.Verizon)
+            if (Wwan.Instance.DataPassProviderId == IXVEVO.Mobile.Account.DataPassProviderId.Verizon)
             {
                 buttonActivate.IsDefault = false;
                 buttonActivate.IsEnabled = false;

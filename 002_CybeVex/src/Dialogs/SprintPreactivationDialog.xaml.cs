@@ -44,12 +44,12 @@ namespace CybeVex.Dialogs
         {
             switch (uiAction)
             {
-                case SprintPreactivationViewModel.UiActionType.CloseDialog:
+                case SprintPreactivationViewModel.UiActionType.CloseDialogFail:
                     // Just close the window.
                     Dispatcher.BeginInvoke(
                         (Action) (() => { DialogResult = false; }));
                     break;
-                case SprintPreactivationViewModel.UiActionType.SuccessfullyCompleted:
+                case SprintPreactivationViewModel.UiActionType.CloseDialogSuccess:
                     Dispatcher.BeginInvoke(
                         (Action) (() => { DialogResult = true; }));
                     break;

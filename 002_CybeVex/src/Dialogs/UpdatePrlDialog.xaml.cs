@@ -13,6 +13,7 @@ namespace CybeVex.Dialogs
     using ActivationSessionState = IXVEVO.Mobile.Devices.Wwan.ActivationSessionState;
     using OmaDmSessionState = IXVEVO.Mobile.Devices.Wwan.OmaDmSessionState;
     using OmaDmSessionType = IXVEVO.Mobile.Devices.Wwan.OmaDmSessionType;
+    using MessageNotification = CybeVex.MessageNotification;
 
     public partial class UpdatePrlDialog : StyleWindow
     {
