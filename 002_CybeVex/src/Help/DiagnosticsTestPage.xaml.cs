@@ -31,7 +31,8 @@ namespace CybeVex.Help
         private Cursor oldCursor = Cursors.Arrow;  // default value is not important
 
         /// <summary>
-        /// The export button starts disabled in XAML and is enabled only through this method.
+        /// The diagnostics window disables the export button while it is open and enables it again
+        /// when it closes.
         /// </summary>
         public void ExportButtonEnabled(bool state)
         {
