@@ -1048,7 +1048,7 @@ namespace CybeVex.Dialogs
               {
                 // Only profiles without the ValidAPN flag are listed, and only when the current
                 // provider profile is WWAN.
-                if ((p.CarrierOptions & CarrierOptions.ValidAPN) == 0)
+                if ((p.CarrierOptions & CarrierOptionsFlags.ValidAPN) == 0)
                 {
                   this.comboBoxTriggerWwanProfile.Items.Add(p.ToString());
                 }
@@ -1081,8 +1081,8 @@ namespace CybeVex.Dialogs
 
       this.comboBoxLanTriggerType.Items.Clear();
       Array.ForEach(selections, selection => this.comboBoxLanTriggerType.Items.Add(LocalizedStringFromLanTypeSelection(selection)));
-      // Defaults to "Any" (None). Load then replaces this with the location's stored type.
-      string selected = LocalizedStringFromLanTypeSelection(LocationTrigger.LanTypeSelection.None);
+      // Defaults to "Any". Load then replaces this with the location's stored type.
+      string selected = LocalizedStringFromLanTypeSelection(LocationTrigger.LanTypeSelection.Any);
       this.comboBoxLanTriggerType.SelectedItem = (this.comboBoxLanTriggerType.Items.Contains(selected)) ? selected : null;
       this.comboBoxLanTriggerType.ToolTip = string.Format(Strings.LocationDialogSelectIpVersionToolTip, Strings.LanTypeSelectionAny);
 
@@ -1108,7 +1108,7 @@ namespace CybeVex.Dialogs
       {
         // These strings must stay distinct, because LanTypeSelectionFromLocalizedString maps them
         // back by equality.
-        case LocationTrigger.LanTypeSelection.None: localizedString = Resource.Properties.Strings.LanTypeSelectionAny; break;
+        case LocationTrigger.LanTypeSelection.Any: localizedString = Resource.Properties.Strings.LanTypeSelectionAny; break;
         case LocationTrigger.LanTypeSelection.IPv4: localizedString = Resource.Properties.Strings.LanTypeSelectionIPv4; break;
         case LocationTrigger.LanTypeSelection.IPv6: localizedString = Resource.Properties.Strings.LanTypeSelectionIPv6; break;
         default: throw new ArgumentOutOfRangeException("selection");
@@ -1141,7 +1141,7 @@ namespace CybeVex.Dialogs
       // staying the same while the dialog is open.
       if (selection == Resource.Properties.Strings.LanTypeSelectionAny)
       {
-        result = LocationTrigger.LanTypeSelection.None;
+        result = LocationTrigger.LanTypeSelection.Any;
       }
       else if (selection == Resource.Properties.Strings.LanTypeSelectionIPv4)
       {

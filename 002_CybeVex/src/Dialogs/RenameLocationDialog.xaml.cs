@@ -14,6 +14,11 @@ namespace CybeVex.Dialogs
     /// </summary>
     public partial class RenameLocationDialog : StyleWindow
     {
+        /// <summary>
+        /// The location to rename.
+        /// </summary>
+        private Location _location;
+
         #region Constructors
 
         /// <summary>

@@ -17,7 +17,10 @@ namespace IXVEVO.Mobile.ProviderProfiles
         SmsAsciiOnly = 0x00000020,
         AutomaticProfileSelectionEnabled = 0x00000040,
         MobileHotSpotDisabled = 0x00000100,
-        IsManualUserPassEntereable = 0x00000400
+        IsManualUserPassEntereable = 0x00000400,
+        // Marks a profile the location dialog leaves out of its mobile broadband trigger list;
+        // the next free bit.
+        ValidAPN = 0x00000800
     }
 
     /// <summary>
