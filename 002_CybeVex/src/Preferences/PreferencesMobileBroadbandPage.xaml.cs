@@ -344,8 +344,8 @@ namespace CybeVex.Preferences
             private void buttonDelete_Click(object sender, RoutedEventArgs e)
             {
                 ChangeProfileViewModel cpViewModel = (ChangeProfileViewModel)this.TryFindResource("changeProfileViewModel");
-                bool? bRet;
-                if(MessageNotification.ShowEx(Window.GetWindow(this), Strings.ProviderProfileDeleteConfirmationSubtitle, string.Format(Strings.ProviderProfileDeleteConfirmationText, cpViewModel.SelectedProfile.OperatorName), MessageBoxImage.Exclamation, MessageBoxButton.YesNo, out bRet))
+                bool? bRet = null;
+                if(MessageNotification.ShowEx(Window.GetWindow(this), Strings.ProviderProfileDeleteConfirmationSubtitle, string.Format(Strings.ProviderProfileDeleteConfirmationText, cpViewModel.SelectedProfile.OperatorName), MessageBoxImage.Exclamation, MessageBoxButton.YesNo, ref bRet))
                 {
                     if (!ProviderProfileManager.Instance.Delete(cpViewModel.SelectedProfile))
                     {
@@ -478,7 +478,7 @@ namespace CybeVex.Preferences
                             // Warn that the network selection will change to automatic when the page is saved.
                             bool? networkSelectionResponse = new bool?(IXVEVO.Mobile.Global.obranoPolicies.PreferencesWarningMessagesDoNotShowNetworkSelectionChangeToAutomatic);
 
-                            performSelectionChange = MessageNotification.ShowEx(WindowManager.GetOwner(), Strings.ChangeNetworkSelectionToAutomaticSubtitle, Strings.ChangeNetworkSelectionToAutomaticText, Strings.ApplicationName, MessageBoxImage.Exclamation, MessageBoxButton.YesNo, out networkSelectionResponse);
+                            performSelectionChange = MessageNotification.ShowEx(WindowManager.GetOwner(), Strings.ChangeNetworkSelectionToAutomaticSubtitle, Strings.ChangeNetworkSelectionToAutomaticText, Strings.ApplicationName, MessageBoxImage.Exclamation, MessageBoxButton.YesNo, ref networkSelectionResponse);
 
                             // A null response is stored as false.
                             IXVEVO.Mobile.Global.obranoPolicies.PreferencesWarningMessagesDoNotShowNetworkSelectionChangeToAutomatic = networkSelectionResponse.HasValue ? networkSelectionResponse.Value : false;

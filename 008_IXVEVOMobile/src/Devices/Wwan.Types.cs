@@ -213,7 +213,10 @@ namespace IXVEVO.Mobile.Devices
             MobileConnectIntroduction,
             MobileConnectReminder,
             UnableToActivateMobileConnect,
-            MobileConnectActivation
+            MobileConnectActivation,
+            // The mobile broadband preferences page's name for the data pass offer its Activate
+            // button shows for a data pass provider.
+            NonDataServiceDataPassService = DataPassShowTeaser
         }
 
         public delegate bool UiPromptHandler(UiPromptType type);
