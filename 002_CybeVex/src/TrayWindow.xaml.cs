@@ -90,6 +90,8 @@ namespace CybeVex
 
             NamedPipeManager.Start();
             WindowManager.StartMonitoring();
+            IXVEVO.Mobile.Devices.WwanManager.Instance.Start();
+            IXVEVO.Mobile.Devices.VpnManager.Instance.Start();
             if (GeneralPolicies.Instance.AllowLocationProfiles)
             {
                 AutomaticLocationSelector.Instance.Start();
@@ -114,6 +116,8 @@ namespace CybeVex
             Global.Log.TraceIn();
             GeneralPreferences.Instance.ShowTrayIcon.PropertyChanged -= new PropertyChangedEventHandler(ShowTrayIcon_PropertyChanged);
             AutomaticLocationSelector.Instance.Stop();
+            IXVEVO.Mobile.Devices.VpnManager.Instance.Stop();
+            IXVEVO.Mobile.Devices.WwanManager.Instance.Stop();
             WindowManager.StopMonitoring();
             NamedPipeManager.Stop();
             notifyIcon.Visible = false;
