@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Navigation;
 using hpUIFramework;
 using IXVEVO.Mobile.Helper;
-using Preferences = IXVEVO.Mobile.Preferences;
 using System.Threading;
 
 namespace CybeVex
@@ -35,12 +34,12 @@ namespace CybeVex
             windowManager = new WindowLocation(this);
 
             // set default view
-            if (Preferences.Sms.Instance.DefaultView == Preferences.Sms.DefaultViewType.ConversationView)
+            if (IXVEVO.Mobile.Preferences.Sms.Instance.DefaultView == IXVEVO.Mobile.Preferences.Sms.DefaultViewType.ConversationView)
             {
                 // switch to conversation view
                 SwitchView(View.Conversation);
             }
-            else if (Preferences.Sms.Instance.DefaultView == Preferences.Sms.DefaultViewType.MessageView)
+            else if (IXVEVO.Mobile.Preferences.Sms.Instance.DefaultView == IXVEVO.Mobile.Preferences.Sms.DefaultViewType.MessageView)
             {
                 // switch to message view
                 SwitchView(View.Message);
