@@ -1,8 +1,6 @@
 using System;
 using System.Net;
 
-using IXVEVO.Mobile.Devices.Wwan;
-
 namespace IXVEVO.Mobile.Account
 {
     public interface IAccountStatus
@@ -45,6 +43,13 @@ namespace IXVEVO.Mobile.Account
         bool Expiring { get; }
         bool ZeroBalance { get; }
         bool LowBalance { get; }
+    }
+
+    /// <summary>
+    /// The reply to an account update (IDataPassProvider.GetAccountUpdate).
+    /// </summary>
+    public interface IAccountUpdate
+    {
     }
 
     public interface IDeviceRegistered

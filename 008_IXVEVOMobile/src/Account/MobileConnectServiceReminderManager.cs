@@ -66,7 +66,7 @@ namespace IXVEVO.Mobile.Account
             // device with the supported prepaid provider.
             return IXVEVO.Mobile.Devices.Wwan.Instance.Technology == IXVEVO.Mobile.Devices.Wwan.TechnologyType.Gsm &&
                     IXVEVO.Mobile.Devices.Wwan.Instance.IsDataPassSupportedOnPlatform &&
-                    IXVEVO.Mobile.Devices.Wwan.Instance.DataPassPrepaid.ProviderId == IXVEVO.Mobile.DataPass.DataPassProviderId.Cubic &&
+                    IXVEVO.Mobile.Devices.Wwan.Instance.DataPassPrepaid.ProviderId == IXVEVO.Mobile.Account.DataPassProviderId.Cubic &&
                     IXVEVO.Mobile.DataPass.Cubic.DataPassCubic.IsDataPassSim(IXVEVO.Mobile.Devices.Wwan.Instance.GsmIccid);
         }
 
@@ -131,7 +131,7 @@ namespace IXVEVO.Mobile.Account
                                                     IXVEVO.Mobile.Resource.Properties.Strings.ApplicationName,
                                                     IXVEVO.Mobile.Resource.Properties.Strings.CaldeRixConnectReminderMessage,
                                                     iconPath,
-                                                    IXVEVO.Mobile.NamedPipes.NamedPipe.Command.StartMobileConnectProcess.ToString());
+                                                    IXVEVO.Mobile.NamedPipes.NamedPipe.Command.OpenMobileConnectReminder.ToString());
 
                     }
 

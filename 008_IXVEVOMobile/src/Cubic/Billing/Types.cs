@@ -5,7 +5,7 @@ namespace IXVEVO.Mobile.Cubic.Billing
 {
     // Request and response types of the BillingSoap contract. Every request derives from
     // RequestBase and every response from ResponseBase (the contract lists both as known types).
-    // They carry no members: nothing in this program reads or sets any.
+    // They carry only the members this program reads or sets.
 
     [Serializable, XmlType(Namespace = "https://proxyapi.maxroam.com")]
     public class RequestBase
@@ -150,6 +150,7 @@ namespace IXVEVO.Mobile.Cubic.Billing
     [Serializable, XmlType(Namespace = "https://proxyapi.maxroam.com")]
     public class IsRegisteredRequest : RequestBase
     {
+        public string IccId { get; set; }
     }
 
     [Serializable, XmlType(Namespace = "https://proxyapi.maxroam.com")]
@@ -190,6 +191,7 @@ namespace IXVEVO.Mobile.Cubic.Billing
     [Serializable, XmlType(Namespace = "https://proxyapi.maxroam.com")]
     public class UnregisterPackageRequest : RequestBase
     {
+        public string IccId { get; set; }
     }
 
     [Serializable, XmlType(Namespace = "https://proxyapi.maxroam.com")]
@@ -315,6 +317,7 @@ namespace IXVEVO.Mobile.Cubic.Billing
     [Serializable, XmlType(Namespace = "https://proxyapi.maxroam.com")]
     public class IsRegisteredResponse : ResponseBase
     {
+        public bool IsRegistered { get; set; }
     }
 
     [Serializable, XmlType(Namespace = "https://proxyapi.maxroam.com")]
@@ -340,6 +343,7 @@ namespace IXVEVO.Mobile.Cubic.Billing
     [Serializable, XmlType(Namespace = "https://proxyapi.maxroam.com")]
     public class UnregisterPackageResponse : ResponseBase
     {
+        public bool Success { get; set; }
     }
 
     [Serializable, XmlType(Namespace = "https://proxyapi.maxroam.com")]

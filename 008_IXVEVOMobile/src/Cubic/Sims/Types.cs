@@ -16,7 +16,7 @@ namespace IXVEVO.Mobile.Cubic.Sims {
     }
     
     // The SOAP header sent with every SimsSoap call, and the request and result types the
-    // contract names. They carry no members: nothing in this program reads or sets any.
+    // contract names. They carry only the members this program reads or sets.
     [System.SerializableAttribute(), System.Xml.Serialization.XmlTypeAttribute(Namespace="http://api.maxroam.com")]
     public class RequestHeader {
     }
@@ -27,6 +27,9 @@ namespace IXVEVO.Mobile.Cubic.Sims {
     
     [System.SerializableAttribute(), System.Xml.Serialization.XmlTypeAttribute(Namespace="http://api.maxroam.com")]
     public class API_IsSIMNumberValid_Request {
+        
+        [System.Xml.Serialization.XmlElementAttribute(Order=0)]
+        public string SIMNumber { get; set; }
     }
     
     [System.SerializableAttribute(), System.Xml.Serialization.XmlTypeAttribute(Namespace="http://api.maxroam.com")]
@@ -75,6 +78,9 @@ namespace IXVEVO.Mobile.Cubic.Sims {
     
     [System.SerializableAttribute(), System.Xml.Serialization.XmlTypeAttribute(Namespace="http://api.maxroam.com")]
     public class IsSIMNumberValid_Return {
+        
+        [System.Xml.Serialization.XmlElementAttribute(Order=0)]
+        public bool IsValid { get; set; }
     }
     
     [System.SerializableAttribute(), System.Xml.Serialization.XmlTypeAttribute(Namespace="http://api.maxroam.com")]

@@ -418,6 +418,7 @@ namespace IXVEVO.Mobile.Devices.ViewModel
                     if (carrierRecord.firmware == _genericFirmware)
                     {
                         carrier = carrierRecord;
+                        break;
                     } // if generic firmware available
                 } // if carrier belongs to a list
             } // for each carrier
@@ -435,7 +436,7 @@ namespace IXVEVO.Mobile.Devices.ViewModel
             bool belongToList = false;
 
             // If listed in the telephone carrier list
-            if ((carrier.carrieroptions & 16) != 0)
+            if (((int)carrier.carrieroptions & 16) != 0)
             {
                 // If the firmware is already installed, such as built-in data
                 if (_firmwareList.Contains(carrier.firmware))
@@ -447,7 +448,7 @@ namespace IXVEVO.Mobile.Devices.ViewModel
                     // If this profile supports an upgraded firmware (not yet installed)
                     // and if we can upgrade the firmware
                     // then show it as a choice
-                    if ((carrier.carrieroptions & 128) != 0 && _firmwareList.Contains(_genericFirmware))
+                    if (((int)carrier.carrieroptions & 128) != 0 && _firmwareList.Contains(_genericFirmware))
                     {
                         // Only when the network tech is 0
                         if (carrier.networktech == 0)

@@ -1,0 +1,32 @@
+// Stand-in for the operator's Billing web service (an outside service, not to be had here): only
+// the operations IXVEVO.Mobile's data pass calls (IsRegistered, UnregisterPackage), with the
+// actions and messages of its BillingSoap contract. It knows no subscriber: every SIM is
+// unpaid and not registered, so an unregistration is refused.
+using System.ServiceModel;
+using IXVEVO.Mobile.Cubic.Billing;
+
+namespace IXVEVO.CubicBilling
+{
+    [ServiceContract(Namespace = "https://proxyapi.maxroam.com", Name = "BillingSoap")]
+    public interface IBillingStandIn
+    {
+        [XmlSerializerFormat(SupportFaults = true), OperationContract(Action = "https://proxyapi.maxroam.com/IsRegistered", ReplyAction = "*")]
+        IsRegisteredResponse IsRegistered(IsRegisteredRequest request);
+
+        [XmlSerializerFormat(SupportFaults = true), OperationContract(Action = "https://proxyapi.maxroam.com/UnregisterPackage", ReplyAction = "*")]
+        UnregisterPackageResponse UnregisterPackage(UnregisterPackageRequest request);
+    }
+
+    public class BillingStandIn : IBillingStandIn
+    {
+        public IsRegisteredResponse IsRegistered(IsRegisteredRequest request)
+        {
+            return new IsRegisteredResponse { IsRegistered = false };
+        }
+
+        public UnregisterPackageResponse UnregisterPackage(UnregisterPackageRequest request)
+        {
+            return new UnregisterPackageResponse { Success = false };
+        }
+    }
+}
