@@ -1,25 +1,43 @@
 using System;
 using System.ServiceModel;
-using IXVEVO.CubicBilling;
-using IXVEVO.Mobile.Cubic.Sims;
-using IXVEVO.Mobile.DataPass.Cubic;
+using IXVEVO.CubicServices;
+using IXVEVO.Mobile.Account;
 using Xunit;
 
 namespace IXVEVO.Tests
 {
+    /// <summary>
+    /// The Cubic data pass (Account/DataPassCubic) through the operator's web services: their
+    /// stand-ins (stubs/CubicServices) are hosted here, on the loopback addresses that
+    /// tests/App.config gives the services' contracts.
+    /// </summary>
     public class AccountTests
     {
-        [Fact]
-        public void BillingStandInScratch()
+        const string Iccid = "8944500102030405067";
+
+        static ServiceHost Open(object service, Type contract, string address)
         {
-            ServiceHost host = new ServiceHost(typeof(BillingStandIn), new Uri("http://localhost:47811/CubicBilling"));
-            host.AddServiceEndpoint(typeof(IBillingStandIn), new BasicHttpBinding(), "");
+            ServiceHost host = new ServiceHost(service, new Uri(address));
+            host.AddServiceEndpoint(contract, new BasicHttpBinding(), "");
             host.Open();
+            return host;
+        }
+
+        [Fact]
+        public void RegistrationTheBillingServiceRefusesLeavesTheSimUnregistered()
+        {
+            bool isRegistered;
+            // No service answering: the state is unknown (the dialog offers to retry).
+            Assert.False(DataPassCubic.IsRegistered(Iccid, out isRegistered));
+            Assert.False(isRegistered);
+
+            ServiceHost host = Open(new BillingStandIn(), typeof(IBillingStandIn), "http://localhost:47811/CubicBilling");
             try
             {
-                bool isRegistered;
-                Assert.True(DataPassCubic.IsRegistered("8901", out isRegistered));
+                Assert.True(DataPassCubic.IsRegistered(Iccid, out isRegistered));
                 Assert.False(isRegistered);
+                // Nor does it take the deactivation of a data pass it does not hold.
+                Assert.False(DataPassCubic.UpdateAccount(Iccid, ActionCode.DeactivateDevice));
             }
             finally
             {
@@ -27,34 +45,14 @@ namespace IXVEVO.Tests
             }
         }
 
-        [ServiceContract(Namespace = "http://api.maxroam.com", Name = "SimsSoap")]
-        public interface ISimNumbers
-        {
-            [OperationContract(Action = "http://api.maxroam.com/IsSIMNumberValid", ReplyAction = "*"), XmlSerializerFormat(SupportFaults = true)]
-            IsSIMNumberValidResponse IsSIMNumberValid(IsSIMNumberValidRequest request);
-        }
-
-        public class SimNumbers : ISimNumbers
-        {
-            public IsSIMNumberValidResponse IsSIMNumberValid(IsSIMNumberValidRequest request)
-            {
-                return new IsSIMNumberValidResponse { IsSIMNumberValidResult = new API_IsSIMNumberValid_Return { IsSIMNumberValid = new IsSIMNumberValid_Return { IsValid = request.oRequest.SIMNumber == "8944500102030405067" } } };
-            }
-        }
-
         [Fact]
-        public void SimsScratch()
+        public void SimsServiceRoundTripTellsItsDataPassSimsApart()
         {
-            Uri address = new Uri("http://localhost:" + new Random().Next(40000, 60000) + "/Sims");
-            ServiceHost host = new ServiceHost(typeof(SimNumbers), address);
-            host.AddServiceEndpoint(typeof(ISimNumbers), new BasicHttpBinding(), "");
-            host.Open();
+            ServiceHost host = Open(new SimsStandIn(Iccid), typeof(ISimsStandIn), "http://localhost:47811/CubicSims");
             try
             {
-                SimsSoapClient client = new SimsSoapClient(new BasicHttpBinding(), new EndpointAddress(address));
-                Assert.True(client.IsSIMNumberValid(new RequestHeader(), new API_IsSIMNumberValid_Request { SIMNumber = "8944500102030405067" }).IsSIMNumberValid.IsValid);
-                Assert.False(client.IsSIMNumberValid(new RequestHeader(), new API_IsSIMNumberValid_Request { SIMNumber = "8944500102030405068" }).IsSIMNumberValid.IsValid);
-                client.Close();
+                Assert.True(DataPassCubic.IsDataPassSim(Iccid));
+                Assert.False(DataPassCubic.IsDataPassSim("8944500102030405068"));
             }
             finally
             {

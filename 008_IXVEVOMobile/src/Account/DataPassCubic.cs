@@ -1,14 +1,13 @@
 using System;
 using System.ServiceModel;
-using IXVEVO.Mobile.Account;
 using IXVEVO.Mobile.Cubic.Billing;
 using IXVEVO.Mobile.Cubic.Sims;
 using IXVEVO.Mobile.Helper;
 
-namespace IXVEVO.Mobile.DataPass.Cubic
+namespace IXVEVO.Mobile.Account
 {
     /// <summary>
-    /// The data pass of the operator's SIMs, through its web services: the Sims service tells
+    /// The Cubic data pass provider, through the operator's web services: the Sims service tells
     /// whether a SIM is one of its data pass SIMs, the Billing service whether the SIM's data pass
     /// is registered, and takes a deactivation. The services' endpoints come from the
     /// application's configuration (contracts Cubic.Sims.SimsSoap and Cubic.Billing.BillingSoap).

@@ -67,7 +67,7 @@ namespace IXVEVO.Mobile.Account
             return IXVEVO.Mobile.Devices.Wwan.Instance.Technology == IXVEVO.Mobile.Devices.Wwan.TechnologyType.Gsm &&
                     IXVEVO.Mobile.Devices.Wwan.Instance.IsDataPassSupportedOnPlatform &&
                     IXVEVO.Mobile.Devices.Wwan.Instance.DataPassPrepaid.ProviderId == IXVEVO.Mobile.Account.DataPassProviderId.Cubic &&
-                    IXVEVO.Mobile.DataPass.Cubic.DataPassCubic.IsDataPassSim(IXVEVO.Mobile.Devices.Wwan.Instance.GsmIccid);
+                    IXVEVO.Mobile.Account.DataPassCubic.IsDataPassSim(IXVEVO.Mobile.Devices.Wwan.Instance.GsmIccid);
         }
 
         void ReminderTimer_Tick(object sender, System.EventArgs e)

@@ -12,7 +12,6 @@ using IXVEVO.Mobile.Helper;
 using Wwan = IXVEVO.Mobile.Devices.Wwan;
 using IXVEVO.Mobile.Resource.Properties;
 using System.Diagnostics;
-using IXVEVO.Mobile.Entity;
 
 using IXVEVO.Mobile.Devices;
 using System.IO.Pipes;

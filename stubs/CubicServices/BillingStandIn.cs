@@ -5,7 +5,7 @@
 using System.ServiceModel;
 using IXVEVO.Mobile.Cubic.Billing;
 
-namespace IXVEVO.CubicBilling
+namespace IXVEVO.CubicServices
 {
     [ServiceContract(Namespace = "https://proxyapi.maxroam.com", Name = "BillingSoap")]
     public interface IBillingStandIn
@@ -17,6 +17,7 @@ namespace IXVEVO.CubicBilling
         UnregisterPackageResponse UnregisterPackage(UnregisterPackageRequest request);
     }
 
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single)]
     public class BillingStandIn : IBillingStandIn
     {
         public IsRegisteredResponse IsRegistered(IsRegisteredRequest request)

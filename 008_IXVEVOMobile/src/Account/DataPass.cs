@@ -1,0 +1,107 @@
+using System;
+using System.Net;
+using IXVEVO.Mobile.ProviderProfiles;
+
+namespace IXVEVO.Mobile.Account
+{
+    /// <summary>
+    /// The prepaid data pass of the mobile broadband device. Its state travels with the device's
+    /// provider profile (the data pass flags of its connection settings).
+    /// </summary>
+    public class DataPass
+    {
+        public delegate void AlertEventHandler(Object sender, DataPassPeregrine.AlertCode alertCode);
+
+        public const string DefaultRechargeUrl  = "https://datapass.carrier.example/recharge";
+        public const string DefaultDashboardUrl = "https://datapass.carrier.example/dashboard";
+        public const string DefaultPingUrl      = "https://datapass.carrier.example/ping";
+
+        /// <summary>
+        /// Values the service needs to finish provisioning a data pass account.
+        /// </summary>
+        public class FinalizeProvisioning
+        {
+            public IPAddress PrimaryHomeAgentIpAddress { get; set; }
+            public IPAddress SecondaryHomeAgentIpAddress { get; set; }
+            public string HomeAgentSharedSecret { get; set; }
+            public string Username { get; set; }
+            public string Password { get; set; }
+        }
+
+        public bool IsActive
+        {
+            get { return HasFlag(DataPassFlags.Active); }
+        }
+
+        public bool IsRegistered
+        {
+            get { return HasFlag(DataPassFlags.Registered); }
+        }
+
+        public bool IsProvisioned
+        {
+            get { return HasFlag(DataPassFlags.Provisioned); }
+        }
+
+        /// <summary>
+        /// Cubic is the only data pass provider, so an active data pass is a Cubic one.
+        /// </summary>
+        public DataPassProviderId ProviderId
+        {
+            get { return IsActive ? DataPassProviderId.Cubic : DataPassProviderId.Unknown; }
+        }
+
+        /// <summary>
+        /// The page where the data pass signs up; null until RefreshUrls found it.
+        /// </summary>
+        public Uri SignupUrl { get; private set; }
+
+        public void RefreshUrls()
+        {
+            Global.Log.TraceIn();
+            SignupUrl = ProviderId == DataPassProviderId.Cubic ? DataPassCubic.GetSignupUrl(IXVEVO.Mobile.Devices.Wwan.Instance.GsmIccid) : null;
+            Global.Log.TraceOut("SignupUrl={0}", SignupUrl);
+        }
+
+        /// <summary>
+        /// Asks the provider whether the data pass is registered and keeps the answer in the
+        /// profile's flags. False when no answer came; the flags then stay as they were.
+        /// </summary>
+        public bool RefreshIsRegistered()
+        {
+            Global.Log.TraceIn();
+            bool isRegistered = false;
+            bool answered = ProviderId == DataPassProviderId.Cubic
+                && DataPassCubic.IsRegistered(IXVEVO.Mobile.Devices.Wwan.Instance.GsmIccid, out isRegistered);
+            ProviderProfile providerProfile = IXVEVO.Mobile.Devices.Wwan.Instance.ProviderProfile;
+            if (answered && providerProfile != null)
+            {
+                providerProfile.DataPass = isRegistered
+                    ? providerProfile.DataPass | DataPassFlags.Registered
+                    : providerProfile.DataPass & ~DataPassFlags.Registered;
+            }
+            Global.Log.TraceOut("Returning: {0}, IsRegistered={1}", answered, IsRegistered);
+            return answered;
+        }
+
+        /// <summary>
+        /// Sends an account action to the provider; true when it took it.
+        /// </summary>
+        public bool UpdateAccount(ActionCode actionCode)
+        {
+            return ProviderId == DataPassProviderId.Cubic
+                && DataPassCubic.UpdateAccount(IXVEVO.Mobile.Devices.Wwan.Instance.GsmIccid, actionCode);
+        }
+
+        public static bool IsValidActionCode(ActionCode actionCode)
+        {
+            return actionCode != ActionCode.Unknown && Enum.IsDefined(typeof(ActionCode), actionCode);
+        }
+
+        private static bool HasFlag(DataPassFlags flag)
+        {
+            ProviderProfile providerProfile = IXVEVO.Mobile.Devices.Wwan.Instance.ProviderProfile;
+            return providerProfile != null && (providerProfile.DataPass & flag) != 0;
+        }
+    }
+}
