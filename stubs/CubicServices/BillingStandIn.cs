@@ -1,7 +1,7 @@
 // Stand-in for the operator's Billing web service (an outside service, not to be had here): only
-// the operations IXVEVO.Mobile's data pass calls (IsRegistered, UnregisterPackage), with the
-// actions and messages of its BillingSoap contract. It knows no subscriber: every SIM is
-// unpaid and not registered, so an unregistration is refused.
+// the operations IXVEVO.Mobile's data pass calls (IsRegistered, GetDataBalance, UnregisterPackage),
+// with the actions and messages of its BillingSoap contract. It knows no subscriber: every SIM is
+// unpaid (no bytes left) and not registered, so an unregistration is refused.
 using System.ServiceModel;
 using IXVEVO.Mobile.Cubic.Billing;
 
@@ -13,6 +13,9 @@ namespace IXVEVO.CubicServices
         [XmlSerializerFormat(SupportFaults = true), OperationContract(Action = "https://proxyapi.maxroam.com/IsRegistered", ReplyAction = "*")]
         IsRegisteredResponse IsRegistered(IsRegisteredRequest request);
 
+        [XmlSerializerFormat(SupportFaults = true), OperationContract(Action = "https://proxyapi.maxroam.com/GetDataBalance", ReplyAction = "*")]
+        GetDataBalanceResponse GetDataBalance(GetDataBalanceRequest request);
+
         [XmlSerializerFormat(SupportFaults = true), OperationContract(Action = "https://proxyapi.maxroam.com/UnregisterPackage", ReplyAction = "*")]
         UnregisterPackageResponse UnregisterPackage(UnregisterPackageRequest request);
     }
@@ -23,6 +26,11 @@ namespace IXVEVO.CubicServices
         public IsRegisteredResponse IsRegistered(IsRegisteredRequest request)
         {
             return new IsRegisteredResponse { IsRegistered = false };
+        }
+
+        public GetDataBalanceResponse GetDataBalance(GetDataBalanceRequest request)
+        {
+            return new GetDataBalanceResponse { BytesLeft = 0 };
         }
 
         public UnregisterPackageResponse UnregisterPackage(UnregisterPackageRequest request)

@@ -93,6 +93,16 @@ namespace IXVEVO.Mobile.Account
                 && DataPassCubic.UpdateAccount(IXVEVO.Mobile.Devices.Wwan.Instance.GsmIccid, actionCode);
         }
 
+        /// <summary>
+        /// Asks the provider how many bytes the data pass has left; false when no answer came.
+        /// </summary>
+        public bool RefreshBalance(out ulong bytesLeft)
+        {
+            bytesLeft = 0;
+            return ProviderId == DataPassProviderId.Cubic
+                && DataPassCubic.GetDataBalance(IXVEVO.Mobile.Devices.Wwan.Instance.GsmIccid, out bytesLeft);
+        }
+
         public static bool IsValidActionCode(ActionCode actionCode)
         {
             return actionCode != ActionCode.Unknown && Enum.IsDefined(typeof(ActionCode), actionCode);

@@ -9,7 +9,7 @@ namespace IXVEVO.Mobile.Account
     /// <summary>
     /// The Cubic data pass provider, through the operator's web services: the Sims service tells
     /// whether a SIM is one of its data pass SIMs, the Billing service whether the SIM's data pass
-    /// is registered, and takes a deactivation. The services' endpoints come from the
+    /// is registered and what it has left, and takes a deactivation. The services' endpoints come from the
     /// application's configuration (contracts Cubic.Sims.SimsSoap and Cubic.Billing.BillingSoap).
     /// </summary>
     public static class DataPassCubic
@@ -89,6 +89,24 @@ namespace IXVEVO.Mobile.Account
             }
             Global.Log.TraceOut("Returning: {0}", result);
             return result;
+        }
+
+        /// <summary>
+        /// Asks the Billing service how many bytes the SIM's data pass has left. Returns false
+        /// when no answer came; bytesLeft then stays 0.
+        /// </summary>
+        public static bool GetDataBalance(string iccid, out ulong bytesLeft)
+        {
+            Global.Log.TraceIn("iccid={0}", StringHelper.NullProxy(iccid));
+            bytesLeft = 0;
+            GetDataBalanceResponse response = null;
+            bool answered = CallBilling(billing => response = billing.GetDataBalance(new GetDataBalanceRequest { IccId = iccid })) && response != null;
+            if (answered)
+            {
+                bytesLeft = response.BytesLeft;
+            }
+            Global.Log.TraceOut("Returning: {0}, bytesLeft={1}", answered, bytesLeft);
+            return answered;
         }
 
         public static Uri GetSignupUrl(string iccid)

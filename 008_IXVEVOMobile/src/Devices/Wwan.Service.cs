@@ -734,7 +734,8 @@ namespace IXVEVO.Mobile.Devices
 
         /// <summary>
         /// An active GSM data pass that is not registered yet asks for registration once the
-        /// module becomes ready, as connecting is held back until then.
+        /// module becomes ready, as connecting is held back until then. Once connected, the
+        /// account of an active data pass is read again.
         /// </summary>
         private void ProcessStateDataPass(DeviceState oldState, DeviceState newState)
         {
@@ -743,6 +744,23 @@ namespace IXVEVO.Mobile.Devices
             {
                 FireUiPrompt(UiPromptType.RegisterGsmDataPass);
             }
+            else if (newState == DeviceState.Connected && _dataPass != null && _dataPass.IsActive)
+            {
+                UpdateAccountStatus();
+            }
+        }
+
+        /// <summary>
+        /// The data pass account as its provider reports it (the bytes left) and its web
+        /// dashboard.
+        /// </summary>
+        private void UpdateAccountStatus()
+        {
+            ulong bytesLeft;
+            AccountHasBalanceLimit = _dataPass.RefreshBalance(out bytesLeft);
+            AccountBalanceBytesLeft = bytesLeft;
+            AccountWebDashboardUrl = new Uri(IXVEVO.Mobile.Account.DataPass.DefaultDashboardUrl);
+            AccountHasWebDashboard = true;
         }
 
         /// <summary>

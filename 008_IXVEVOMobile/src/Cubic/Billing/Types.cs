@@ -95,6 +95,7 @@ namespace IXVEVO.Mobile.Cubic.Billing
     [Serializable, XmlType(Namespace = "https://proxyapi.maxroam.com")]
     public class GetDataBalanceRequest : RequestBase
     {
+        public string IccId { get; set; }
     }
 
     [Serializable, XmlType(Namespace = "https://proxyapi.maxroam.com")]
@@ -262,6 +263,7 @@ namespace IXVEVO.Mobile.Cubic.Billing
     [Serializable, XmlType(Namespace = "https://proxyapi.maxroam.com")]
     public class GetDataBalanceResponse : ResponseBase
     {
+        public ulong BytesLeft { get; set; }
     }
 
     [Serializable, XmlType(Namespace = "https://proxyapi.maxroam.com")]
