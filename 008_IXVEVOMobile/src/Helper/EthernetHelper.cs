@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Net;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using IXVEVO.Mobile.Devices;
@@ -78,6 +79,43 @@ namespace IXVEVO.Mobile.Helper
                 description = description.Substring(0, description.Length - PacketSchedulerMiniport.Length).TrimEnd();
             }
             return description;
+        }
+
+        /// <summary>
+        /// The IPv4 address of the adapter with this name; empty when it has none.
+        /// </summary>
+        public static string GetIpv4Address(string friendlyName)
+        {
+            IPAddress address = GetAddress(friendlyName, AddressFamily.InterNetwork);
+            return address == null ? string.Empty : address.ToString();
+        }
+
+        /// <summary>
+        /// The IPv6 address of the adapter with this name, a global one before a link-local one;
+        /// null when it has none.
+        /// </summary>
+        public static IPAddress GetIpv6Address(string friendlyName)
+        {
+            return GetAddress(friendlyName, AddressFamily.InterNetworkV6);
+        }
+
+        private static IPAddress GetAddress(string friendlyName, AddressFamily family)
+        {
+            IPAddress found = null;
+            foreach (NetworkInterface ni in NetworkInterface.GetAllNetworkInterfaces())
+            {
+                if (TrimPacketSchedulerMiniport(ni.Description) == friendlyName)
+                {
+                    foreach (UnicastIPAddressInformation address in ni.GetIPProperties().UnicastAddresses)
+                    {
+                        if (address.Address.AddressFamily == family && (found == null || found.IsIPv6LinkLocal))
+                        {
+                            found = address.Address;
+                        }
+                    }
+                }
+            }
+            return found;
         }
 
         public DeviceState State

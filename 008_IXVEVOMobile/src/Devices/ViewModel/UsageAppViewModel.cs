@@ -1,0 +1,49 @@
+using IXVEVO.Mobile.Data;
+
+namespace IXVEVO.Mobile.Devices.ViewModel
+{
+    /// <summary>
+    /// The provider's account usage service, reached by text message: the usage request goes to
+    /// its number and the usage data comes back from it. These messages are kept out of the
+    /// message lists.
+    /// </summary>
+    public class UsageAppViewModel : ViewModelBase
+    {
+        public static readonly UsageAppViewModel Instance = new UsageAppViewModel();
+
+        /// <summary>
+        /// The number the account usage dialog sends its request to.
+        /// </summary>
+        private const string AccountUsageNumber = "900080004008";
+
+        /// <summary>
+        /// The request text the account usage dialog sends.
+        /// </summary>
+        private const string AccountUsageRequest = "POUND_DATA";
+
+        private UsageAppViewModel()
+        {
+        }
+
+        public bool IsAccountUsageMessage(SmsRecord smsRecord)
+        {
+            return smsRecord.address == AccountUsageNumber;
+        }
+
+        /// <summary>
+        /// The usage service answers Verizon Wireless accounts, by text message.
+        /// </summary>
+        public bool IsSupported
+        {
+            get { return Wwan.Instance.ProviderName == "Verizon Wireless" && Messaging.Sms.Instance.IsSupported; }
+        }
+
+        /// <summary>
+        /// Sends the usage request; the answer comes back as an account usage message.
+        /// </summary>
+        public bool Launch()
+        {
+            return Messaging.Sms.Instance.SendMessage(AccountUsageNumber, AccountUsageRequest);
+        }
+    }
+}
