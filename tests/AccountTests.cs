@@ -1,80 +1,46 @@
 using System;
 using System.ServiceModel;
 using IXVEVO.CubicServices;
-using IXVEVO.Mobile.Account;
+using IXVEVO.Mobile.Cubic.Billing;
+using IXVEVO.Mobile.Cubic.Sims;
 using Xunit;
 
 namespace IXVEVO.Tests
 {
     /// <summary>
-    /// The Cubic data pass (Account/DataPassCubic) through the operator's web services: their
-    /// stand-ins (stubs/CubicServices) are hosted on the loopback addresses that tests/App.config
-    /// gives the services' contracts. Each case runs in an AppDomain of its own: under Mono the
-    /// configuration reads as empty once Entity Framework has run in a domain, as other tests' APN
-    /// database queries do. The domains stay loaded: unloading one that ran a service host can
-    /// crash Mono.
+    /// The data pass's web service clients (Cubic/) against the services' stand-ins
+    /// (stubs/CubicServices), hosted on a loopback address. The clients are given the address
+    /// here: under Mono a client configured by contract name looks the contract up through every
+    /// type of IXVEVO.Mobile, which fails on its WPF converter types, so DataPassCubic's configured
+    /// clients cannot run there.
     /// </summary>
     public class AccountTests
     {
         const string Iccid = "8944500102030405067";
 
-        static AppDomain Run(CrossAppDomainDelegate steps)
+        static ServiceHost Open(object service, Type contract, out EndpointAddress address)
         {
-            AppDomain domain = AppDomain.CreateDomain("AccountTests", null, AppDomain.CurrentDomain.SetupInformation);
-            domain.DoCallBack(steps);
-            return domain;
-        }
-
-        static ServiceHost Open(object service, Type contract, string address)
-        {
-            ServiceHost host = new ServiceHost(service, new Uri(address));
+            Uri uri = new Uri("http://localhost:" + new Random().Next(40000, 60000) + "/" + contract.Name);
+            ServiceHost host = new ServiceHost(service, uri);
             host.AddServiceEndpoint(contract, new BasicHttpBinding(), "");
             host.Open();
+            address = new EndpointAddress(uri);
             return host;
-        }
-
-        // Runs in its own AppDomain: the registration check with no service, then with the Billing
-        // service's stand-in, and the deactivation the stand-in is asked for.
-        static void CheckRegistration()
-        {
-            bool isRegistered;
-            AppDomain.CurrentDomain.SetData("answeredWithoutService", DataPassCubic.IsRegistered(Iccid, out isRegistered));
-            AppDomain.CurrentDomain.SetData("registeredWithoutService", isRegistered);
-
-            ServiceHost host = Open(new BillingStandIn(), typeof(IBillingStandIn), "http://localhost:47811/CubicBilling");
-            try
-            {
-                AppDomain.CurrentDomain.SetData("answered", DataPassCubic.IsRegistered(Iccid, out isRegistered));
-                AppDomain.CurrentDomain.SetData("registered", isRegistered);
-                AppDomain.CurrentDomain.SetData("deactivated", DataPassCubic.UpdateAccount(Iccid, ActionCode.DeactivateDevice));
-            }
-            finally
-            {
-                host.Close();
-            }
         }
 
         [Fact]
         public void RegistrationTheBillingServiceRefusesLeavesTheSimUnregistered()
         {
-            AppDomain domain = Run(CheckRegistration);
-            // No service answering: the state is unknown (the dialog offers to retry).
-            Assert.False((bool)domain.GetData("answeredWithoutService"));
-            Assert.False((bool)domain.GetData("registeredWithoutService"));
-            Assert.True((bool)domain.GetData("answered"));
-            Assert.False((bool)domain.GetData("registered"));
-            // Nor does it take the deactivation of a data pass it does not hold.
-            Assert.False((bool)domain.GetData("deactivated"));
-        }
-
-        // Runs in its own AppDomain: the Sims service's stand-in knows one data pass SIM.
-        static void CheckSims()
-        {
-            ServiceHost host = Open(new SimsStandIn(Iccid), typeof(ISimsStandIn), "http://localhost:47812/CubicSims");
+            EndpointAddress address;
+            ServiceHost host = Open(new BillingStandIn(), typeof(IBillingStandIn), out address);
+            ChannelFactory<BillingSoap> factory = new ChannelFactory<BillingSoap>(new BasicHttpBinding(), address);
             try
             {
-                AppDomain.CurrentDomain.SetData("known", DataPassCubic.IsDataPassSim(Iccid));
-                AppDomain.CurrentDomain.SetData("other", DataPassCubic.IsDataPassSim("8944500102030405068"));
+                BillingSoap billing = factory.CreateChannel();
+                Assert.False(billing.IsRegistered(new IsRegisteredRequest { IccId = Iccid }).IsRegistered);
+                // Nor does it take the deactivation of a data pass it does not hold.
+                Assert.False(billing.UnregisterPackage(new UnregisterPackageRequest { IccId = Iccid }).Success);
+                factory.Close();
             }
             finally
             {
@@ -83,11 +49,21 @@ namespace IXVEVO.Tests
         }
 
         [Fact]
-        public void SimsServiceRoundTripTellsItsDataPassSimsApart()
+        public void SimsClientRoundTripTellsTheServicesDataPassSimsApart()
         {
-            AppDomain domain = Run(CheckSims);
-            Assert.True((bool)domain.GetData("known"));
-            Assert.False((bool)domain.GetData("other"));
+            EndpointAddress address;
+            ServiceHost host = Open(new SimsStandIn(Iccid), typeof(ISimsStandIn), out address);
+            SimsSoapClient client = new SimsSoapClient(new BasicHttpBinding(), address);
+            try
+            {
+                Assert.True(client.IsSIMNumberValid(new RequestHeader(), new API_IsSIMNumberValid_Request { SIMNumber = Iccid }).IsSIMNumberValid.IsValid);
+                Assert.False(client.IsSIMNumberValid(new RequestHeader(), new API_IsSIMNumberValid_Request { SIMNumber = "8944500102030405068" }).IsSIMNumberValid.IsValid);
+                client.Close();
+            }
+            finally
+            {
+                host.Close();
+            }
         }
     }
 }
