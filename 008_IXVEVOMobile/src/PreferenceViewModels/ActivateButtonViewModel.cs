@@ -9,42 +9,9 @@ namespace IXVEVO.Mobile.PreferenceViewModels
     /// registered and not connected, unless policy locks the mobile broadband preferences or
     /// forbids activation.
     /// </summary>
-    public class ActivateButtonViewModel : ButtonViewModel, IControlState, IControlTechnology, IPolicyAllowMbbChangePreferences, IPolicyMbbProfile, IPolicyAllowWwanActivation
+    public class ActivateButtonViewModel : MobileBroadbandButtonViewModel, IPolicyAllowWwanActivation
     {
-        private DeviceState _state;
-        private Wwan.TechnologyType _technology;
-        private bool _allowMbbChangePreferences = true;
         private bool _allowWwanActivation = true;
-        private string _mbbProfile;
-
-        public ActivateButtonViewModel()
-        {
-            UpdateProperties();
-        }
-
-        public void UpdateState(DeviceState state)
-        {
-            _state = state;
-            UpdateProperties();
-        }
-
-        public void UpdateTechnology(Wwan.TechnologyType technology)
-        {
-            _technology = technology;
-            UpdateProperties();
-        }
-
-        public void UpdateAllowMbbChangePreferences(bool allowMbbChangePreferences)
-        {
-            _allowMbbChangePreferences = allowMbbChangePreferences;
-            UpdateProperties();
-        }
-
-        public void UpdateMbbProfile(string mbbProfile)
-        {
-            _mbbProfile = mbbProfile;
-            UpdateProperties();
-        }
 
         public void UpdateAllowWwanActivation(bool allowWwanActivation)
         {
@@ -52,21 +19,24 @@ namespace IXVEVO.Mobile.PreferenceViewModels
             UpdateProperties();
         }
 
-        private void UpdateProperties()
+        protected override string ButtonText
         {
-            bool isEnabled = (_state == DeviceState.Ready || _state == DeviceState.NotActivated);
-            string toolTip = null;
+            get { return Strings.PreferencesMobileBroadbandPageActivateButton; }
+        }
 
-            if (!_allowMbbChangePreferences || !string.IsNullOrEmpty(_mbbProfile) || !_allowWwanActivation)
-            {
-                isEnabled = false;
-                toolTip = Strings.OBRANOPolicyMessage;
-            }
+        protected override Wwan.TechnologyType ButtonTechnology
+        {
+            get { return Wwan.TechnologyType.Cdma; }
+        }
 
-            Text = Strings.PreferencesMobileBroadbandPageActivateButton;
-            IsVisible = (_technology & Wwan.TechnologyType.Cdma) != 0;
-            IsEnabled = isEnabled;
-            ToolTip = toolTip;
+        protected override bool IsEnabledInState(DeviceState state)
+        {
+            return state == DeviceState.Ready || state == DeviceState.NotActivated;
+        }
+
+        protected override bool IsLockedByPolicy
+        {
+            get { return base.IsLockedByPolicy || !_allowWwanActivation; }
         }
     }
 }

@@ -10,30 +10,9 @@ namespace IXVEVO.Mobile.PreferenceViewModels
     /// registered or searching and not connected, unless the carrier disables manual selection or
     /// policy locks the mobile broadband preferences.
     /// </summary>
-    public class NetworkSelectionButtonViewModel : ButtonViewModel, IControlState, IControlTechnology, IControlProviderProfile, IPolicyAllowMbbChangePreferences, IPolicyMbbProfile
+    public class NetworkSelectionButtonViewModel : MobileBroadbandButtonViewModel, IControlProviderProfile
     {
-        private DeviceState _state;
-        private Wwan.TechnologyType _technology;
         private bool _manualNetworkSelectionDisabled;
-        private bool _allowMbbChangePreferences = true;
-        private string _mbbProfile;
-
-        public NetworkSelectionButtonViewModel()
-        {
-            UpdateProperties();
-        }
-
-        public void UpdateState(DeviceState state)
-        {
-            _state = state;
-            UpdateProperties();
-        }
-
-        public void UpdateTechnology(Wwan.TechnologyType technology)
-        {
-            _technology = technology;
-            UpdateProperties();
-        }
 
         public void UpdateProviderProfile(ProviderProfile providerProfile)
         {
@@ -42,25 +21,20 @@ namespace IXVEVO.Mobile.PreferenceViewModels
             UpdateProperties();
         }
 
-        public void UpdateAllowMbbChangePreferences(bool allowMbbChangePreferences)
+        protected override string ButtonText
         {
-            _allowMbbChangePreferences = allowMbbChangePreferences;
-            UpdateProperties();
+            get { return Strings.PreferencesMobileBroadbandPageChangeButton; }
         }
 
-        public void UpdateMbbProfile(string mbbProfile)
+        protected override Wwan.TechnologyType ButtonTechnology
         {
-            _mbbProfile = mbbProfile;
-            UpdateProperties();
+            get { return Wwan.TechnologyType.Gsm; }
         }
 
-        private void UpdateProperties()
+        protected override bool IsEnabledInState(DeviceState state)
         {
-            bool isEnabled = false;
-            string toolTip = null;
-
             // The states in which the device offers network selection.
-            switch (_state)
+            switch (state)
             {
                 case DeviceState.SimNetworkReject:
                 case DeviceState.ImsiSwitching:
@@ -68,20 +42,9 @@ namespace IXVEVO.Mobile.PreferenceViewModels
                 case DeviceState.Searching:
                 case DeviceState.NoService:
                 case DeviceState.Ready:
-                    isEnabled = !_manualNetworkSelectionDisabled;
-                    break;
+                    return !_manualNetworkSelectionDisabled;
             }
-
-            if (!_allowMbbChangePreferences || !string.IsNullOrEmpty(_mbbProfile))
-            {
-                isEnabled = false;
-                toolTip = Strings.OBRANOPolicyMessage;
-            }
-
-            Text = Strings.PreferencesMobileBroadbandPageChangeButton;
-            IsVisible = (_technology & Wwan.TechnologyType.Gsm) != 0;
-            IsEnabled = isEnabled;
-            ToolTip = toolTip;
+            return false;
         }
     }
 }
