@@ -24,7 +24,9 @@ namespace IXVEVO.Mobile.Devices
         {
             Infrastructure = 1,
             Independent = 2,
-            Any = 3
+            Any = 3,
+            // The name the password dialog uses.
+            Adhoc = Independent
         }
 
         public enum ConnectionMode
@@ -34,7 +36,11 @@ namespace IXVEVO.Mobile.Devices
             DiscoverySecure,
             DiscoveryUnsecure,
             Auto,
-            Invalid
+            Invalid,
+            // The password dialog's names: an open network joined by its SSID alone, and a network
+            // joined with a profile passed along and not stored.
+            Temporary = DiscoveryUnsecure,
+            TemporaryWithSsid = TemporaryProfile
         }
 
         public enum UiPromptType
@@ -56,8 +62,9 @@ namespace IXVEVO.Mobile.Devices
             RsnaPsk,
             Wpa,
             Rnsa,
-            // The name WindowManager uses.
-            Rsna = Rnsa
+            // The names WindowManager and the password dialog use.
+            Rsna = Rnsa,
+            None = UnSecured
         }
 
         private const string _profileNamespace = "http://www.microsoft.com/networking/WLAN/profile/v1";

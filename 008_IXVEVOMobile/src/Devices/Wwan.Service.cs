@@ -855,6 +855,27 @@ namespace IXVEVO.Mobile.Devices
             return result;
         }
 
+        /// <summary>
+        /// The PIN's name in the PIN/PUK messages; null for None and Custom.
+        /// </summary>
+        public static string PinTypeToString(PinType pinType)
+        {
+            string result = null;
+            switch (pinType)
+            {
+                case PinType.Pin: result = Strings.PinTypePin; break;
+                case PinType.Pin2: result = Strings.PinTypePin2; break;
+                case PinType.DeviceSimPin: result = Strings.PinTypeDeviceSimPin; break;
+                case PinType.DeviceFirstSimPin: result = Strings.PinTypeDeviceFirstSimPin; break;
+                case PinType.NetworkPin: result = Strings.PinTypeNetworkPin; break;
+                case PinType.NetworkSubsetPin: result = Strings.PinTypeNetworkSubsetPin; break;
+                case PinType.ServiceProviderPin: result = Strings.PinTypeServiceProviderPin; break;
+                case PinType.CorporatePin: result = Strings.PinTypeCorporatePin; break;
+                case PinType.SubsidyLock: result = Strings.PinTypeSubsidyLock; break;
+            }
+            return result;
+        }
+
         #region Service events
 
         private void SubscribeEvents()

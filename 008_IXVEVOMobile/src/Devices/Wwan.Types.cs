@@ -38,7 +38,9 @@ namespace IXVEVO.Mobile.Devices
             Unknown = 0,
             Gsm = 1,
             Cdma = 2,
-            GsmCdma = Gsm | Cdma
+            GsmCdma = Gsm | Cdma,
+            // The name the GSM profile dialog uses for a CDMA (1xEV-DO) module.
+            Cdma1XEvdo = Cdma
         }
 
         /// <summary>
@@ -57,7 +59,14 @@ namespace IXVEVO.Mobile.Devices
             NetworkSubsetPin,
             ServiceProviderPin,
             CorporatePin,
-            SubsidyLock
+            SubsidyLock,
+            // The names the PIN dialogs use: no PIN, the SIM PIN (PIN1), the operator lock
+            // (network personalisation) and the network subset PIN.
+            NONE = None,
+            SIM = Pin,
+            Sim = Pin,
+            OperatorLock = NetworkPin,
+            NET_SUB = NetworkSubsetPin
         }
 
         /// <summary>
@@ -69,14 +78,37 @@ namespace IXVEVO.Mobile.Devices
             None,
             Enter,
             Unblock,
-            Unknown
+            Unknown,
+            // The names the PIN dialogs use: no PIN to enter (unblocked; protection on or off), the
+            // PIN to enter, the PUK to enter (PIN blocked).
+            PIN_UNBLOCKED = None,
+            Disabled = None,
+            PinNeeded = Enter,
+            PIN_BLOCKED = Enter,
+            Enabled = Enter,
+            Puk = Unblock,
+            BlockedByPin2 = Unblock,
+            BlockedRetryWithPuk = Unblock,
+            PIN_BLOCKED_PERMANENTLY = Unblock
         }
 
         /// <summary>
-        /// Result code of a PIN/PUK operation, as the service reports it.
+        /// Result code of a PIN/PUK operation, as the service reports it: done, a wrong PIN, a wrong
+        /// PUK, or not allowed (changing a PIN whose protection is off).
         /// </summary>
         public enum PinPukResult : uint
         {
+            Ok,
+            IncorrectPin,
+            IncorrectPukOrPin,
+            OPERATION_NOT_ALLOWED,
+            // The names the other PIN dialogs use for the same results.
+            PinOk = Ok,
+            OK = Ok,
+            Success = Ok,
+            INCORRECT_PASSWORD = IncorrectPin,
+            IncorrectCode = IncorrectPin,
+            PukNotSucceeded = IncorrectPukOrPin
         }
 
         /// <summary>
