@@ -1,7 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.IO;
 using IXVEVO.Mobile.Devices;
+using IXVEVO.Mobile.Helper;
 
 namespace IXVEVO.Mobile.ProviderProfiles
 {
@@ -12,6 +15,12 @@ namespace IXVEVO.Mobile.ProviderProfiles
     public class ProviderProfileManager : ViewModelBase
     {
         public static readonly ProviderProfileManager Instance = new ProviderProfileManager();
+
+        /// <summary>
+        /// The user's custom profiles: one file each, named after the profile, holding its
+        /// connection settings.
+        /// </summary>
+        public static readonly string FileNamePattern = Environment.ExpandEnvironmentVariables(@"%appdata%\IXVEVO\IXVEVO Connection Manager\Profiles\*.Profile");
 
         private ProviderProfile _currentProviderProfile;
 
@@ -46,7 +55,7 @@ namespace IXVEVO.Mobile.ProviderProfiles
             List<ProviderProfile> profileList;
             int selectedProfileIndex;
 
-            Wwan.Instance.GetMatchingProfileConnectionSettingList(out profileList, out selectedProfileIndex);
+            bool gsmProfiles = Wwan.Instance.GetMatchingProfileConnectionSettingList(out profileList, out selectedProfileIndex);
 
             ProfileList.Clear();
             foreach (ProviderProfile profile in profileList)
@@ -54,7 +63,84 @@ namespace IXVEVO.Mobile.ProviderProfiles
                 ProfileList.Add(profile);
             }
 
+            // The custom profiles follow the provider's; the device's custom profile is the one of
+            // its name.
+            if (gsmProfiles && Directory.Exists(Path.GetDirectoryName(FileNamePattern)))
+            {
+                foreach (string file in Directory.GetFiles(Path.GetDirectoryName(FileNamePattern), Path.GetFileName(FileNamePattern)))
+                {
+                    ProviderProfile profile = new ConnectionSettings(FileHelper.ReadTextFile(file)).ProviderProfile;
+                    ProfileList.Add(profile);
+                    if (Wwan.Instance.ProviderProfile != null && Wwan.Instance.ProviderProfile.CustomProfile &&
+                        Wwan.Instance.ProviderProfile.OperatorName == profile.OperatorName)
+                    {
+                        selectedProfileIndex = ProfileList.Count - 1;
+                    }
+                }
+            }
+
             CurrentProviderProfile = selectedProfileIndex >= 0 ? ProfileList[selectedProfileIndex] : Wwan.Instance.ProviderProfile;
+        }
+
+        /// <summary>
+        /// True when a custom profile of that name is saved.
+        /// </summary>
+        public bool Exists(string profileName)
+        {
+            return File.Exists(FileName(profileName));
+        }
+
+        /// <summary>
+        /// Saves the custom profile under its name, replacing one of the same name, and lists it.
+        /// </summary>
+        public bool Save(ProviderProfile profile)
+        {
+            bool success = false;
+            try
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(FileNamePattern));
+                success = FileHelper.WriteTextFile(FileName(profile.OperatorName), new ConnectionSettings { ProviderProfile = profile }.Sml);
+            }
+            catch (Exception ex)
+            {
+                Global.Log.Error("Exception: " + ex.Message);
+            }
+
+            if (success)
+            {
+                RemoveCustomProfile(profile.OperatorName);
+                ProfileList.Add(profile);
+            }
+            return success;
+        }
+
+        /// <summary>
+        /// Deletes the saved custom profile of the profile's name and takes it off the list.
+        /// </summary>
+        public bool Delete(ProviderProfile profile)
+        {
+            bool success = FileHelper.DeleteFile(FileName(profile.OperatorName));
+            if (success)
+            {
+                RemoveCustomProfile(profile.OperatorName);
+            }
+            return success;
+        }
+
+        private static string FileName(string profileName)
+        {
+            return FileNamePattern.Replace("*", profileName);
+        }
+
+        private void RemoveCustomProfile(string profileName)
+        {
+            for (int i = ProfileList.Count - 1; i >= 0; i--)
+            {
+                if (ProfileList[i].CustomProfile && ProfileList[i].OperatorName == profileName)
+                {
+                    ProfileList.RemoveAt(i);
+                }
+            }
         }
 
         private void WwanPropertyChanged(object sender, PropertyChangedEventArgs e)
