@@ -85,9 +85,9 @@ namespace CybeVex
         /// <param name="firmwareChangeResult"></param>
         private void ChangeProviderViewModel_FirmwareChangeCompleted(ChangeProviderViewModel.FirmwareChangeResult firmwareChangeResult)
         {
-            // Only full or partial success closes the dialog. Any other result leaves it open for
-            // another attempt or Cancel.
-            if (firmwareChangeResult == ChangeProviderViewModel.FirmwareChangeResult.COMPLETED_SUCCESSULLY || firmwareChangeResult == ChangeProviderViewModel.FirmwareChangeResult.COMPLETED_PARTIAL_SUCCESS)
+            // Only success closes the dialog. Any other result leaves it open for another attempt
+            // or Cancel.
+            if (firmwareChangeResult == ChangeProviderViewModel.FirmwareChangeResult.Success)
             {
                 DialogResult = true;
             }

@@ -46,7 +46,7 @@ namespace CybeVex
             {
                 // All three fields are overwritten together, so triesLeft always belongs to the
                 // pinType and pinState read here.
-                Wwan.Instance.GetPinState(ref pinType, ref pinState, ref triesLeft);
+                Wwan.Instance.GetPinState(out pinType, out pinState, out triesLeft);
                 if ((pinType == Wwan.PinType.NONE) || (pinType == Wwan.PinType.NET_SUB)) // change network subset pin isn't supported right now
                     pinType = Wwan.PinType.SIM; // change to SIM/NET
             }

@@ -106,7 +106,7 @@ namespace CybeVex
                     this.passwordBoxPin.IsEnabled = false;
                     this.imageIcon.Source = ResourceHelper.GetImage(MessageBoxImage.Error);
                     this.textBlockStatus.Text = String.Format(Strings.PinPukPinBlocked, Wwan.PinTypeToString(this.pinType));
-                    MessageNotification.Show(this, String.Format(Strings.PinPukPinBlockedNotification, Wwan.PinTypeToString(this.pinType)), MessageBoxImage.Error);
+                    MessageNotification.Show(this, String.Format(Strings.PinPukPinBlockedNotification, Wwan.PinTypeToString(this.pinType)), MessageBoxImage.Error, MessageBoxButton.OK);
                     break;
                 default:
                     Global.Log.Warning("Unexpected PIN State: " + this.pinState + " - closing Enter PIN dialog");
@@ -173,7 +173,7 @@ namespace CybeVex
                         else if (triesLeft == 1)
                         {
                             this.textBlockStatus.Text = String.Format(Strings.PinPukPinIncorrectOneTryLeft, Wwan.PinTypeToString(this.pinType));
-                            MessageNotification.Show(this, String.Format(Strings.PinPukPinIncorrectOneTryLeftNotification, Wwan.PinTypeToString(this.pinType)), MessageBoxImage.Warning);
+                            MessageNotification.Show(this, String.Format(Strings.PinPukPinIncorrectOneTryLeftNotification, Wwan.PinTypeToString(this.pinType)), MessageBoxImage.Warning, MessageBoxButton.OK);
                         }
                         else
                         {

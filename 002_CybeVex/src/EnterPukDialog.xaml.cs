@@ -18,7 +18,7 @@ namespace CybeVex
         #region Members
 
         /// <summary>
-        /// GetPinState fills these three fields by ref. pinType is passed back unchanged to
+        /// GetPinState fills these three fields (out arguments). pinType is passed back unchanged to
         /// SendPuk, and triesLeft drives every tries-left message.
         /// </summary>
         IXVEVO.Mobile.Devices.Wwan.PinType pinType;
@@ -50,7 +50,7 @@ namespace CybeVex
 
             try
             {
-                IXVEVO.Mobile.Devices.Wwan.Instance.GetPinState( ref pinType, ref pinState, ref triesLeft);
+                IXVEVO.Mobile.Devices.Wwan.Instance.GetPinState( out pinType, out pinState, out triesLeft);
             }
             catch ( Exception ex )
             {

@@ -57,7 +57,7 @@ namespace CybeVex
             // Close the dialog only when we are returning with a success.
 
             if ((firmwareChangeResult == ChangeProviderViewModel.FirmwareChangeResult.Success) ||
-                (firmwareChangeResult == ChangeProviderViewModel.FirmwareChangeResult.UpdateNotRequired))
+                (firmwareChangeResult == ChangeProviderViewModel.FirmwareChangeResult.NoChange))
             {
                 // Setting DialogResult closes a modal dialog and returns true to ShowDialog.
                 this.DialogResult = true;

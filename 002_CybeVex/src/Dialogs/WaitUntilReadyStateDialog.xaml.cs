@@ -74,7 +74,7 @@ namespace CybeVex.Dialogs
 
         private void Wwan_StateChanged(Device device)
         {
-            if (device.State == Wwan.WaitUntilReadyStateState.Ready)
+            if (device.State == DeviceState.Ready)
             {
                 // state has changed -> close dialog
                 CloseDialog();
