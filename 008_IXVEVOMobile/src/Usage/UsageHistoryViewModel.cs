@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -9,10 +10,32 @@ namespace IXVEVO.Mobile.Usage
 {
     /// <summary>
     /// The mobile broadband sessions kept in the session-log database, for the usage history
-    /// window: clear them, or export them to a CSV file.
+    /// window: list them, clear them, or export them to a CSV file.
     /// </summary>
-    public class UsageHistoryViewModel
+    public class UsageHistoryViewModel : ViewModelBase
     {
+        /// <summary>
+        /// The logged sessions in the order they were logged; none when the database can't be read.
+        /// </summary>
+        public List<cynotroSessionLog> SessionLogs
+        {
+            get
+            {
+                try
+                {
+                    using (var context = new cynotroSessionLogEntities(IXVEVO.Mobile.Data.Helper.SessionLogDBConn))
+                    {
+                        return context.cynotroSessionLogs.OrderBy(s => s.recordindex).ToList();
+                    }
+                }
+                catch (Exception ex)
+                {
+                    Global.Log.Error("SessionLogs: " + ex.Message);
+                    return new List<cynotroSessionLog>();
+                }
+            }
+        }
+
         public void DeleteAllSessionLogs()
         {
             Global.Log.TraceIn();
@@ -24,6 +47,7 @@ namespace IXVEVO.Mobile.Usage
                 }
                 context.SaveChanges();
             }
+            OnPropertyChanged("SessionLogs");
             Global.Log.TraceOut();
         }
 
