@@ -734,7 +734,8 @@ namespace IXVEVO.Mobile.Devices
 
         /// <summary>
         /// An active GSM data pass that is not registered yet asks for registration once the
-        /// module becomes ready, as connecting is held back until then.
+        /// module becomes ready, as connecting is held back until then. Once connected, the
+        /// account of an active data pass is read again.
         /// </summary>
         private void ProcessStateDataPass(DeviceState oldState, DeviceState newState)
         {
@@ -743,6 +744,23 @@ namespace IXVEVO.Mobile.Devices
             {
                 FireUiPrompt(UiPromptType.RegisterGsmDataPass);
             }
+            else if (newState == DeviceState.Connected && _dataPass != null && _dataPass.IsActive)
+            {
+                UpdateAccountStatus();
+            }
+        }
+
+        /// <summary>
+        /// The data pass account as its provider reports it (the bytes left) and its web
+        /// dashboard.
+        /// </summary>
+        private void UpdateAccountStatus()
+        {
+            ulong bytesLeft;
+            AccountHasBalanceLimit = _dataPass.RefreshBalance(out bytesLeft);
+            AccountBalanceBytesLeft = bytesLeft;
+            AccountWebDashboardUrl = new Uri(IXVEVO.Mobile.Account.DataPass.DefaultDashboardUrl);
+            AccountHasWebDashboard = true;
         }
 
         /// <summary>
@@ -851,6 +869,27 @@ namespace IXVEVO.Mobile.Devices
                 case OmaDmSessionState.StatusBase: result = Strings.OmaDmSessionStateStatusBase; break;
                 case OmaDmSessionState.ErrorQcBase: result = Strings.OmaDmSessionStateErrorQcBase; break;
                 case OmaDmSessionState.Unknown: result = Strings.OmaDmSessionStateUnknown; break;
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// The PIN's name in the PIN/PUK messages; null for None and Custom.
+        /// </summary>
+        public static string PinTypeToString(PinType pinType)
+        {
+            string result = null;
+            switch (pinType)
+            {
+                case PinType.Pin: result = Strings.PinTypePin; break;
+                case PinType.Pin2: result = Strings.PinTypePin2; break;
+                case PinType.DeviceSimPin: result = Strings.PinTypeDeviceSimPin; break;
+                case PinType.DeviceFirstSimPin: result = Strings.PinTypeDeviceFirstSimPin; break;
+                case PinType.NetworkPin: result = Strings.PinTypeNetworkPin; break;
+                case PinType.NetworkSubsetPin: result = Strings.PinTypeNetworkSubsetPin; break;
+                case PinType.ServiceProviderPin: result = Strings.PinTypeServiceProviderPin; break;
+                case PinType.CorporatePin: result = Strings.PinTypeCorporatePin; break;
+                case PinType.SubsidyLock: result = Strings.PinTypeSubsidyLock; break;
             }
             return result;
         }
