@@ -1,3 +1,4 @@
+using System;
 using System.Net;
 using IXVEVO.Mobile.ProviderProfiles;
 
@@ -9,6 +10,12 @@ namespace IXVEVO.Mobile.Account
     /// </summary>
     public class DataPass
     {
+        public delegate void AlertEventHandler(Object sender, DataPassPeregrine.AlertCode alertCode);
+
+        public const string DefaultRechargeUrl  = "https://datapass.carrier.example/recharge";
+        public const string DefaultDashboardUrl = "https://datapass.carrier.example/dashboard";
+        public const string DefaultPingUrl      = "https://datapass.carrier.example/ping";
+
         /// <summary>
         /// Values the service needs to finish provisioning a data pass account.
         /// </summary>
@@ -42,6 +49,63 @@ namespace IXVEVO.Mobile.Account
         public DataPassProviderId ProviderId
         {
             get { return IsActive ? DataPassProviderId.Cubic : DataPassProviderId.Unknown; }
+        }
+
+        /// <summary>
+        /// The page where the data pass signs up; null until RefreshUrls found it.
+        /// </summary>
+        public Uri SignupUrl { get; private set; }
+
+        public void RefreshUrls()
+        {
+            Global.Log.TraceIn();
+            SignupUrl = ProviderId == DataPassProviderId.Cubic ? DataPassCubic.GetSignupUrl(IXVEVO.Mobile.Devices.Wwan.Instance.GsmIccid) : null;
+            Global.Log.TraceOut("SignupUrl={0}", SignupUrl);
+        }
+
+        /// <summary>
+        /// Asks the provider whether the data pass is registered and keeps the answer in the
+        /// profile's flags. False when no answer came; the flags then stay as they were.
+        /// </summary>
+        public bool RefreshIsRegistered()
+        {
+            Global.Log.TraceIn();
+            bool isRegistered = false;
+            bool answered = ProviderId == DataPassProviderId.Cubic
+                && DataPassCubic.IsRegistered(IXVEVO.Mobile.Devices.Wwan.Instance.GsmIccid, out isRegistered);
+            ProviderProfile providerProfile = IXVEVO.Mobile.Devices.Wwan.Instance.ProviderProfile;
+            if (answered && providerProfile != null)
+            {
+                providerProfile.DataPass = isRegistered
+                    ? providerProfile.DataPass | DataPassFlags.Registered
+                    : providerProfile.DataPass & ~DataPassFlags.Registered;
+            }
+            Global.Log.TraceOut("Returning: {0}, IsRegistered={1}", answered, IsRegistered);
+            return answered;
+        }
+
+        /// <summary>
+        /// Sends an account action to the provider; true when it took it.
+        /// </summary>
+        public bool UpdateAccount(ActionCode actionCode)
+        {
+            return ProviderId == DataPassProviderId.Cubic
+                && DataPassCubic.UpdateAccount(IXVEVO.Mobile.Devices.Wwan.Instance.GsmIccid, actionCode);
+        }
+
+        /// <summary>
+        /// Asks the provider how many bytes the data pass has left; false when no answer came.
+        /// </summary>
+        public bool RefreshBalance(out ulong bytesLeft)
+        {
+            bytesLeft = 0;
+            return ProviderId == DataPassProviderId.Cubic
+                && DataPassCubic.GetDataBalance(IXVEVO.Mobile.Devices.Wwan.Instance.GsmIccid, out bytesLeft);
+        }
+
+        public static bool IsValidActionCode(ActionCode actionCode)
+        {
+            return actionCode != ActionCode.Unknown && Enum.IsDefined(typeof(ActionCode), actionCode);
         }
 
         private static bool HasFlag(DataPassFlags flag)

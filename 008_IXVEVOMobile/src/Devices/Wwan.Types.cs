@@ -39,6 +39,8 @@ namespace IXVEVO.Mobile.Devices
             Gsm = 1,
             Cdma = 2,
             GsmCdma = Gsm | Cdma,
+            // The name the GSM profile dialog uses for a CDMA (1xEV-DO) module.
+            Cdma1XEvdo = Cdma,
             // The names the activation dialog uses for the two radio families.
             WCDMA = Gsm,
             CDMA = Cdma
@@ -60,7 +62,14 @@ namespace IXVEVO.Mobile.Devices
             NetworkSubsetPin,
             ServiceProviderPin,
             CorporatePin,
-            SubsidyLock
+            SubsidyLock,
+            // The names the PIN dialogs use: no PIN, the SIM PIN (PIN1), the operator lock
+            // (network personalisation) and the network subset PIN.
+            NONE = None,
+            SIM = Pin,
+            Sim = Pin,
+            OperatorLock = NetworkPin,
+            NET_SUB = NetworkSubsetPin
         }
 
         /// <summary>
@@ -72,14 +81,37 @@ namespace IXVEVO.Mobile.Devices
             None,
             Enter,
             Unblock,
-            Unknown
+            Unknown,
+            // The names the PIN dialogs use: no PIN to enter (unblocked; protection on or off), the
+            // PIN to enter, the PUK to enter (PIN blocked).
+            PIN_UNBLOCKED = None,
+            Disabled = None,
+            PinNeeded = Enter,
+            PIN_BLOCKED = Enter,
+            Enabled = Enter,
+            Puk = Unblock,
+            BlockedByPin2 = Unblock,
+            BlockedRetryWithPuk = Unblock,
+            PIN_BLOCKED_PERMANENTLY = Unblock
         }
 
         /// <summary>
-        /// Result code of a PIN/PUK operation, as the service reports it.
+        /// Result code of a PIN/PUK operation, as the service reports it: done, a wrong PIN, a wrong
+        /// PUK, or not allowed (changing a PIN whose protection is off).
         /// </summary>
         public enum PinPukResult : uint
         {
+            Ok,
+            IncorrectPin,
+            IncorrectPukOrPin,
+            OPERATION_NOT_ALLOWED,
+            // The names the other PIN dialogs use for the same results.
+            PinOk = Ok,
+            OK = Ok,
+            Success = Ok,
+            INCORRECT_PASSWORD = IncorrectPin,
+            IncorrectCode = IncorrectPin,
+            PukNotSucceeded = IncorrectPukOrPin
         }
 
         /// <summary>
@@ -237,7 +269,10 @@ namespace IXVEVO.Mobile.Devices
             MobileConnectIntroduction,
             MobileConnectReminder,
             UnableToActivateMobileConnect,
-            MobileConnectActivation
+            MobileConnectActivation,
+            // The mobile broadband preferences page's name for the data pass offer its Activate
+            // button shows for a data pass provider.
+            NonDataServiceDataPassService = DataPassShowTeaser
         }
 
         public delegate bool UiPromptHandler(UiPromptType type);
