@@ -78,8 +78,9 @@ namespace CybeVex
         }
 
         /// <summary>
-        /// Hides itself, starts listening for commands and device events (and the automatic choice
-        /// of location, where location profiles are allowed), opens the main window
+        /// Hides itself, starts listening for commands and device events, the data pass sign-up
+        /// reminder (and the automatic choice of location, where location profiles are allowed),
+        /// opens the main window
         /// unless started minimized (or the full application is to show at start), then closes
         /// the splash screen.
         /// </summary>
@@ -92,6 +93,7 @@ namespace CybeVex
             WindowManager.StartMonitoring();
             IXVEVO.Mobile.Devices.WwanManager.Instance.Start();
             IXVEVO.Mobile.Devices.VpnManager.Instance.Start();
+            IXVEVO.Mobile.Account.MobileConnectServiceReminderManager.Instance.Start();
             if (GeneralPolicies.Instance.AllowLocationProfiles)
             {
                 AutomaticLocationSelector.Instance.Start();
@@ -116,6 +118,7 @@ namespace CybeVex
             Global.Log.TraceIn();
             GeneralPreferences.Instance.ShowTrayIcon.PropertyChanged -= new PropertyChangedEventHandler(ShowTrayIcon_PropertyChanged);
             AutomaticLocationSelector.Instance.Stop();
+            IXVEVO.Mobile.Account.MobileConnectServiceReminderManager.Instance.Stop();
             IXVEVO.Mobile.Devices.VpnManager.Instance.Stop();
             IXVEVO.Mobile.Devices.WwanManager.Instance.Stop();
             WindowManager.StopMonitoring();
