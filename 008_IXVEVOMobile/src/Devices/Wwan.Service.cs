@@ -768,8 +768,8 @@ namespace IXVEVO.Mobile.Devices
         }
 
         /// <summary>
-        /// The data pass account as its provider reports it (the bytes left) and its web
-        /// dashboard.
+        /// The data pass account as its provider reports it (the bytes left), its web dashboard
+        /// and its recharge page.
         /// </summary>
         private void UpdateAccountStatus()
         {
@@ -777,6 +777,7 @@ namespace IXVEVO.Mobile.Devices
             AccountHasBalanceLimit = _dataPass.RefreshBalance(out bytesLeft);
             AccountBalanceBytesLeft = bytesLeft;
             AccountWebDashboardUrl = new Uri(IXVEVO.Mobile.Account.DataPass.DefaultDashboardUrl);
+            AccountWebRechargeUrl = new Uri(IXVEVO.Mobile.Account.DataPass.DefaultRechargeUrl);
             AccountHasWebDashboard = true;
         }
 
