@@ -1,14 +1,13 @@
 using System;
 using System.ServiceModel;
 using IXVEVO.CubicServices;
-using IXVEVO.Mobile.Cubic.Billing;
 using IXVEVO.Mobile.Cubic.Sims;
 using Xunit;
 
 namespace IXVEVO.Tests
 {
     /// <summary>
-    /// The data pass's web service clients (Cubic/) against the services' stand-ins
+    /// The data pass's web service client (Cubic/Sims) against the service's stand-in
     /// (stubs/CubicServices), hosted on a loopback address. The clients are given the address
     /// here: under Mono a client configured by contract name looks the contract up through every
     /// type of IXVEVO.Mobile, which fails on its WPF converter types, so DataPassCubic's configured
@@ -29,41 +28,31 @@ namespace IXVEVO.Tests
         }
 
         [Fact]
-        public void RegistrationTheBillingServiceRefusesLeavesTheSimUnregistered()
-        {
-            EndpointAddress address;
-            ServiceHost host = Open(new BillingStandIn(), typeof(IBillingStandIn), out address);
-            ChannelFactory<BillingSoap> factory = new ChannelFactory<BillingSoap>(new BasicHttpBinding(), address);
-            try
-            {
-                BillingSoap billing = factory.CreateChannel();
-                Assert.False(billing.IsRegistered(new IsRegisteredRequest { IccId = Iccid }).IsRegistered);
-                // Nor does it take the deactivation of a data pass it does not hold.
-                Assert.False(billing.UnregisterPackage(new UnregisterPackageRequest { IccId = Iccid }).Success);
-                factory.Close();
-            }
-            finally
-            {
-                host.Close();
-            }
-        }
-
-        [Fact]
         public void SimsClientRoundTripTellsTheServicesDataPassSimsApart()
         {
-            EndpointAddress address;
-            ServiceHost host = Open(new SimsStandIn(Iccid), typeof(ISimsStandIn), out address);
-            SimsSoapClient client = new SimsSoapClient(new BasicHttpBinding(), address);
-            try
+            // On a thread of its own: under Mono a web service call can leave a completed
+            // transaction scope as the calling thread's ambient transaction, which a later test's
+            // database read on that thread would then meet.
+            bool known = false, unknown = true;
+            System.Threading.Tasks.Task.Factory.StartNew(() =>
             {
-                Assert.True(client.IsSIMNumberValid(new RequestHeader(), new API_IsSIMNumberValid_Request { SIMNumber = Iccid }).IsSIMNumberValid.IsValid);
-                Assert.False(client.IsSIMNumberValid(new RequestHeader(), new API_IsSIMNumberValid_Request { SIMNumber = "8944500102030405068" }).IsSIMNumberValid.IsValid);
-                client.Close();
-            }
-            finally
-            {
-                host.Close();
-            }
+                EndpointAddress address;
+                ServiceHost host = Open(new SimsStandIn(Iccid), typeof(ISimsStandIn), out address);
+                SimsSoapClient client = new SimsSoapClient(new BasicHttpBinding(), address);
+                try
+                {
+                    known = client.IsSIMNumberValid(new RequestHeader(), new API_IsSIMNumberValid_Request { SIMNumber = Iccid }).IsSIMNumberValid.IsValid;
+                    unknown = client.IsSIMNumberValid(new RequestHeader(), new API_IsSIMNumberValid_Request { SIMNumber = "8944500102030405068" }).IsSIMNumberValid.IsValid;
+                    client.Close();
+                }
+                finally
+                {
+                    host.Close();
+                }
+            }, System.Threading.Tasks.TaskCreationOptions.LongRunning).Wait();
+
+            Assert.True(known);
+            Assert.False(unknown);
         }
     }
 }

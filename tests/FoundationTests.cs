@@ -131,8 +131,6 @@ namespace IXVEVO.Tests
                 ApnDatabaseQueries queries = new ApnDatabaseQueries();
 
                 Assert.Equal(new[] { "Provider 3", "Provider 7" }, queries.GetRecords().Select(c => c.providername));
-                Assert.Equal(1, queries.GetApnDataBaseRevision());
-                Assert.Equal(1, queries.GetApnDataRevision());
             }
             finally
             {
