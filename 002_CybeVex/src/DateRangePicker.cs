@@ -3,15 +3,9 @@ using System.Windows.Controls;
 namespace CybeVex
 {
     /// <summary>
-    /// The date range above the usage history list: a from and a to date.
+    /// The place of the date range above the usage history list; nothing reads a range from it.
     /// </summary>
     public class DateRangePicker : StackPanel
     {
-        public DateRangePicker()
-        {
-            Orientation = Orientation.Horizontal;
-            Children.Add(new DatePicker());
-            Children.Add(new DatePicker());
-        }
     }
 }
