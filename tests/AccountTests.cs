@@ -19,7 +19,11 @@ namespace IXVEVO.Tests
 
         static ServiceHost Open(object service, Type contract, out EndpointAddress address)
         {
-            Uri uri = new Uri("http://localhost:" + new Random().Next(40000, 60000) + "/" + contract.Name);
+            System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            Uri uri = new Uri("http://localhost:" + port + "/" + contract.Name);
             ServiceHost host = new ServiceHost(service, uri);
             host.AddServiceEndpoint(contract, new BasicHttpBinding(), "");
             host.Open();

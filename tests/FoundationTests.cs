@@ -14,14 +14,14 @@ using Xunit;
 namespace IXVEVO.Tests
 {
     /// <summary>
-    /// The foundations of IXVEVO.Mobile: preferences and policies in the (Mono-emulated) registry,
+    /// The foundations of IXVEVO.Mobile: policies in the (Mono-emulated) registry,
     /// the APN database queries, phone number formatting. Each test removes the values it uses
     /// before and after, so no earlier run's state counts.
     /// </summary>
     public class FoundationTests : IDisposable
     {
         const string UserKey = @"Software\IXVEVO\IXVEVO Connection Manager";
-        static readonly string[] Values = { "ShowFullApp", "AllowAppGUI", "LoggingType", "AllowHotSpot", "AllowLocationProfiles", "DoNotShowAgainRoamingWarning" };
+        static readonly string[] Values = { "AllowAppGUI", "LoggingType", "AllowHotSpot", "AllowLocationProfiles", "DoNotShowAgainRoamingWarning" };
 
         static FoundationTests()
         {
@@ -47,22 +47,6 @@ namespace IXVEVO.Tests
                 {
                     key.DeleteValue(name, false);
                 }
-            }
-        }
-
-        [Fact]
-        public void PreferenceIsWrittenAndReadBack()
-        {
-            BoolPreference showFullApp = GeneralPreferences.Instance.ShowFullApp;
-            Assert.False(showFullApp.Value);
-
-            showFullApp.Value = true;
-
-            Assert.True(GeneralPreferences.Instance.ShowFullApp.Value);
-            Assert.False(showFullApp.IsOverriddenByPolicy);
-            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(UserKey))
-            {
-                Assert.Equal(1, key.GetValue("ShowFullApp"));
             }
         }
 

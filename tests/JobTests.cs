@@ -113,9 +113,7 @@ namespace IXVEVO.Tests
             File.Delete(nap);
             try
             {
-                // On a thread of its own, as the program reads it: under Mono, the web service calls
-                // of AccountTests can leave a completed transaction scope as the ambient
-                // transaction of a thread the tests run on, which the data layer then refuses.
+                // On a thread of its own, as the program reads it.
                 long revision = 0, dataRevision = 0;
                 Task.Factory.StartNew(() =>
                 {

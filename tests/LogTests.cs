@@ -1,5 +1,6 @@
 using System;
-using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using IXVEVO.Mobile.Shared;
 using Xunit;
 
@@ -7,31 +8,36 @@ namespace IXVEVO.Tests
 {
     public class LogTests
     {
-        class Recorder : LogListener
-        {
-            public List<string> Lines = new List<string>();
-            public Recorder(Level logLevel) { level = logLevel; }
-            public override void WriteLine(Level severity, DateTime timeStamp, int threadId, string caller, string value)
-            {
-                Lines.Add(severity + "|" + caller + "|" + value);
-            }
-        }
-
         [Fact]
         public void ListenerTakesEntriesAtOrBelowItsLevel()
         {
-            hpLog log = new hpLog();
-            Recorder information = new Recorder(Level.Information);
-            Recorder error = new Recorder(Level.Error);
-            log.Listeners.Add(information);
-            log.Listeners.Add(error);
+            // LogListenerFile writes below %appdata%\hpqlog.
+            string appData = Path.Combine(Path.GetTempPath(), "log-tests-" + Guid.NewGuid().ToString("N"));
+            string oldAppData = Environment.GetEnvironmentVariable("appdata");
+            Environment.SetEnvironmentVariable("appdata", appData);
+            try
+            {
+                hpLog log = new hpLog();
+                log.Listeners.Add(new LogListenerFile(Level.Information, "Log Tests", "MinLogLevel", "information.log"));
+                log.Listeners.Add(new LogListenerFile(Level.Error, "Log Tests", "MinLogLevel", "error.log"));
 
-            log.Verbose("v {0}", 1);
-            log.Information("i");
-            log.Error("e");
+                log.Verbose("v {0}", 1);
+                log.Information("i");
+                log.Error("e");
 
-            Assert.Equal(new[] { "Verbose|LogTests.ListenerTakesEntriesAtOrBelowItsLevel|v 1", "Information|LogTests.ListenerTakesEntriesAtOrBelowItsLevel|i" }, information.Lines);
-            Assert.Equal(3, error.Lines.Count);
+                string[] information = File.ReadAllLines(Path.Combine(appData, "hpqlog", "information.log"));
+                Assert.Equal(new[] { "Verbose    |LogTests.ListenerTakesEntriesAtOrBelowItsLevel|v 1", "Information|LogTests.ListenerTakesEntriesAtOrBelowItsLevel|i" },
+                    information.Select(line => line.Substring(line.IndexOf('|', line.IndexOf('|') + 1) + 1)));
+                Assert.Equal(3, File.ReadAllLines(Path.Combine(appData, "hpqlog", "error.log")).Length);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("appdata", oldAppData);
+                if (Directory.Exists(appData))
+                {
+                    Directory.Delete(appData, true);
+                }
+            }
         }
     }
 }

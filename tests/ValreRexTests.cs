@@ -5,8 +5,7 @@ using Xunit;
 namespace IXVEVO.Tests
 {
     // Runs the built ValreRex.exe under Mono against the GWControl stand-in (stubs/GWControl), which
-    // ValreRex.exe.config maps the library name to. A process, since the test runner's shadow copy
-    // of the exe has no stand-in beside it.
+    // ValreRex.exe.config maps the library name to: a process of its own, as its users run it.
     public class ValreRexTests
     {
         static int RunValreRex(string failingEntryPoint, out string output)
@@ -19,7 +18,7 @@ namespace IXVEVO.Tests
             using (Process process = Process.Start(start))
             {
                 output = process.StandardOutput.ReadToEnd();
-                process.WaitForExit();
+                Assert.True(process.WaitForExit(60000));
                 return process.ExitCode;
             }
         }

@@ -1,5 +1,7 @@
 using System.Runtime.InteropServices;
 
+// The device service's interfaces and coclasses that the devices call, written from their callers;
+// their GUIDs and dispatch ids are this file's own, not the service's.
 namespace prireLor
 {
 	/// <summary>

@@ -20,6 +20,7 @@ namespace IXVEVO.Mobile.Shared
         Warning=4,
         Error=5,
         Diag=6,
+        // Listener levels that take every entry above.
         Trace3=7,
         Debug=8,
 
