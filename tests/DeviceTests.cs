@@ -163,7 +163,7 @@ namespace IXVEVO.Tests
             Assert.Equal(Strings.CommStatePinRequired, Device.CommStateToString(DeviceState.SimLocked));
             Assert.Equal(Strings.CommStateSimNetworkReject, Device.CommStateToString(DeviceState.ImsiSwitchingFailed));
             Assert.Equal(Strings.ShortCommStateNoSim, Device.DeviceStateToShortString(DeviceState.NoSim));
-            Assert.Equal("Running", Device.CommStateToString(DeviceState.Running));
+            Assert.Equal("Unstable", Device.CommStateToString(DeviceState.Unstable));
         }
 
         [Fact]

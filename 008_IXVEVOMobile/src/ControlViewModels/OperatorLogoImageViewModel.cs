@@ -1,7 +1,7 @@
 namespace IXVEVO.Mobile.ControlViewModels
 {
     /// <summary>
-    /// Image of the mobile broadband operator's logo; hidden while no logo is set.
+    /// Image of the mobile broadband operator's logo.
     /// </summary>
     public class OperatorLogoImageViewModel : ImageViewModel
     {

@@ -1,7 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Threading;
 using System.Windows.Threading;
 using IXVEVO.Mobile.Data;
 using IXVEVO.Mobile.Helper;
@@ -18,6 +16,14 @@ namespace IXVEVO.Mobile.Devices
     /// </summary>
     public partial class Wwan
     {
+        /// <summary>
+        /// The provider of the current profile's data pass.
+        /// </summary>
+        public IXVEVO.Mobile.Account.DataPassProviderId DataPassProviderId
+        {
+            get { return DataPassPrepaid.ProviderId; }
+        }
+
         public static readonly Wwan Instance = new Wwan();
 
         public const string PropertyName_ProviderProfile = "ProviderProfile";

@@ -973,14 +973,6 @@ namespace IXVEVO.Mobile.Devices
             }
         }
 
-        /// <summary>
-        /// The provider of the current profile's data pass.
-        /// </summary>
-        public IXVEVO.Mobile.Account.DataPassProviderId DataPassProviderId
-        {
-            get { return DataPassPrepaid.ProviderId; }
-        }
-
         public bool IsDataPassSupportedOnPlatform
         {
             get { return _isDataPassSupportedOnPlatform; }

@@ -5,9 +5,7 @@ namespace IXVEVO.Mobile.Helper
     /// </summary>
     public enum RegistryRoots : uint
     {
-        HKEY_CLASSES_ROOT = 0x80000000,
         HKEY_CURRENT_USER = 0x80000001,
-        HKEY_LOCAL_MACHINE = 0x80000002,
-        HKEY_USERS = 0x80000003
+        HKEY_LOCAL_MACHINE = 0x80000002
     }
 }

@@ -44,7 +44,6 @@ namespace IXVEVO.Mobile.NamedPipes
             ShowMobileConnectReminder,
             ShowUnableToActivateMobileConnect,
             ShowMobileConnectActivation,
-            StartMobileConnectProcess,
         }
 
         /// <summary>

@@ -20,7 +20,7 @@ namespace IXVEVO.Mobile.ProviderProfiles
         /// The user's custom profiles: one file each, named after the profile, holding its
         /// connection settings.
         /// </summary>
-        public static readonly string FileNamePattern = Environment.ExpandEnvironmentVariables(@"%appdata%\IXVEVO\IXVEVO Connection Manager\Profiles\*.Profile");
+        private static readonly string FileNamePattern = Environment.ExpandEnvironmentVariables(@"%appdata%\IXVEVO\IXVEVO Connection Manager\Profiles\*.Profile");
 
         private ProviderProfile _currentProviderProfile;
 

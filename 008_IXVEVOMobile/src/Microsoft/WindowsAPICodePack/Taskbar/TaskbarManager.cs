@@ -11,9 +11,7 @@ namespace Microsoft.WindowsAPICodePack.Taskbar
     {
         NoProgress = 0,
         Indeterminate = 0x1,
-        Normal = 0x2,
-        Error = 0x4,
-        Paused = 0x8
+        Normal = 0x2
     }
 
     public class TaskbarManager
