@@ -1,5 +1,4 @@
 using System;
-using System.Data.Common;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -92,24 +91,10 @@ namespace IXVEVO.Tests
             File.Delete(nap);
             try
             {
-                Type apnDbSetup = Type.GetType("Installer.DBUpdate.ApnDbSetup, DBUpdate", true);
-                object setup = Activator.CreateInstance(apnDbSetup, true);
-                Assert.True((bool)apnDbSetup.GetMethod("Install").Invoke(setup, null));
-                DbProviderFactory factory = DbProviderFactories.GetFactory("System.Data.SQLite");
-                using (DbConnection connection = factory.CreateConnection())
+                ApnDatabase.Install();
+                foreach (long index in new long[] { 7, 3 })
                 {
-                    connection.ConnectionString = "Data Source=" + nap + ";FailIfMissing=True";
-                    connection.Open();
-                    foreach (long index in new long[] { 7, 3 })
-                    {
-                        using (DbCommand command = connection.CreateCommand())
-                        {
-                            command.CommandText = "INSERT INTO cynotroCarrier (recordindex, providername) VALUES (@index, @name)";
-                            AddParameter(command, "@index", index);
-                            AddParameter(command, "@name", "Provider " + index);
-                            command.ExecuteNonQuery();
-                        }
-                    }
+                    ApnDatabase.Insert("INSERT INTO cynotroCarrier (recordindex, providername) VALUES (@p0, @p1)", index, "Provider " + index);
                 }
 
                 ApnDatabaseQueries queries = new ApnDatabaseQueries();
@@ -120,14 +105,6 @@ namespace IXVEVO.Tests
             {
                 File.Delete(nap);
             }
-        }
-
-        static void AddParameter(DbCommand command, string name, object value)
-        {
-            DbParameter parameter = command.CreateParameter();
-            parameter.ParameterName = name;
-            parameter.Value = value;
-            command.Parameters.Add(parameter);
         }
 
         [Fact]

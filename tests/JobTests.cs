@@ -1,5 +1,4 @@
 using System;
-using System.Data.Common;
 using System.Diagnostics;
 using System.IO;
 using System.Threading.Tasks;
@@ -117,9 +116,8 @@ namespace IXVEVO.Tests
                 long revision = 0, dataRevision = 0;
                 Task.Factory.StartNew(() =>
                 {
-                    Type apnDbSetup = Type.GetType("Installer.DBUpdate.ApnDbSetup, DBUpdate", true);
-                    Assert.True((bool)apnDbSetup.GetMethod("Install").Invoke(Activator.CreateInstance(apnDbSetup, true), null));
-                    AddVersion(nap, 2, 5);
+                    ApnDatabase.Install();
+                    ApnDatabase.Insert("INSERT INTO apndbversion (recordindex, dataversion) VALUES (@p0, @p1)", 2L, 5L);
 
                     ApnDatabaseQueries queries = new ApnDatabaseQueries();
                     revision = queries.GetApnDataBaseRevision();
@@ -132,28 +130,6 @@ namespace IXVEVO.Tests
             finally
             {
                 File.Delete(nap);
-            }
-        }
-
-        static void AddVersion(string nap, long index, long dataVersion)
-        {
-            DbProviderFactory factory = DbProviderFactories.GetFactory("System.Data.SQLite");
-            using (DbConnection connection = factory.CreateConnection())
-            {
-                connection.ConnectionString = "Data Source=" + nap + ";FailIfMissing=True";
-                connection.Open();
-                using (DbCommand command = connection.CreateCommand())
-                {
-                    command.CommandText = "INSERT INTO apndbversion (recordindex, dataversion) VALUES (@index, @data)";
-                    foreach (Tuple<string, long> value in new[] { Tuple.Create("@index", index), Tuple.Create("@data", dataVersion) })
-                    {
-                        DbParameter parameter = command.CreateParameter();
-                        parameter.ParameterName = value.Item1;
-                        parameter.Value = value.Item2;
-                        command.Parameters.Add(parameter);
-                    }
-                    command.ExecuteNonQuery();
-                }
             }
         }
     }
