@@ -19,7 +19,6 @@ namespace IXVEVO.Tests
     /// </summary>
     public class FoundationTests : IDisposable
     {
-        const string UserKey = @"Software\IXVEVO\IXVEVO Connection Manager";
         static readonly string[] Values = { "AllowAppGUI", "LoggingType", "AllowHotSpot", "AllowLocationProfiles", "DoNotShowAgainRoamingWarning" };
 
         static FoundationTests()
@@ -40,19 +39,13 @@ namespace IXVEVO.Tests
 
         static void Clear()
         {
-            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(UserKey))
-            {
-                foreach (string name in Values)
-                {
-                    key.DeleteValue(name, false);
-                }
-            }
+            TestRegistry.DeleteUserValues(Values);
         }
 
         [Fact]
         public void PolicyAbsentKeepsItsDefaultAndASetPolicyIsRead()
         {
-            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(UserKey))
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(TestRegistry.UserKey))
             {
                 key.SetValue("AllowAppGUI", 0, RegistryValueKind.DWord);
                 key.SetValue("LoggingType", "EventLog", RegistryValueKind.String);

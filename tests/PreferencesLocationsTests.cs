@@ -30,7 +30,6 @@ namespace IXVEVO.Tests
     [Collection(nameof(PreferencesLocationsTests))]
     public class PreferencesLocationsTests : IDisposable
     {
-        const string UserKey = @"Software\IXVEVO\IXVEVO Connection Manager";
         static readonly string[] Values = { "ShowTrayIcon", OBRANOPolicies.ActiveLocationName };
 
         static PreferencesLocationsTests()
@@ -70,13 +69,7 @@ namespace IXVEVO.Tests
 
         static void Clear()
         {
-            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(UserKey))
-            {
-                foreach (string name in Values)
-                {
-                    key.DeleteValue(name, false);
-                }
-            }
+            TestRegistry.DeleteUserValues(Values);
         }
 
         [Fact]
@@ -95,7 +88,7 @@ namespace IXVEVO.Tests
             checkBox.IsChecked = true;
 
             Assert.True(GeneralPreferences.Instance.ShowTrayIcon.Value);
-            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(UserKey))
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(TestRegistry.UserKey))
             {
                 Assert.Equal(1, key.GetValue("ShowTrayIcon"));
             }

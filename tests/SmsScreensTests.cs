@@ -18,9 +18,6 @@ namespace IXVEVO.Tests
     [Collection(nameof(PreferencesLocationsTests))]
     public class SmsScreensTests : IDisposable
     {
-        const string UserKey = @"Software\IXVEVO\IXVEVO Connection Manager";
-        const string MachineKey = @"Software\Policies\IXVEVO\IXVEVO Connection Manager";
-
         static SmsScreensTests()
         {
             // The log file goes below %appdata%.
@@ -41,7 +38,7 @@ namespace IXVEVO.Tests
         {
             foreach (RegistryKey root in new[] { Registry.CurrentUser, Registry.LocalMachine })
             {
-                using (RegistryKey key = root.OpenSubKey(root == Registry.CurrentUser ? UserKey : MachineKey, true))
+                using (RegistryKey key = root.OpenSubKey(root == Registry.CurrentUser ? TestRegistry.UserKey : TestRegistry.MachineKey, true))
                 {
                     if (key != null)
                     {
@@ -100,7 +97,7 @@ namespace IXVEVO.Tests
         {
             // the user's choice is the message view, the administrator's the conversation view
             SmsPreferences.Instance.DefaultView = SmsPreferences.DefaultViewType.MessageView;
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(MachineKey))
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(TestRegistry.MachineKey))
             {
                 key.SetValue(SmsPreferences.DefaultViewName, (int)SmsPreferences.DefaultViewType.ConversationView, RegistryValueKind.DWord);
             }
