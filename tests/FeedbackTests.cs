@@ -12,7 +12,9 @@ namespace IXVEVO.Tests
     /// </summary>
     public class FeedbackTests
     {
-        static string Arrange(string frameworkVersion)
+        // Runs the program in its new folder and removes the folder; gives the stand-in's
+        // CustomerFeedback.log, or null where none was written.
+        static string Run(string frameworkVersion, out bool installed, out bool sent)
         {
             string bin = AppDomain.CurrentDomain.BaseDirectory;
             string folder = Path.Combine(Path.GetTempPath(), "FeedbackTests-" + Guid.NewGuid().ToString("N"));
@@ -24,21 +26,19 @@ namespace IXVEVO.Tests
                 File.Copy(Path.Combine(bin, "IXVEVO.SupportFramework.dll"), Path.Combine(folder, "IXVEVO.SupportFramework.dll"));
                 File.WriteAllText(Path.Combine(folder, "SupportFramework.ini"), "Version=" + frameworkVersion + "\nCIP=1\n");
             }
-            return folder;
-        }
-
-        static void Run(string folder, out bool installed, out bool sent)
-        {
             AppDomain domain = AppDomain.CreateDomain("FeedbackTests", null, new AppDomainSetup { ApplicationBase = folder });
             try
             {
                 domain.DoCallBack(SendFeedback);
                 installed = (bool)domain.GetData("installed");
                 sent = (bool)domain.GetData("sent");
+                string log = Path.Combine(folder, "CustomerFeedback.log");
+                return File.Exists(log) ? File.ReadAllText(log) : null;
             }
             finally
             {
                 AppDomain.Unload(domain);
+                Directory.Delete(folder, true);
             }
         }
 
@@ -52,54 +52,29 @@ namespace IXVEVO.Tests
         [Fact]
         public void FrameworkMissingIsNotInstalledAndSendsNothing()
         {
-            string folder = Arrange(null);
-            try
-            {
-                bool installed, sent;
-                Run(folder, out installed, out sent);
-                Assert.False(installed);
-                Assert.False(sent);
-            }
-            finally
-            {
-                Directory.Delete(folder, true);
-            }
+            bool installed, sent;
+            Run(null, out installed, out sent);
+            Assert.False(installed);
+            Assert.False(sent);
         }
 
         [Fact]
         public void FrameworkBelowVersion1_1IsNotInstalledAndGetsNoRequest()
         {
-            string folder = Arrange("1.0.9");
-            try
-            {
-                bool installed, sent;
-                Run(folder, out installed, out sent);
-                Assert.False(installed);
-                Assert.False(sent);
-                Assert.False(File.Exists(Path.Combine(folder, "CustomerFeedback.log")));
-            }
-            finally
-            {
-                Directory.Delete(folder, true);
-            }
+            bool installed, sent;
+            Assert.Null(Run("1.0.9", out installed, out sent));
+            Assert.False(installed);
+            Assert.False(sent);
         }
 
         [Fact]
         public void FrameworkAtVersion1_1GetsTheFeedbackRequest()
         {
-            string folder = Arrange("1.1");
-            try
-            {
-                bool installed, sent;
-                Run(folder, out installed, out sent);
-                Assert.True(installed);
-                Assert.True(sent);
-                Assert.EndsWith("|template=3|name=CybeVex|context=0", File.ReadAllText(Path.Combine(folder, "CustomerFeedback.log")).TrimEnd());
-            }
-            finally
-            {
-                Directory.Delete(folder, true);
-            }
+            bool installed, sent;
+            string log = Run("1.1", out installed, out sent);
+            Assert.True(installed);
+            Assert.True(sent);
+            Assert.EndsWith("|template=3|name=CybeVex|context=0", log.TrimEnd());
         }
     }
 }
