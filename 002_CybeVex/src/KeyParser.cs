@@ -36,7 +36,7 @@ namespace CybeVex
         /// </summary>
         public void ProcessKey(string text)
         {
-            if (String.IsNullOrEmpty(text) || KeyList == null)
+            if (String.IsNullOrEmpty(text))
             {
                 return;
             }
