@@ -33,31 +33,26 @@ namespace IXVEVO.Mobile.Policies
         {
             lock (this)
             {
-                List<PropertyInfo> policies = new List<PropertyInfo>();
-                foreach (PropertyInfo property in GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
-                {
-                    MethodInfo setter = property.GetSetMethod(true);
-                    if (setter != null && !setter.IsPublic)
-                    {
-                        policies.Add(property);
-                    }
-                }
-
                 if (_defaults == null)
                 {
                     _defaults = new Dictionary<PropertyInfo, object>();
-                    foreach (PropertyInfo property in policies)
+                    foreach (PropertyInfo property in GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
                     {
-                        _defaults[property] = property.GetValue(this, null);
+                        MethodInfo setter = property.GetSetMethod(true);
+                        if (setter != null && !setter.IsPublic)
+                        {
+                            _defaults[property] = property.GetValue(this, null);
+                        }
                     }
                 }
 
-                foreach (PropertyInfo property in policies)
+                MethodInfo getProperty = typeof(Policy).GetMethod("GetProperty");
+                foreach (PropertyInfo property in _defaults.Keys)
                 {
                     object value = _defaults[property];
                     try
                     {
-                        MethodInfo get = typeof(Policy).GetMethod("GetProperty").MakeGenericMethod(property.PropertyType);
+                        MethodInfo get = getProperty.MakeGenericMethod(property.PropertyType);
                         object[] args = new object[] { property.Name, value, enPolicyType.e_PT_Machine };
                         get.Invoke(PolicyWatcher.Instance, args);
                         value = args[1];
