@@ -12,8 +12,8 @@ namespace IXVEVO.Mobile
     /// </summary>
     public class Policy
     {
-        private readonly string _machineKeyName;
-        private readonly string _userKeyName;
+        protected readonly string _machineKeyName;
+        protected readonly string _userKeyName;
         private RegistryKey _machineKey;
         private RegistryKey _userKey;
 

@@ -21,8 +21,8 @@ namespace IXVEVO.Mobile.Policies
         private PolicyWatcher()
             : base(Properties.Resources.Policies)
         {
-            _machineWatcher = new RegistryWatcher(RegistryRoots.HKEY_LOCAL_MACHINE, @"Software\Policies\" + Properties.Resources.Policies);
-            _userWatcher = new RegistryWatcher(RegistryRoots.HKEY_CURRENT_USER, @"Software\" + Properties.Resources.Policies);
+            _machineWatcher = new RegistryWatcher(RegistryRoots.HKEY_LOCAL_MACHINE, _machineKeyName);
+            _userWatcher = new RegistryWatcher(RegistryRoots.HKEY_CURRENT_USER, _userKeyName);
             _machineWatcher.RegistryChanged += OnRegistryChanged;
             _userWatcher.RegistryChanged += OnRegistryChanged;
 
