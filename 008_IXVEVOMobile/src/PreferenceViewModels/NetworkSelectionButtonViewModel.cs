@@ -33,7 +33,14 @@ namespace IXVEVO.Mobile.PreferenceViewModels
 
         protected override bool IsEnabledInState(DeviceState state)
         {
-            // The states in which the device offers network selection.
+            return IsNetworkSelectionState(state) && !_manualNetworkSelectionDisabled;
+        }
+
+        /// <summary>
+        /// The states in which the device offers network selection.
+        /// </summary>
+        internal static bool IsNetworkSelectionState(DeviceState state)
+        {
             switch (state)
             {
                 case DeviceState.SimNetworkReject:
@@ -42,7 +49,7 @@ namespace IXVEVO.Mobile.PreferenceViewModels
                 case DeviceState.Searching:
                 case DeviceState.NoService:
                 case DeviceState.Ready:
-                    return !_manualNetworkSelectionDisabled;
+                    return true;
             }
             return false;
         }

@@ -59,20 +59,8 @@ namespace IXVEVO.Mobile.PreferenceViewModels
 
         private void UpdateProperties()
         {
-            bool isEnabled = false;
+            bool isEnabled = NetworkSelectionButtonViewModel.IsNetworkSelectionState(_state);
             string toolTip = null;
-
-            switch (_state)
-            {
-                case DeviceState.SimNetworkReject:
-                case DeviceState.ImsiSwitching:
-                case DeviceState.ImsiSwitchingFailed:
-                case DeviceState.Searching:
-                case DeviceState.NoService:
-                case DeviceState.Ready:
-                    isEnabled = true;
-                    break;
-            }
 
             if (!_allowMbbChangePreferences || !string.IsNullOrEmpty(_mbbProfile))
             {
