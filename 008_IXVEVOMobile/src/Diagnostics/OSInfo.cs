@@ -1,4 +1,5 @@
 using System;
+using IXVEVO.Mobile.Helper;
 using Microsoft.Win32;
 
 namespace IXVEVO.Mobile.Diagnostics
@@ -17,8 +18,7 @@ namespace IXVEVO.Mobile.Diagnostics
 
         public static bool IsWin7OrLater()
         {
-            OperatingSystem os = Environment.OSVersion;
-            return os.Platform == PlatformID.Win32NT && os.Version >= new Version(6, 1);
+            return Environment.OSVersion.Platform == PlatformID.Win32NT && SystemHelper.IsWin7OrLater();
         }
 
         public static bool IsStarterEdition()
