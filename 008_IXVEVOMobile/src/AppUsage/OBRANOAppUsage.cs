@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using IXVEVO.Mobile.Helper;
 using IXVEVO.Mobile.NamedPipes;
 
 namespace IXVEVO.Mobile.AppUsage
@@ -126,7 +127,7 @@ namespace IXVEVO.Mobile.AppUsage
         /// </summary>
         public int SendSessionReport()
         {
-            if (HelpConsulted == AttributeValues.None && ReadF1KeyHelp() != null)
+            if (HelpConsulted == AttributeValues.None && RegistryHelper.ValueExists(Microsoft.Win32.Registry.CurrentUser, _settingsKey, _f1KeyHelpValue))
             {
                 HelpConsulted = AttributeValues.HelpConsultedSetValue;
             }
@@ -173,22 +174,6 @@ namespace IXVEVO.Mobile.AppUsage
             catch (Exception ex)
             {
                 Global.Log.Verbose("Exception " + ex.Message);
-            }
-        }
-
-        private static object ReadF1KeyHelp()
-        {
-            try
-            {
-                using (var key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(_settingsKey))
-                {
-                    return key == null ? null : key.GetValue(_f1KeyHelpValue);
-                }
-            }
-            catch (Exception ex)
-            {
-                Global.Log.Verbose("Exception " + ex.Message);
-                return null;
             }
         }
     }
