@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using IXVEVO.Mobile.Helper;
 
 namespace IXVEVO.Mobile.Devices
 {
@@ -14,7 +15,7 @@ namespace IXVEVO.Mobile.Devices
         {
             get
             {
-                return Wwan.Instance.ProviderName == "Verizon Wireless" && Wwan.Instance.AccountHasExpirationDate;
+                return Wwan.Instance.ProviderName == WwanHelper.Verizon && Wwan.Instance.AccountHasExpirationDate;
             }
         }
 

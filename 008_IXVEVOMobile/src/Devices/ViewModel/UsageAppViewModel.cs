@@ -1,4 +1,5 @@
 using IXVEVO.Mobile.Data;
+using IXVEVO.Mobile.Helper;
 
 namespace IXVEVO.Mobile.Devices.ViewModel
 {
@@ -35,7 +36,7 @@ namespace IXVEVO.Mobile.Devices.ViewModel
         /// </summary>
         public bool IsSupported
         {
-            get { return Wwan.Instance.ProviderName == "Verizon Wireless" && Messaging.Sms.Instance.IsSupported; }
+            get { return Wwan.Instance.ProviderName == WwanHelper.Verizon && Messaging.Sms.Instance.IsSupported; }
         }
 
         /// <summary>
