@@ -80,14 +80,7 @@ namespace IXVEVO.Mobile.Devices
         /// </summary>
         public Device GetDevice(DeviceType deviceType)
         {
-            foreach (Device device in _devices)
-            {
-                if (device.Type == deviceType)
-                {
-                    return device;
-                }
-            }
-            return null;
+            return _devices.Find(device => device.Type == deviceType);
         }
 
         private void DeviceStateChangedHandler(Device device)
@@ -135,15 +128,7 @@ namespace IXVEVO.Mobile.Devices
 
         private void UpdateIsNetworkAvailable()
         {
-            bool available = false;
-            foreach (Device device in _devices)
-            {
-                if (device is IConnection && device.State == DeviceState.Connected)
-                {
-                    available = true;
-                }
-            }
-            IsNetworkAvailable = available;
+            IsNetworkAvailable = _devices.Exists(device => device is IConnection && device.State == DeviceState.Connected);
         }
     }
 }
