@@ -59,13 +59,13 @@ namespace IXVEVO.Mobile.Account
             Global.Log.TraceIn("iccid={0}", StringHelper.NullProxy(iccid));
             isRegistered = false;
             IsRegisteredResponse response = null;
-            bool answered = CallBilling(billing => response = billing.IsRegistered(new IsRegisteredRequest { IccId = iccid }));
-            if (answered && response != null)
+            bool answered = CallBilling(billing => response = billing.IsRegistered(new IsRegisteredRequest { IccId = iccid })) && response != null;
+            if (answered)
             {
                 isRegistered = response.IsRegistered;
             }
-            Global.Log.TraceOut("Returning: {0}, isRegistered={1}", answered && response != null, isRegistered);
-            return answered && response != null;
+            Global.Log.TraceOut("Returning: {0}, isRegistered={1}", answered, isRegistered);
+            return answered;
         }
 
         /// <summary>
