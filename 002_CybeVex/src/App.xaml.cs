@@ -401,13 +401,13 @@ namespace CybeVex
 				// For these names null is returned and the runtime continues with its own
 				// fallback. Resource satellite lookups, for example, go back to the neutral
 				// resources instead of ending the process.
-				if (assemblyNameUpper.Contains("HP.SUPPORTFRAMEWORK") || 
+				if (assemblyNameUpper.Contains("IXVEVO.SUPPORTFRAMEWORK") || 
 					assemblyNameUpper.Contains("HP.PSG.UI.TOOLKIT") ||	// Resolves as HP.PSG.UI.Toolkit.Resources
 					assemblyNameUpper.Contains("MICROSOFT.MSHTML") ||	// Workaround for .NET & IE9 or later issue
-					assemblyNameUpper.Contains("HP.MOBILE.XMLSERIALIZERS") ||
+					assemblyNameUpper.Contains("IXVEVO.MOBILE.XMLSERIALIZERS") ||
 					assemblyNameUpper.Contains("CYBEVEX.RESOURCES") ||
-					assemblyNameUpper.Contains("HP.MOBILE.RESOURCE.RESOURCES") ||
-                    assemblyNameUpper.Contains("HP.MOBILE.RESOURCE"))
+					assemblyNameUpper.Contains("IXVEVO.MOBILE.RESOURCE.RESOURCES") ||
+                    assemblyNameUpper.Contains("IXVEVO.MOBILE.RESOURCE"))
 				{
 					Global.Log.Verbose("Assembly ignored");
 				}

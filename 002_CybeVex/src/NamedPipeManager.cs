@@ -282,8 +282,8 @@ namespace CybeVex
                                             case DeviceType.Wwan:
                                                 if (connectRequest)
                                                 {
-                                                    // Make sure wwan radio is on before trying to connect.
-                                                    if ((state == DeviceState.On) || (state == DeviceState.ConnectError))
+                                                    // Wwan.Connect acts only in Ready (radio on, not connected).
+                                                    if (state == DeviceState.Ready)
                                                     {
                                                         Wwan.Instance.Connect();
                                                     }
@@ -302,9 +302,8 @@ namespace CybeVex
                                             case DeviceType.Wlan:
                                                 if (connectRequest)
                                                 {
-                                                    // Connect is also allowed from ConnectError, so a
-                                                    // failed attempt can be retried.
-                                                    if ((state == DeviceState.On) || (state == DeviceState.ConnectError))
+                                                    // Wlan.Connect acts only in Disconnected.
+                                                    if (state == DeviceState.Disconnected)
                                                     {
                                                         Wlan.Instance.Connect();
                                                     }

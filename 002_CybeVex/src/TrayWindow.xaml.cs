@@ -55,15 +55,12 @@ namespace CybeVex
         }
 
         /// <summary>
-        /// Left click opens the tray's left pop-up, right click its right pop-up.
+        /// Left and right click open the tray's pop-up (RightPopUp, the one with its links' texts
+        /// and bodies).
         /// </summary>
         void notifyIcon_MouseClick(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            if (e.Button == MouseButtons.Left)
-            {
-                WindowManager.OpenLeftPopUp();
-            }
-            else if (e.Button == MouseButtons.Right)
+            if (e.Button == MouseButtons.Left || e.Button == MouseButtons.Right)
             {
                 WindowManager.OpenRightPopUp();
             }

@@ -69,7 +69,8 @@ namespace IXVEVO.Mobile.JumpLists
                     {
                         case DeviceType.Wwan:
                         case DeviceType.Wlan:
-                            if (state == DeviceState.On || state == DeviceState.ConnectError)
+                            // the states in which Wwan.Connect and Wlan.Connect act
+                            if (state == (device.Type == DeviceType.Wwan ? DeviceState.Ready : DeviceState.Disconnected))
                             {
                                 jumpList.JumpItems.Add(Task(Strings.JumpListConnectDevice, device, NamedPipe.Command.Connect, device.Type));
                             }
