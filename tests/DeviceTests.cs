@@ -108,6 +108,20 @@ namespace IXVEVO.Tests
         }
 
         [Fact]
+        public void PoweredOffIsAStateOfItsOwnAndPoweredOnIsReady()
+        {
+            // The retry dialog's power cycle: off, wait, on (the state ConnectWithoutConfirm needs).
+            var modem = new TestRadio(DeviceType.Wwan);
+
+            modem.Report(DeviceState.PoweredOff);
+
+            Assert.False(modem.Power);
+            Assert.True(modem.IsPowerEnabled);
+            Assert.NotEqual(DeviceState.Off, DeviceState.PoweredOff);
+            Assert.Equal(DeviceState.Ready, DeviceState.PoweredOn);
+        }
+
+        [Fact]
         public void PowerToggleCommandTogglesTheDevice()
         {
             var radio = new TestRadio(DeviceType.Bluetooth);

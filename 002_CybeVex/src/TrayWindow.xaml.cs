@@ -75,8 +75,8 @@ namespace CybeVex
         }
 
         /// <summary>
-        /// Hides itself, starts listening for commands and device events, the data pass sign-up
-        /// reminder (and the automatic choice of location, where location profiles are allowed),
+        /// Hides itself, starts listening for commands and device events, the hotspot and airplane
+        /// mode managers, the data pass sign-up reminder (and the automatic choice of location, where location profiles are allowed),
         /// opens the main window
         /// unless started minimized (or the full application is to show at start), then closes
         /// the splash screen.
@@ -90,6 +90,8 @@ namespace CybeVex
             WindowManager.StartMonitoring();
             IXVEVO.Mobile.Devices.WwanManager.Instance.Start();
             IXVEVO.Mobile.Devices.VpnManager.Instance.Start();
+            IXVEVO.Mobile.Devices.HotSpotManager.Instance.Start();
+            IXVEVO.Mobile.AirplaneMode.AirplaneModeManager.Instance.Start();
             IXVEVO.Mobile.Account.MobileConnectServiceReminderManager.Instance.Start();
             if (GeneralPolicies.Instance.AllowLocationProfiles)
             {
@@ -116,6 +118,9 @@ namespace CybeVex
             GeneralPreferences.Instance.ShowTrayIcon.PropertyChanged -= new PropertyChangedEventHandler(ShowTrayIcon_PropertyChanged);
             AutomaticLocationSelector.Instance.Stop();
             IXVEVO.Mobile.Account.MobileConnectServiceReminderManager.Instance.Stop();
+            IXVEVO.Mobile.AirplaneMode.AirplaneModeManager.Instance.Stop();
+            IXVEVO.Mobile.Devices.HotSpotManager.Instance.Stop();
+            IXVEVO.Mobile.Devices.HotSpot.Instance.ExerciseShutdownStopHotSpotOptions();
             IXVEVO.Mobile.Devices.VpnManager.Instance.Stop();
             IXVEVO.Mobile.Devices.WwanManager.Instance.Stop();
             WindowManager.StopMonitoring();

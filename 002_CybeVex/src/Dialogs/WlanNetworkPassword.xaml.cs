@@ -289,6 +289,7 @@ public partial class WlanNetworkPassword
             case DeviceState.Off:
             case DeviceState.UnsupportedNotPlugged:
             case DeviceState.SoftwareBlocked:
+            case DeviceState.PoweredOff:
             case DeviceState.Disconnecting:
             case DeviceState.AcquiringAddressFailed:
             case DeviceState.AcquiringAddressRetrying:

@@ -74,11 +74,12 @@ namespace IXVEVO.Mobile.Devices
         Started,
         Stopping,
         Stopped,
+        PoweredOff,     // the service's report that the modem was powered off
 
-        // Other names of the states above, as some callers read them.
-        PoweredOn = On,
-        PoweredOff = Off,
-        PowerOff = Off,
+        // Other names of the states above, as some callers read them. PoweredOn is the state in
+        // which Wwan.ConnectWithoutConfirm connects.
+        PoweredOn = Ready,
+        PowerOff = PoweredOff,
         IsConnecting = Connecting,
         IsConnected = Connected,
         Running = Connected,

@@ -185,6 +185,7 @@ namespace IXVEVO.Mobile.Devices
                     }
 
                 case DeviceState.Off:
+                case DeviceState.PoweredOff:
                     {
                         isPowerEnabled = true;
                         power = false;
