@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 
 namespace IXVEVO.Mobile.Messaging
@@ -8,7 +9,7 @@ namespace IXVEVO.Mobile.Messaging
     /// Reads the contacts of the Outlook profile through Outlook's automation object, bound late so
     /// that no Outlook assembly is needed: Outlook.Application, its MAPI namespace, the default
     /// contacts folder, then the folder's items one at a time. A failing call reaches the caller as
-    /// a COMException, or as a TargetInvocationException that holds it.
+    /// a COMException.
     /// </summary>
     public class OutlookWrapper
     {
@@ -69,7 +70,16 @@ namespace IXVEVO.Mobile.Messaging
 
         private static object Call(object target, string member, BindingFlags kind, params object[] args)
         {
-            return target.GetType().InvokeMember(member, kind, null, target, args);
+            try
+            {
+                return target.GetType().InvokeMember(member, kind, null, target, args);
+            }
+            catch (TargetInvocationException e) when (e.InnerException is COMException)
+            {
+                // Handed on as the COMException that the callers catch.
+                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                throw;
+            }
         }
     }
 }

@@ -239,7 +239,7 @@ namespace IXVEVO.Mobile.Messaging
         #region Operations
         /// <summary>
         /// Files the message in the Outbox under the recipient's address and hands it to the
-        /// service to send. False when the database is unavailable or the address is neither a
+        /// service to send; the lists are told of it unless it is the account usage request. False when the database is unavailable or the address is neither a
         /// phone number nor an email address.
         /// </summary>
         public bool SendMessage(string address, string text)
@@ -270,7 +270,10 @@ namespace IXVEVO.Mobile.Messaging
                 return Database.SaveChanges();
             });
 
-            MessageAdded(smsRecord);
+            if (!UsageAppViewModel.Instance.IsAccountUsageMessage(smsRecord))
+            {
+                MessageAdded(smsRecord);
+            }
             Wwan.Instance.NotifyServiceAboutNewSmsInOutbox((uint)smsRecord.recordindex);
             return true;
         }
@@ -383,8 +386,9 @@ namespace IXVEVO.Mobile.Messaging
                 throw new SMSException("IXVEVO.Mobile.Messaging: The SMS database could not be reset", ex);
             }
 
+            // DBUpdate sets one bit per database; 16 is the SMS database's reset failure.
             Open();
-            if (exitCode != 0 || Database == null)
+            if ((exitCode & 16) != 0 || Database == null)
             {
                 throw new SMSException("IXVEVO.Mobile.Messaging: The SMS database could not be reset (" + exitCode + ")", null);
             }
