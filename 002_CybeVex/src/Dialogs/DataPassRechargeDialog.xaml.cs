@@ -283,10 +283,13 @@ namespace CybeVex.Dialogs
             Global.Log.TraceIn();
 
             // The recharge page is opened asynchronously so the dialog can close straight away
-            // without waiting for the browser.
+            // without waiting for the browser; none is opened when the policy store holds none.
             ProcessHelper.UiThreadBeginInvoke(delegate()
             {
-                System.Windows.Forms.Help.ShowHelp(null, Wwan.Instance.AccountWebRechargeUrl.AbsoluteUri);
+                if (Wwan.Instance.AccountWebRechargeUrl != null)
+                {
+                    System.Windows.Forms.Help.ShowHelp(null, Wwan.Instance.AccountWebRechargeUrl.AbsoluteUri);
+                }
             });
 
             this.Close();

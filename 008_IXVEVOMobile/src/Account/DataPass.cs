@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using IXVEVO.Mobile.ProviderProfiles;
+using IXVEVO.Mobile.Shared;
 
 namespace IXVEVO.Mobile.Account
 {
@@ -12,9 +13,21 @@ namespace IXVEVO.Mobile.Account
     {
         public delegate void AlertEventHandler(Object sender, DataPassPeregrine.AlertCode alertCode);
 
-        public const string DefaultRechargeUrl  = "https://datapass.carrier.example/recharge";
-        public const string DefaultDashboardUrl = "https://datapass.carrier.example/dashboard";
-        public const string DefaultPingUrl      = "https://datapass.carrier.example/ping";
+        /// <summary>
+        /// The data pass pages, as the policy store keeps them under OBRANOPolicies' names; null
+        /// when none is set.
+        /// </summary>
+        public static string DefaultRechargeUrl  { get { return PolicyValue(OBRANOPolicies.AccountWebRechargeUrlName); } }
+        public static string DefaultDashboardUrl { get { return PolicyValue(OBRANOPolicies.AccountWebDashboardUrlName); } }
+        public static string DefaultPingUrl      { get { return PolicyValue(OBRANOPolicies.AccountWebPingUrlName); } }
+
+        private static string PolicyValue(string policyName)
+        {
+            string value = null;
+            enPolicyType policyType = enPolicyType.e_PT_Machine;
+            IXVEVO.Mobile.Policies.PolicyWatcher.Instance.GetProperty(policyName, ref value, ref policyType);
+            return string.IsNullOrEmpty(value) ? null : value;
+        }
 
         /// <summary>
         /// Values the service needs to finish provisioning a data pass account.

@@ -15,11 +15,6 @@ namespace IXVEVO.Mobile.Account
     public static class DataPassCubic
     {
         /// <summary>
-        /// The page where a data pass SIM signs up; {0} is its ICCID.
-        /// </summary>
-        const string SignupUrlFormat = "https://datapass.carrier.example/signup?iccid={0}";
-
-        /// <summary>
         /// True when the Sims service knows the ICCID as one of its SIMs. No ICCID, or no answer,
         /// is false.
         /// </summary>
@@ -109,9 +104,15 @@ namespace IXVEVO.Mobile.Account
             return answered;
         }
 
+        /// <summary>
+        /// A data pass SIM signs up on the account's dashboard page (DataPass.DefaultDashboardUrl,
+        /// from the policy store), for its ICCID; none without either.
+        /// </summary>
         public static Uri GetSignupUrl(string iccid)
         {
-            return string.IsNullOrEmpty(iccid) ? null : new Uri(string.Format(SignupUrlFormat, Uri.EscapeDataString(iccid)));
+            Uri dashboard;
+            return !string.IsNullOrEmpty(iccid) && Uri.TryCreate(DataPass.DefaultDashboardUrl, UriKind.Absolute, out dashboard)
+                ? new UriBuilder(dashboard) { Query = "iccid=" + Uri.EscapeDataString(iccid) }.Uri : null;
         }
 
         /// <summary>

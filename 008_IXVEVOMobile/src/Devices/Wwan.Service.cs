@@ -774,17 +774,23 @@ namespace IXVEVO.Mobile.Devices
         }
 
         /// <summary>
-        /// The data pass account as its provider reports it (the bytes left), its web dashboard
-        /// and its recharge page.
+        /// The data pass account as its provider reports it (the bytes left; none left on a
+        /// limited balance prompts a recharge), its web dashboard and its recharge page (as the
+        /// policy store keeps them; none when not set).
         /// </summary>
         private void UpdateAccountStatus()
         {
             ulong bytesLeft;
+            Uri url;
             AccountHasBalanceLimit = _dataPass.RefreshBalance(out bytesLeft);
             AccountBalanceBytesLeft = bytesLeft;
-            AccountWebDashboardUrl = new Uri(IXVEVO.Mobile.Account.DataPass.DefaultDashboardUrl);
-            AccountWebRechargeUrl = new Uri(IXVEVO.Mobile.Account.DataPass.DefaultRechargeUrl);
-            AccountHasWebDashboard = true;
+            AccountWebDashboardUrl = Uri.TryCreate(IXVEVO.Mobile.Account.DataPass.DefaultDashboardUrl, UriKind.Absolute, out url) ? url : null;
+            AccountWebRechargeUrl = Uri.TryCreate(IXVEVO.Mobile.Account.DataPass.DefaultRechargeUrl, UriKind.Absolute, out url) ? url : null;
+            AccountHasWebDashboard = AccountWebDashboardUrl != null;
+            if (AccountHasBalanceLimit && bytesLeft == 0)
+            {
+                FireUiPrompt(UiPromptType.DataPassDataUsageZero);
+            }
         }
 
         /// <summary>

@@ -7,7 +7,8 @@ namespace IXVEVO.Mobile.Policies
 
     /// <summary>
     /// Singleton holding the VPN policies, refreshed on each registry change. Both values start out
-    /// true, so VPN is allowed and also enforced until policies have been read.
+    /// true, so VPN is allowed and also enforced until policies have been read; once read, an
+    /// absent AllowVPN allows and an absent EnforceVPN does not enforce.
     /// </summary>
     public class VpnPolicies : PoliciesBase
     {
@@ -19,6 +20,9 @@ namespace IXVEVO.Mobile.Policies
 
         private VpnPolicies()
         {
+            // Policies are read now: an absent EnforceVPN is not enforced (RefreshPolicies gives
+            // an absent policy the value it finds at the first read).
+            _enforceVPN = false;
             RefreshPolicies();
             PolicyWatcher.Instance.RegistryChanged += RefreshPolicies;
 
