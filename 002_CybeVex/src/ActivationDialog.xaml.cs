@@ -174,6 +174,8 @@ namespace CybeVex
             textBlockManual.Text = _isSprint ? Strings.ActivationDialogTextBlockSprintManual :
                 Strings.ActivationDialogTextBlockVerizonManual;
 
+            textBlockActivateByPhone.Text = Strings.ActivationDialogTextBlockActivateByPhone;
+
             Global.Log.TraceOut();
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows;
 
 
@@ -6,6 +7,7 @@ using System.Windows;
 using hpUIFramework;
 using System.Windows.Controls;
 using IXVEVO.Mobile;
+using IXVEVO.Mobile.Data;
 
 using IXVEVO.Mobile.Resource.Properties;
 using IXVEVO.Mobile.Helper;
@@ -29,7 +31,21 @@ namespace CybeVex
 
         private void StyleWindow_Loaded(object sender, RoutedEventArgs e)
         {
+            UpdateTotals();
+        }
 
+        /// <summary>
+        /// Fills the totals row with the sums over the sessions the list shows, in the list's own
+        /// units (seconds and bytes); the roaming total is the data of the roaming sessions.
+        /// </summary>
+        private void UpdateTotals()
+        {
+            var sessions = listViewUsageList.Items.Cast<cynotroSessionLog>().ToList();
+            LabelTotalDuration.Content = sessions.Sum(s => s.durationsecs);
+            LabelTotalDataSent.Content = sessions.Sum(s => s.datasentbytes);
+            LabelTotalDataReceived.Content = sessions.Sum(s => s.datareceivedbytes);
+            LabelTotalRoamingData.Content = sessions.Where(s => s.roaming > 0).Sum(s => s.datatotalbytes);
+            LabelGrandTotalData.Content = sessions.Sum(s => s.datatotalbytes);
         }
 
 

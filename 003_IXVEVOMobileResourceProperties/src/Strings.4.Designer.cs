@@ -42,6 +42,12 @@ namespace IXVEVO.Mobile.Resource.Properties
             }
         }
         
+        public static string LinkError {
+            get {
+                return ResourceManager.GetString("LinkError", resourceCulture);
+            }
+        }
+        
         public static string LinkFeedback {
             get {
                 return ResourceManager.GetString("LinkFeedback", resourceCulture);
@@ -669,6 +675,42 @@ namespace IXVEVO.Mobile.Resource.Properties
         public static string ManualIPValidationFailure {
             get {
                 return ResourceManager.GetString("ManualIPValidationFailure", resourceCulture);
+            }
+        }
+        
+        public static string MessageEditor_AddressBook_ChooseAddressBook {
+            get {
+                return ResourceManager.GetString("MessageEditor_AddressBook_ChooseAddressBook", resourceCulture);
+            }
+        }
+        
+        public static string MessageEditor_AddressBook_Email {
+            get {
+                return ResourceManager.GetString("MessageEditor_AddressBook_Email", resourceCulture);
+            }
+        }
+        
+        public static string MessageEditor_AddressBook_Name {
+            get {
+                return ResourceManager.GetString("MessageEditor_AddressBook_Name", resourceCulture);
+            }
+        }
+        
+        public static string MessageEditor_AddressBook_Phone {
+            get {
+                return ResourceManager.GetString("MessageEditor_AddressBook_Phone", resourceCulture);
+            }
+        }
+        
+        public static string MessageEditor_AddressBook_Search {
+            get {
+                return ResourceManager.GetString("MessageEditor_AddressBook_Search", resourceCulture);
+            }
+        }
+        
+        public static string MessageEditor_AddressBook_To {
+            get {
+                return ResourceManager.GetString("MessageEditor_AddressBook_To", resourceCulture);
             }
         }
         

@@ -1512,6 +1512,15 @@ namespace IXVEVO.Mobile.Resource.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Speak.
+        /// </summary>
+        public static string SmsSpeakButton {
+            get {
+                return ResourceManager.GetString("SmsSpeakButton", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Speak the Selected Message Using Screen Reader.
         /// </summary>
         public static string SmsSpeakMessageToolTip {
