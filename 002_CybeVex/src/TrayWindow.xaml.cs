@@ -76,8 +76,8 @@ namespace CybeVex
 
         /// <summary>
         /// Hides itself, starts listening for commands and device events, the hotspot and airplane
-        /// mode managers, the data pass sign-up reminder (and the automatic choice of location, where location profiles are allowed),
-        /// opens the main window
+        /// mode managers, the data pass sign-up reminder (and the automatic choice of location,
+        /// where location profiles are allowed), opens the main window
         /// unless started minimized (or the full application is to show at start), then closes
         /// the splash screen.
         /// </summary>

@@ -239,8 +239,9 @@ namespace IXVEVO.Mobile.Messaging
         #region Operations
         /// <summary>
         /// Files the message in the Outbox under the recipient's address and hands it to the
-        /// service to send; the lists are told of it unless it is the account usage request. False when the database is unavailable or the address is neither a
-        /// phone number nor an email address.
+        /// service to send; the lists are told of it unless it is the account usage request. False
+        /// when the database is unavailable or the address is neither a phone number nor an email
+        /// address.
         /// </summary>
         public bool SendMessage(string address, string text)
         {
