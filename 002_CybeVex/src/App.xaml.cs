@@ -401,7 +401,8 @@ namespace CybeVex
 				// For these names null is returned and the runtime continues with its own
 				// fallback. Resource satellite lookups, for example, go back to the neutral
 				// resources instead of ending the process.
-				if (assemblyNameUpper.Contains("IXVEVO.SUPPORTFRAMEWORK") || 
+				if (assemblyNameUpper.Contains("HP.SUPPORTFRAMEWORK") || 
+					assemblyNameUpper.Contains("IXVEVO.SUPPORTFRAMEWORK") ||
 					assemblyNameUpper.Contains("HP.PSG.UI.TOOLKIT") ||	// Resolves as HP.PSG.UI.Toolkit.Resources
 					assemblyNameUpper.Contains("MICROSOFT.MSHTML") ||	// Workaround for .NET & IE9 or later issue
 					assemblyNameUpper.Contains("IXVEVO.MOBILE.XMLSERIALIZERS") ||
