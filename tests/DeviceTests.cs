@@ -108,17 +108,21 @@ namespace IXVEVO.Tests
         }
 
         [Fact]
-        public void PoweredOffIsAStateOfItsOwnAndPoweredOnIsReady()
+        public void PoweredOffIsHandledAsOff()
         {
-            // The retry dialog's power cycle: off, wait, on (the state ConnectWithoutConfirm needs).
+            // The service's report that the modem was powered off: shown as Off, power switch
+            // usable, and powering on to Ready connects again where auto connect is chosen.
             var modem = new TestRadio(DeviceType.Wwan);
+            var autoConnect = new WwanAutoConnect();
+            autoConnect.ShouldAutoConnect(DeviceState.Ready, true);
 
             modem.Report(DeviceState.PoweredOff);
 
             Assert.False(modem.Power);
             Assert.True(modem.IsPowerEnabled);
-            Assert.NotEqual(DeviceState.Off, DeviceState.PoweredOff);
-            Assert.Equal(DeviceState.Ready, DeviceState.PoweredOn);
+            Assert.Equal(Strings.CommStateOff, modem.StateDescription);
+            Assert.False(autoConnect.ShouldAutoConnect(DeviceState.PoweredOff, true));
+            Assert.True(autoConnect.ShouldAutoConnect(DeviceState.Ready, true));
         }
 
         [Fact]

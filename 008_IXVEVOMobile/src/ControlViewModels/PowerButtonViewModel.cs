@@ -72,7 +72,8 @@ namespace IXVEVO.Mobile.ControlViewModels
 
                 // The adapter is turned off.
                 case DeviceState.Off:
-                    // Off is the only state shown off and still clickable.
+                case DeviceState.PoweredOff:
+                    // Off and PoweredOff are the only states shown off and still clickable.
                     isEnabled = true;
                     power = false;
                     break;

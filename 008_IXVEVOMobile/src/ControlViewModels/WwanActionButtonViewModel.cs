@@ -313,6 +313,7 @@ namespace IXVEVO.Mobile.ControlViewModels
                 case DeviceState.DisabledByBIOS:
                 case DeviceState.DisabledByWirelessButton:
                 case DeviceState.Off:
+                case DeviceState.PoweredOff:
                 case DeviceState.On:
                 case DeviceState.DisabledBySimCardAccess:
                 case DeviceState.DisabledByDeviceManager: 

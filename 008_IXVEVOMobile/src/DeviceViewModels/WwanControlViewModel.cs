@@ -318,6 +318,7 @@ namespace IXVEVO.Mobile.DeviceViewModels
                     break;
 
                 case DeviceState.Off:
+                case DeviceState.PoweredOff:
                     Devices.Wwan.Instance.PowerOn();
                     break;
 

@@ -129,6 +129,7 @@ namespace IXVEVO.Mobile.Devices
                     _retVal = Resource.CommStateDisabledByWirelessButton;
                     break;
                 case DeviceState.Off:
+                case DeviceState.PoweredOff:
                     _retVal = Resource.CommStateOff;
                     break;
                 case DeviceState.On:
@@ -293,6 +294,7 @@ namespace IXVEVO.Mobile.Devices
                     _retVal = Resource.ShortCommStateDisabledByWirelessButton;
                     break;
                 case DeviceState.Off:
+                case DeviceState.PoweredOff:
                     _retVal = Resource.ShortCommStateOff;
                     break;
                 case DeviceState.On:

@@ -1220,6 +1220,7 @@ namespace IXVEVO.Mobile.Devices
                 case DeviceState.DisabledByBIOS:
                 case DeviceState.DisabledByWirelessButton:
                 case DeviceState.Off:
+                case DeviceState.PoweredOff:
                 case DeviceState.DisabledBySimCardAccess:
                 case DeviceState.DisabledByDeviceManager:
                 case DeviceState.PoweringOff:

@@ -366,6 +366,7 @@ namespace IXVEVO.Mobile.Devices
                 case DeviceState.DisabledByBIOS:
                 case DeviceState.DisabledByWirelessButton:
                 case DeviceState.Off:
+                case DeviceState.PoweredOff:
                 case DeviceState.On:
                 case DeviceState.DisabledBySimCardAccess:
                 case DeviceState.DisabledByDeviceManager:
@@ -656,6 +657,7 @@ namespace IXVEVO.Mobile.Devices
                 case DeviceState.DisabledByBIOS:
                 case DeviceState.DisabledByWirelessButton:
                 case DeviceState.Off:
+                case DeviceState.PoweredOff:
                 case DeviceState.On:
                 case DeviceState.DisabledBySimCardAccess:
                 case DeviceState.DisabledByDeviceManager:

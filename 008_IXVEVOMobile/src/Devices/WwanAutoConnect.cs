@@ -37,6 +37,7 @@ namespace IXVEVO.Mobile.Devices
                     case DeviceState.DisabledByBIOS:
                     case DeviceState.DisabledByWirelessButton:
                     case DeviceState.Off:
+                    case DeviceState.PoweredOff:
                     case DeviceState.PoweringOn:
                     case DeviceState.SimLocked:
                     case DeviceState.DisabledBySimCardAccess:

@@ -244,6 +244,7 @@ namespace IXVEVO.Mobile.Devices
                 case DeviceState.DisabledBySimCardAccess:
                 case DeviceState.PoweringOn:
                 case DeviceState.Off:
+                case DeviceState.PoweredOff:
                     {
                         isPowerOff = true;
                         break;

@@ -82,6 +82,7 @@ namespace IXVEVO.Mobile.Diagnostics
                     isEnabledToolTip = Strings.DiagsTestWarningsMobileBroadbandDeviceNotPresent;
                     break;
                 case DeviceState.Off:
+                case DeviceState.PoweredOff:
                     isEnabled = false;
                     isEnabledToolTip = AddNewLineToTooltip(isEnabledToolTip,Strings.DiagsTestWarningsMobileBroadbandDeviceMustHavePower);
                     break;

@@ -672,6 +672,7 @@ namespace IXVEVO.Mobile.Helper
                 case DeviceState.DisabledByBIOS:
                 case DeviceState.DisabledByWirelessButton:
                 case DeviceState.Off:
+                case DeviceState.PoweredOff:
                 case DeviceState.DisabledBySimCardAccess:
                 case DeviceState.DisabledByDeviceManager:
                 case DeviceState.DisabledByMobilityCenter:
