@@ -375,7 +375,7 @@ namespace CybeVex
                 case Wwan.UiPromptType.LaunchUsageApp:
                     if (IXVEVO.Mobile.Devices.ViewModel.UsageAppViewModel.Instance.IsSupported)
                     {
-                        IXVEVO.Mobile.Devices.ViewModel.UsageAppViewModel.Instance.Launch();
+                        ShowAccountUsageDialog();
                     }
                     break;
 

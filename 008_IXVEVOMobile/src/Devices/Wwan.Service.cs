@@ -735,8 +735,9 @@ namespace IXVEVO.Mobile.Devices
         }
 
         /// <summary>
-        /// The prompt a newly entered state calls for: the post-connect notice, the PIN entry, or
-        /// the profile choice when no configuration is set.
+        /// The prompt a newly entered state calls for: the post-connect notice (and the usage
+        /// application where the preference asks for it), the PIN entry, or the profile choice
+        /// when no configuration is set.
         /// </summary>
         private void FireUiPromptOnState(DeviceState state)
         {
@@ -744,6 +745,10 @@ namespace IXVEVO.Mobile.Devices
             {
                 case DeviceState.Connected:
                     FireUiPrompt(UiPromptType.PostConnect);
+                    if (IXVEVO.Mobile.Preferences.MobileBroadbandPreferences.Instance.LaunchUsageAppOnConnect.Value)
+                    {
+                        FireUiPrompt(UiPromptType.LaunchUsageApp);
+                    }
                     break;
                 case DeviceState.PinRequired:
                 case DeviceState.SimLocked:

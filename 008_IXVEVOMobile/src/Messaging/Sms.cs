@@ -424,12 +424,12 @@ namespace IXVEVO.Mobile.Messaging
 
         /// <summary>
         /// The service is done with a message from the Outbox: sent when it filed it under Sent
-        /// Items, failed otherwise.
+        /// Items, failed otherwise. The account usage request is kept out, as it is from the lists.
         /// </summary>
         private void wwan_SmsSendEvent(uint recordIndex)
         {
             SmsRecord smsRecord = Find(recordIndex);
-            if (smsRecord != null)
+            if (smsRecord != null && !UsageAppViewModel.Instance.IsAccountUsageMessage(smsRecord))
             {
                 if (smsRecord.folder == (long)FolderType.SentItems)
                 {

@@ -6,22 +6,20 @@ namespace IXVEVO.Mobile.Policies
 {
 
     /// <summary>
-    /// Singleton holding the VPN policies, refreshed on each registry change. Both values start out
-    /// true, so VPN is allowed and also enforced until policies have been read; once read, an
-    /// absent AllowVPN allows and an absent EnforceVPN does not enforce.
+    /// Singleton holding the VPN policies, refreshed on each registry change. At the first read
+    /// an absent AllowVPN allows and an absent EnforceVPN does not enforce.
     /// </summary>
     public class VpnPolicies : PoliciesBase
     {
         private bool _allowVPN  = true;
         /// <summary>
-        /// Starts as true, not false: with no policy read yet, VPN counts as enforced.
+        /// The constructor sets it to false before the first read, so an absent policy does not enforce.
         /// </summary>
         private bool _enforceVPN = true;
 
         private VpnPolicies()
         {
-            // Policies are read now: an absent EnforceVPN is not enforced (RefreshPolicies gives
-            // an absent policy the value it finds at the first read).
+            // RefreshPolicies keeps the value it finds for an absent policy.
             _enforceVPN = false;
             RefreshPolicies();
             PolicyWatcher.Instance.RegistryChanged += RefreshPolicies;

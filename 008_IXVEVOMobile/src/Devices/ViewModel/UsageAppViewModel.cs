@@ -17,11 +17,6 @@ namespace IXVEVO.Mobile.Devices.ViewModel
         /// </summary>
         private const string AccountUsageNumber = "900080004008";
 
-        /// <summary>
-        /// The request text the account usage dialog sends.
-        /// </summary>
-        private const string AccountUsageRequest = "POUND_DATA";
-
         private UsageAppViewModel()
         {
         }
@@ -37,14 +32,6 @@ namespace IXVEVO.Mobile.Devices.ViewModel
         public bool IsSupported
         {
             get { return Wwan.Instance.ProviderName == WwanHelper.Verizon && Messaging.Sms.Instance.IsSupported; }
-        }
-
-        /// <summary>
-        /// Sends the usage request; the answer comes back as an account usage message.
-        /// </summary>
-        public bool Launch()
-        {
-            return Messaging.Sms.Instance.SendMessage(AccountUsageNumber, AccountUsageRequest);
         }
     }
 }
