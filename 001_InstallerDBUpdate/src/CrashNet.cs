@@ -62,8 +62,8 @@ namespace Installer.DBUpdate
 
             }
 
-            // finally if the assembly was not found, show a message and close the app
-            if (assembly == null)
+            // finally if a non-resource assembly was not found, show a message and close the app
+            if (assembly == null && !assemblyName.EndsWith(".resources", StringComparison.OrdinalIgnoreCase))
             {
                 // generic error message; if the assembly isn't found it'll likely be the case that the config file
                 // isn't being accessed properly i.e. set to not copy always in the output directory
