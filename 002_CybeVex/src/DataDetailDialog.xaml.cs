@@ -537,6 +537,14 @@ namespace CybeVex
             {
                 isUnchanged = (bEVDOCCC == (globalInfo.EVDOCCC == "1"));
             }
+            if (isUnchanged)
+            {
+                isUnchanged = (comboBoxMobileIPBehavior.SelectedIndex == -1) || (comboBoxMobileIPBehavior.SelectedIndex.ToString() == globalInfo.MobileIpMIM);
+            }
+            if (isUnchanged)
+            {
+                isUnchanged = (comboBoxMobileIpMRI.SelectedIndex == -1) || (comboBoxMobileIpMRI.SelectedIndex.ToString() == globalInfo.MobileIpMRI);
+            }
 
             Global.Log.TraceOut("Returning: {0}", isUnchanged == false);
 
