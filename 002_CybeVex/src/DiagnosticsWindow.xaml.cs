@@ -126,12 +126,11 @@ namespace CybeVex
                                                              DeviceInfoGrid.DataContext = mobileBroadbandDeviceInfo;
                                                              BluetoothInfoGrid.DataContext = bluetoothInfo;
                                                              SoftwareInfoGrid.DataContext = softwareInfo;
-                                                             // A null entry can land here if construction failed;
-                                                             // ExportLog would then throw on GetType and the
-                                                             // catch would end the export early.
-                                                             gridData.Add(mobileBroadbandDeviceInfo);
-                                                             gridData.Add(bluetoothInfo);
-                                                             gridData.Add(softwareInfo);
+                                                             // Sections whose construction failed are left out of
+                                                             // gridData so ExportLog only sees built objects.
+                                                             if (mobileBroadbandDeviceInfo != null) gridData.Add(mobileBroadbandDeviceInfo);
+                                                             if (bluetoothInfo != null) gridData.Add(bluetoothInfo);
+                                                             if (softwareInfo != null) gridData.Add(softwareInfo);
                                                              this.Cursor = oldCursor;
                                                              this.ExportLogButton.IsEnabled = true;
                                                          }
