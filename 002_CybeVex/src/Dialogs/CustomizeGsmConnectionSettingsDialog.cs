@@ -530,7 +530,7 @@ namespace CybeVex.Dialogs
             }
 
             // For this provider the listed APN is rejected and the APN box is cleared.
-            if ((_providerProfile != null) && (_providerProfile.ProviderName.ToLowerInvariant() == "at&t"))
+            if ((_providerProfile != null) && (_providerProfile.ProviderName != null) && (_providerProfile.ProviderName.ToLowerInvariant() == "at&t"))
             {
                 if (isValid && (textBoxApn.Text.ToLowerInvariant() == "wap.cingular"))
                 {
@@ -630,21 +630,21 @@ namespace CybeVex.Dialogs
             _providerProfile.CustomProfile = true;
             _providerProfile.Unsaved = false;
 
-            // A rename deletes the old profile before saving the new one. A failed delete is only
-            // logged, so both profiles may remain.
-            if ((!_isNewProfile) && (oldProfile != null) && (_providerProfile.OperatorName != oldProfile.OperatorName))
-            {
-                if (!ProviderProfileManager.Instance.Delete(oldProfile))
-                {
-                    Global.Log.Error("Unable to delete previous profile");
-                }
-            }
-
             // Save Profile
             if (!ProviderProfileManager.Instance.Save(_providerProfile))
             {
                 MessageNotification.Show(Strings.ProviderProfileSaveFailed, MessageBoxButton.OK, MessageBoxImage.Error);
                 Global.Log.Error("Unable to save profile");
+            }
+            // A rename deletes the old profile after the new one is saved; a change of letter case
+            // only names the same file, so nothing is deleted. A failed delete is only logged, so
+            // both profiles may remain.
+            else if ((!_isNewProfile) && (oldProfile != null) && !string.Equals(_providerProfile.OperatorName, oldProfile.OperatorName, StringComparison.OrdinalIgnoreCase))
+            {
+                if (!ProviderProfileManager.Instance.Delete(oldProfile))
+                {
+                    Global.Log.Error("Unable to delete previous profile");
+                }
             }
 
             this.DialogResult = true;
@@ -742,15 +742,18 @@ namespace CybeVex.Dialogs
         }
 
         /// <summary>
-        /// The prior selection is updated only after the shared handler runs. During that run,
-        /// UpdateControls and HasChanged still see the previous DNS type.
+        /// Before the window is loaded, the prior selection is updated after the shared handler
+        /// runs. Afterwards it keeps the loaded DNS type as the baseline for HasChanged.
         /// </summary>
         private void comboBoxDnsType_SelectionChanged(object sender, SelectionChangedEventArgs e)
         { 
             ComboBox comboBox = (ComboBox)sender;
             int selectedIndex = comboBox.SelectedIndex;
             comboBox_SelectionChanged(sender, e);
-            priorDnsTypeSelection = selectedIndex;
+            if (!_isLoaded)
+            {
+                priorDnsTypeSelection = selectedIndex;
+            }
         }
 
         private void comboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
