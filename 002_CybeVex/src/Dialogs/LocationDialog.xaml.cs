@@ -1574,7 +1574,7 @@ namespace CybeVex.Dialogs
       {
         e.Handled = true;
       }
-      else if (0 > (octetValue = StringHelper.ParseInt(textBox.Text.Insert(textBox.CaretIndex, e.Text))))
+      else if (0 > (octetValue = StringHelper.ParseInt(textBox.Text.Remove(textBox.SelectionStart, textBox.SelectionLength).Insert(textBox.SelectionStart, e.Text))))
       {
         e.Handled = true;
       }
@@ -1669,7 +1669,7 @@ namespace CybeVex.Dialogs
       {
         e.Handled = true;
       }
-      else if (0 > (octetValue = StringHelper.ParseHexInt(textBox.Text.Insert(textBox.CaretIndex, e.Text))))
+      else if (0 > (octetValue = StringHelper.ParseHexInt(textBox.Text.Remove(textBox.SelectionStart, textBox.SelectionLength).Insert(textBox.SelectionStart, e.Text))))
       {
         e.Handled = true;
       }
