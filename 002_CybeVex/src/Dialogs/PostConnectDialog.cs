@@ -113,7 +113,8 @@ namespace CybeVex.Dialogs
                         break;
 
                     case DeviceType.Wwan:
-                        if (DeviceIsConnected(device))
+                        // The WWAN device this dialog serves is expected to be connected.
+                        if (DeviceIsConnected(device) && !object.ReferenceEquals(device, IXVEVO.Mobile.Devices.Wwan.Instance))
                         {
                             fConnected = true;
                             // A connected WWAN device gets the same message text as Wi-Fi.
