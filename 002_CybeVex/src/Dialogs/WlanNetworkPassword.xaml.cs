@@ -290,11 +290,13 @@ public partial class WlanNetworkPassword
             case DeviceState.UnsupportedNotPlugged:
             case DeviceState.SoftwareBlocked:
             case DeviceState.PoweredOff:
-            case DeviceState.Disconnecting:
             case DeviceState.AcquiringAddressFailed:
             case DeviceState.AcquiringAddressRetrying:
-            case DeviceState.InProgress:
                 cancelLogin = true;
+                break;
+            // Connecting and disconnecting states occur as an attempt starts and leave the controls as they were.
+            case DeviceState.Disconnecting:
+            case DeviceState.InProgress:
                 break;
         }
         
