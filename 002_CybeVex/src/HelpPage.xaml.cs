@@ -12,9 +12,21 @@ namespace CybeVex
             InitializeComponent();
             this.FlowDirection = IXVEVO.Mobile.Helper.ResourceHelper.FlowDirection;
             InitTabbedControl();
-            // The handler is attached to a singleton, which keeps this page reachable. The
-            // finalizer removes the handler, but it runs only after the reference is gone.
+            // The handler is attached to a singleton only while the page is loaded and removed
+            // when it unloads, so the singleton does not keep this page reachable.
+            this.Loaded += new RoutedEventHandler(HelpPage_Loaded);
+            this.Unloaded += new RoutedEventHandler(HelpPage_Unloaded);
+        }
+
+        private void HelpPage_Loaded(object sender, RoutedEventArgs e)
+        {
+            IXVEVO.Mobile.Devices.Wwan.Instance.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(Wwan_PropertyChanged);
             IXVEVO.Mobile.Devices.Wwan.Instance.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(Wwan_PropertyChanged);
+        }
+
+        private void HelpPage_Unloaded(object sender, RoutedEventArgs e)
+        {
+            IXVEVO.Mobile.Devices.Wwan.Instance.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(Wwan_PropertyChanged);
         }
         ~HelpPage()
         {
