@@ -336,6 +336,7 @@ namespace CybeVex
             {
                 // The configuration update is attempted only after a successful activation, once
                 // the modem is Ready or one minute has passed.
+                _isRunning = true;
                 WaitForState(DeviceState.Ready, new TimeSpan(0, 1, 0));
                 SprintConfigurationUpdate();
                 // reset the device for the configuration update changes to take effect
