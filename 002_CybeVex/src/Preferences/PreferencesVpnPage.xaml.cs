@@ -226,7 +226,7 @@ namespace CybeVex.Preferences
         /// </summary>
         private void Update()
         {
-            checkBoxAutoConnectVpn.IsChecked = _autoConnect;
+            if (!_loaded) checkBoxAutoConnectVpn.IsChecked = _autoConnect;
             bool stackPanelMicrosoftEnable = true;
             bool stackPanelCustomEnable = true;
             bool stackPanelWrapperforAutoConnectEnable = true;
@@ -371,6 +371,7 @@ namespace CybeVex.Preferences
                 else
                 {
                     stackPanelWrapperforMicrosoftVpnCombobox.IsEnabled = true;
+                    if (comboBoxMicrosoftVpn.SelectedIndex < 0) comboBoxMicrosoftVpn.SelectedIndex = GetMicrosoftVpnIndex(_lastMicrosoftVpnEntry);
                 }
             }
         }
