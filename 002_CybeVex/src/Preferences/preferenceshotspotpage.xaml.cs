@@ -285,12 +285,17 @@ namespace CybeVex.Preferences
         {
             bool isEnabled = true;
             bool? isChecked = false;
-            // Admin policy or a pending start both lock the box and force it unchecked. Otherwise
-            // it mirrors the stored EnableHotSpot value, which discards an unsaved toggle whenever
-            // this runs again on load, on a policy change or on a state change.
+            // Admin policy or a pending start both lock the box, and admin policy forces it
+            // unchecked. Otherwise it mirrors the stored EnableHotSpot value, which discards an
+            // unsaved toggle whenever this runs again on load, on a policy change or on a state
+            // change.
             if(HotSpotPolicies.Instance.IsHotSpotEnabledByAdmin == false || HotSpot.Instance.HostedNetworkState == DeviceState.PendingStart)
             {
                 isEnabled = false;
+            }
+
+            if (HotSpotPolicies.Instance.IsHotSpotEnabledByAdmin == false)
+            {
                 isChecked = false;
             }
             else if (IXVEVO.Mobile.Preferences.General.Instance.EnableHotSpot ==  true)
