@@ -54,6 +54,7 @@ namespace IXVEVO.Mobile.Account
                     _reminderTimer.Tick -= ReminderTimer_Tick;
                     _reminderTimer = null;
                 }
+                _isFirstReminder = true;
                 _isEnabled = false;
             }
 
