@@ -865,10 +865,13 @@ namespace IXVEVO.Mobile.AirplaneMode
                 }
                 else
                 {
-                    // A completed operation for this device stops the timeout timer even if other
-                    // devices still have operations pending. UpdateProperties below still reports
-                    // the mode as not changeable while any flag remains set.
-                    this.StopTimeoutTimer();
+                    // The timeout timer is stopped only once no device has an operation pending.
+                    // UpdateProperties below still reports the mode as not changeable while any
+                    // flag remains set.
+                    if (!this.IsPending)
+                    {
+                        this.StopTimeoutTimer();
+                    }
 
                     if (!this.AirplaneMode)
                     {
