@@ -76,6 +76,7 @@ namespace IXVEVO.Mobile
                     // not an identifier read from the device.
                     int x = 0;
 
+                    if (this.dataProfilesInfo != null)
                     foreach (DataProfileInfo eachDataProfile in this.dataProfilesInfo)
                     {
                         // The values must follow the column order added above. RVT and MIP show
