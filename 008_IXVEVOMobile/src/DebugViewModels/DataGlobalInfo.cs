@@ -206,6 +206,7 @@ namespace IXVEVO.Mobile.DebugViewModels
                         && StringHelper.StringsAreEqual(EVDOCRZ, dataGlobalInfo.EVDOCRZ)
                         && StringHelper.StringsAreEqual(EVDOCCC, dataGlobalInfo.EVDOCCC)
                         && StringHelper.StringsAreEqual(EVDOCPS, dataGlobalInfo.EVDOCPS)
+                        && StringHelper.StringsAreEqual(EVDOCBS, dataGlobalInfo.EVDOCBS)
                         && StringHelper.StringsAreEqual(EVDOCAS, dataGlobalInfo.EVDOCAS)
                         )
                 {
