@@ -1251,10 +1251,12 @@ namespace IXVEVO.Mobile.Devices
             {
                 Global.Log.Error(ex.Message);
                 ret = false;
+                Global.Log.TraceOut();
+                return ret;
             }
 
-            // These assignments run even when the service call failed, so a failure resets the
-            // cached details to empty strings and zero algorithms.
+            // These assignments run only after the service call succeeded, so a failure keeps the
+            // previously cached details.
             HostedNetWorkInformation.NetworkSsid = networkSsid;
             HostedNetWorkInformation.NetworkKey = networkKey;
             HostedNetWorkInformation.AuthenticationAlgorithm = (Dot11AuthAlgorithm)authAlgorithm;
@@ -1328,7 +1330,7 @@ namespace IXVEVO.Mobile.Devices
                 _hotSpot.StopHotSpot();
                 // Stations are cleared right after the service call succeeds, without waiting for
                 // the state notification.
-                HotSpotStations.Clear();
+                ProcessHelper.UiThreadTryInvoke(() => HotSpotStations.Clear());
             }
             catch (Exception ex)
             {
