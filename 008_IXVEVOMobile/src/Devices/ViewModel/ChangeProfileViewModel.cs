@@ -19,6 +19,7 @@ namespace IXVEVO.Mobile.Devices.ViewModel
         /// </summary>
         private int initialProfileSelection = -1;
         private int _profileSelection = -1;
+        private IXVEVO.Mobile.ProviderProfiles.ProviderProfile _selectedProfileItem;
         public int ProfileSelection
         {
             get
@@ -31,6 +32,7 @@ namespace IXVEVO.Mobile.Devices.ViewModel
                 if (value != _profileSelection)
                 {
                     _profileSelection = value;
+                    _selectedProfileItem = SelectedProfile;
                     OnPropertyChanged("ProfileSelection");
                     // SelectionChanged is derived from this index, so its change is raised too.
                     OnPropertyChanged("SelectionChanged");
@@ -128,9 +130,14 @@ namespace IXVEVO.Mobile.Devices.ViewModel
         private void ProfileListCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             Global.Log.TraceIn();
-            // Recomputes only the baseline; ProfileSelection is left as is and may now point at a
-            // different item.
+            // Recomputes the baseline and moves ProfileSelection to follow the selected item
+            // while the list still holds it; a rebuilt list keeps the index.
             UpdateInitialSelection();
+            int selectedIndex = _profileList.IndexOf(_selectedProfileItem);
+            if (selectedIndex >= 0)
+            {
+                ProfileSelection = selectedIndex;
+            }
             Global.Log.TraceOut();
         }
     }
