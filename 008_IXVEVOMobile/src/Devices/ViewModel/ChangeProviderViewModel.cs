@@ -474,7 +474,7 @@ namespace IXVEVO.Mobile.Devices.ViewModel
             Wwan.TechnologyType carrierTechnology = Wwan.Instance.TechnologyTypeSupported;
 
             // In GSM mode the list is filled only on GsmCdma cards. A GSM-only card ends up with
-            // an empty list, yet InitProviderSelection still sets the selection to 0.
+            // an empty list, and InitProviderSelection then leaves the selection at -1.
             if (Wwan.Instance.Technology == Wwan.TechnologyType.Gsm)
             {
                 // If you have a CDMA+GSM card and you are in GSM mode 
@@ -573,10 +573,11 @@ namespace IXVEVO.Mobile.Devices.ViewModel
             // with no firmware (i.e. uninstalled), you need to select the
             // first in the firmware list, and BarMod will flash the "1" firmware.
             if (ProviderSelection == -1
-                && Wwan.Instance.Technology == Wwan.TechnologyType.Gsm)
+                && Wwan.Instance.Technology == Wwan.TechnologyType.Gsm
+                && _providerList.Count > 0)
             {
-                // GSM falls back to the first entry when nothing matched. The list may be empty,
-                // so index 0 can be out of range.
+                // GSM falls back to the first entry when nothing matched. An empty list leaves
+                // the selection at -1.
                 ProviderSelection = 0;
             }
         }
