@@ -374,6 +374,7 @@ namespace IXVEVO.Mobile.Devices.ViewModel
                 {
                     if (Wwan.Instance.State == DeviceState.Ready)
                     {
+                        _state = RegistrationState.WwanConnectionInProgress;
                         UpdateState(RegistrationState.WwanConnectionInProgress);
                         Wwan.Instance.Connect();
                     }
