@@ -273,6 +273,7 @@ namespace IXVEVO.Mobile.Devices
 
                     WlanInterfaceInfo firstInterface = (WlanInterfaceInfo)Marshal.PtrToStructure(new IntPtr(listPtr), typeof(WlanInterfaceInfo));
                     guid = firstInterface.InterfaceGuid;
+                    WlanApiWrapper.WlanFreeMemory(interfaceList);
                 }
                 catch (Exception e)
                 {
@@ -609,6 +610,8 @@ namespace IXVEVO.Mobile.Devices
                         }
                     }
                 }
+
+                WlanApiWrapper.WlanFreeMemory(networkList);
 
                 // Now add these items to the available networks list, order them by Signal Strength.
                 // Profiles with no associated network will be added in the order they are defined when iterating through the Profiles list.
