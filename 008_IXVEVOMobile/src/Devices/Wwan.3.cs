@@ -561,7 +561,7 @@ namespace IXVEVO.Mobile.Devices
                         {
                             fileName = fileListInAppDirectory;
                             showWindow = true;
-                            useShellExecute = false;
+                            useShellExecute = true;
                             verb = "runas";
 
                             // The IE certificate revocation warning is turned off only if it is
@@ -678,6 +678,14 @@ namespace IXVEVO.Mobile.Devices
                 catch (Exception e)
                 {
                     Global.Log.Error("Exception {0}", e.Message);
+                    try
+                    {
+                        wwan.EndActivation();
+                    }
+                    catch (Exception endEx)
+                    {
+                        Global.Log.Error("Exception {0}", endEx.Message);
+                    }
                     DeviceException.HandleBadDeviceError(e);
                 }
 
