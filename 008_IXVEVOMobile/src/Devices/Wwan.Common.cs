@@ -269,8 +269,8 @@ namespace IXVEVO.Mobile.Devices
             // block applies the technology, profile, policy and module restrictions and publishes
             // the results. Every enabled flag starts false, so any state not listed in this switch
             // throws instead of silently disabling everything. DisabledByMobilityCenter,
-            // DisabledByLanWanSwitching and Disconnected are not listed, so they reach the default
-            // and throw.
+            // DisabledByLanWanSwitching and Disconnected are listed with the NotPresent block, so
+            // every flag stays false for them.
             switch (State)
             {
                 case DeviceState.Unknown:
@@ -370,6 +370,9 @@ namespace IXVEVO.Mobile.Devices
                 case DeviceState.On:
                 case DeviceState.DisabledBySimCardAccess:
                 case DeviceState.DisabledByDeviceManager:
+                case DeviceState.DisabledByMobilityCenter:
+                case DeviceState.DisabledByLanWanSwitching:
+                case DeviceState.Disconnected:
                 case DeviceState.SystemPowerDown:
                 case DeviceState.InvalidDriver:
                 case DeviceState.PoweringOff:
