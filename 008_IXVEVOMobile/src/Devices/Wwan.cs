@@ -902,6 +902,7 @@ namespace IXVEVO.Mobile.Devices
                             DeviceException.HandleBadDeviceError(ex);
                             // The load state goes back to NotLoaded before the exception reaches
                             // the caller.
+                            _simContacts = null;
                             SimContactsLoadState = IXVEVO.Mobile.Messaging.AsyncLoadState.NotLoaded;
                             throw new IXVEVO.Mobile.Messaging.AddressBookException(IXVEVO.Mobile.Resource.Properties.Strings.AddressBookErrorReadingSIM, IXVEVO.Mobile.Messaging.UserFeedbackHint.MessageBox, ex);
                         }
