@@ -185,7 +185,8 @@ namespace IXVEVO.Mobile.Devices
                     selectNextProfile = true;
                 }
             }
-            else if (IsPowerOff(wwanState))
+
+            if (IsPowerOff(wwanState))
             {
                 _tryAutoSelectNextProfileAfterReady = false;
             }
