@@ -66,6 +66,8 @@ namespace IXVEVO.Mobile.Devices
 
                 _isEnabled = false;
 
+                _timeoutTimer.Stop();
+
                 Global.Log.Verbose("WwanManager: Stopped");
             }
         }
