@@ -56,16 +56,15 @@ namespace IXVEVO.Mobile.Diagnostics
                     ManagementObjectSearcher searcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_NetworkAdapter");
 
                     // The loop stops at the first adapter whose product name contains "Bluetooth".
-                    // If none matches, _model keeps the last adapter's name, so Model can show a
-                    // non-Bluetooth adapter.
+                    // If none matches, _model stays empty, so Model keeps its default.
                     foreach (ManagementObject queryObj in searcher.Get())
                     {
-                        // The "as string" cast yields null when the property is missing, and
-                        // Contains on null throws NullReferenceException. The catch below handles
-                        // only ManagementException, so that error leaves the constructor.
-                        _model = queryObj["ProductName"] as string;
-                        if (_model.Contains("Bluetooth"))
+                        // The "as string" cast yields null when the property is missing; such
+                        // adapters are skipped.
+                        string productName = queryObj["ProductName"] as string;
+                        if (productName != null && productName.Contains("Bluetooth"))
                         {
+                            _model = productName;
                             break;
                         }
                     }
