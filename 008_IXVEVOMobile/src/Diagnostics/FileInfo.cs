@@ -15,8 +15,13 @@ namespace IXVEVO.Mobile.Diagnostics
                 string tMaybeOff = FileVersionInfo.GetVersionInfo(fileName).FileVersion;
                 if (!string.IsNullOrEmpty(tMaybeOff))
                 {
-                    tMaybeOff = tMaybeOff.Replace(",", ".");
-                    // Throws if the version string holds other text or fewer than two parts.
+                    tMaybeOff = tMaybeOff.Replace(",", ".").Replace(". ", ".").Trim();
+                    int tLabel = tMaybeOff.IndexOfAny(new char[] { ' ', '(' });
+                    if (tLabel > 0)
+                    {
+                        tMaybeOff = tMaybeOff.Substring(0, tLabel);
+                    }
+                    // A label after the numbers is dropped; throws if the rest holds other text or fewer than two parts.
                     Version tVers = new Version(tMaybeOff);
                     tVersion = tVers.Major.ToString() + "." + tVers.Minor.ToString() + "." + tVers.Build.ToString() + "." + tVers.Revision.ToString();
                 }
