@@ -480,10 +480,10 @@ namespace IXVEVO.Mobile.Helper
                         // Only devices whose class is exactly "Net" (case-sensitive) are kept.
                         if (device.DeviceClass.Equals("Net"))
                         {
-                            // The key is the friendly name. Two devices with the same name, or two
-                            // without one (both keyed ""), make Add throw, and nothing here
-                            // catches it.
-                            devices.Add(device.FriendlyName, device);
+                            // The key is the friendly name. With two devices of the same name, or two
+                            // without one (both keyed ""), the later device replaces the earlier
+                            // one.
+                            devices[device.FriendlyName] = device;
                             Global.Log.Verbose("CaslDevice: " + device.FriendlyName);
                         }
                     }
