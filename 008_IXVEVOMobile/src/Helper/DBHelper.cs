@@ -35,6 +35,7 @@ namespace IXVEVO.Mobile.Helper
             try
             {
                 pProcess.Start();
+                pProcess.StandardOutput.ReadToEnd();
                 // Blocks the calling thread with no timeout until the utility exits.
                 pProcess.WaitForExit();
             }
