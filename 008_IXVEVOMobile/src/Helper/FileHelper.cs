@@ -252,24 +252,26 @@ namespace IXVEVO.Mobile.Helper
             try
             {
                 byte[] buf = new byte[1024];
+                Decoder decoder = Encoding.UTF8.GetDecoder();
+                char[] chars = new char[Encoding.UTF8.GetMaxCharCount(buf.Length)];
 
-                // FileShare.Read lets other readers keep the file open, but open fails while
-                // another process holds it for writing.
-                using (FileStream stream = File.Open(file, FileMode.Open, FileAccess.Read, FileShare.Read))
+                // FileShare.ReadWrite lets other processes keep the file open for reading or
+                // writing while it is read here.
+                using (FileStream stream = File.Open(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
                     int count = 0;
 
                     while (0 < (count = stream.Read(buf, 0, buf.Length)))
                     {
-                        for (int i = 0; i < count; i++)
-                        {
-                            // Each byte becomes one char, so only single-byte text round-trips; a
-                            // multi-byte UTF-8 sequence turns into several chars. For example, the
-                            // two bytes 0xC3 0xA9 become two chars, not one.
-                            fileBuffer.Append((char)buf[i]);
-                        }
+                        // The bytes are decoded as UTF-8; the decoder keeps a multi-byte
+                        // sequence split across reads until it is complete.
+                        int charCount = decoder.GetChars(buf, 0, count, chars, 0);
+                        fileBuffer.Append(chars, 0, charCount);
                     }
+                    fileBuffer.Append(chars, 0, decoder.GetChars(buf, 0, 0, chars, 0, true));
                 }
+                if (fileBuffer.Length > 0 && fileBuffer[0] == '\uFEFF')
+                    fileBuffer.Remove(0, 1);
             }
             catch (Exception exc)
             {
