@@ -18,9 +18,8 @@ namespace IXVEVO.Mobile.Helper
                 T key = list[i];
                 int j = i;
 
-                // Only a result of exactly 1 shifts an item, so a comparer returning other
-                // positive values leaves the list unsorted; equal items keep their order.
-                while ((j > 0) && (compare(list[j - 1], key) == 1))
+                // Any positive result shifts an item; equal items keep their order.
+                while ((j > 0) && (compare(list[j - 1], key) > 0))
                 {
                     list[j] = list[j - 1];
                     j--;
