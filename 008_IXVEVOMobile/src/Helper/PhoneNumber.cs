@@ -1333,8 +1333,9 @@ namespace IXVEVO.Mobile.Helper
                             }
                             break;
                         case 12:
+                            if (mobileNumber.StartsWith("+" + countryCodeStr))
                             {
-                                double phoneNumber = Convert.ToDouble(mobileNumber);
+                                double phoneNumber = Convert.ToDouble(mobileNumber.Substring(1));
                                 mobileNumber = String.Format("{0:+## ####-####}", phoneNumber);
                                 result = ErrorCodes.ValidNumber;
                             }
