@@ -169,9 +169,8 @@ namespace IXVEVO.Mobile.Helper
                 }
                 else
                 {
-                    // Post returns at once; method runs later on the saved context, so this caller
-                    // does not wait for it.
-                    sc.Post(new SendOrPostCallback(WinFormsPost), method);
+                    // Send blocks the calling thread until method has run on the saved context.
+                    sc.Send(new SendOrPostCallback(WinFormsPost), method);
                 }
             }
             else
@@ -261,9 +260,10 @@ namespace IXVEVO.Mobile.Helper
                 if (proc != null)
                 {
                     proc.Kill();
+                    proc.WaitForExit();
 
                     // Success means no process with this name is listed any more. If another
-                    // instance exists, or the killed one has not exited yet, the result is false.
+                    // instance exists, the result is false.
                     killed = (FindProcess(name) == null);
                 }
             }
