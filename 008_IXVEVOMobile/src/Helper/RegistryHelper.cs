@@ -184,11 +184,11 @@ namespace IXVEVO.Mobile.Helper
             }
             // This is read back and checked the same way as the string overload, but the DWORD
             // kind is required.
-            key.SetValue(valueName, value, RegistryValueKind.DWord);
+            key.SetValue(valueName, unchecked((int)value), RegistryValueKind.DWord);
             object tempValue = key.GetValue(valueName);
             if (tempValue != null && RegistryValueKind.DWord == key.GetValueKind(valueName))
             {
-                valueWasSet = value == Convert.ToUInt32(tempValue);
+                valueWasSet = value == unchecked((uint)(int)tempValue);
             }
             return valueWasSet;
         }
@@ -232,7 +232,7 @@ namespace IXVEVO.Mobile.Helper
             }
             if (null != (tempValue = key.GetValue(valueName)) && RegistryValueKind.DWord == key.GetValueKind(valueName))
             {
-                result = Convert.ToUInt32(tempValue);
+                result = unchecked((uint)(int)tempValue);
             }
             return result;
         }
