@@ -39,6 +39,12 @@ namespace IXVEVO.Mobile.Helper
             {
                 if (!_isRunning)
                 {
+                    // One auto-reset event, created unsignalled, serves every pass; Stop signals
+                    // it to wake the wait.
+                    if (_eventHandler == IntPtr.Zero)
+                    {
+                        _eventHandler = WindowsApi.CreateEvent(IntPtr.Zero, false, false, string.Empty);
+                    }
                     _watcherTread = new Thread(Run);
                     _isRunning = true;
                     _watcherTread.IsBackground = true;
@@ -60,9 +66,6 @@ namespace IXVEVO.Mobile.Helper
                 // stands.
                 ret = WindowsApi.RegOpenKeyEx(regroot, _registryKey, 0, 0x20019, out hKey);
     
-                // An auto-reset event, created unsignalled, is made on every pass; Stop signals
-                // the latest one to wake the wait.
-                _eventHandler = WindowsApi.CreateEvent(IntPtr.Zero, false, false, string.Empty);
                 // The filter watches name, attribute, last-set and security changes across the
                 // whole subtree.
                 int filter = 0x00000001 | 0x00000002 | 0x00000004 | 0x00000008;
@@ -95,6 +98,8 @@ namespace IXVEVO.Mobile.Helper
                     // Join runs while the lock is held, so a Start call from another thread waits
                     // until the watcher has ended.
                     _watcherTread.Join();
+                    // Clear any signal left unconsumed so the next Start does not wake at once.
+                    WindowsApi.WaitForSingleObject(_eventHandler, 0);
                 }
             }
         }
