@@ -305,11 +305,12 @@ namespace IXVEVO.Mobile.Helper
 
             try
             {
-                // The Image returned here is not disposed, so the file stays open and locked until
-                // the object is collected.
-                Image wallpaperImage = Image.FromFile(file);
-
-                imageFormat = (wallpaperImage == null) ? null : wallpaperImage.RawFormat;
+                // The Image returned here is disposed once its format has been read, so the file
+                // is released straight away.
+                using (Image wallpaperImage = Image.FromFile(file))
+                {
+                    imageFormat = (wallpaperImage == null) ? null : wallpaperImage.RawFormat;
+                }
             }
             catch (Exception e)
             {
