@@ -130,6 +130,14 @@ namespace IXVEVO.Mobile.Locations
                     Global.Log.Error("\"{0}\" is an invalid Location name", StringHelper.NullProxy(value));
                     return;
                 }
+
+                if (IsNamed(value))
+                {
+                    _name = value;
+                    IsDirty = true;
+                    OnPropertyChanged(_namePropertyName);
+                    return;
+                }
                 
                 if (!Rename(value))
                 {
