@@ -746,6 +746,8 @@ namespace IXVEVO.Mobile.Locations
 			// Updating the enabled location list is NOT optional
 			UpdateEnabledLocationList();
 
+			success = Save();
+
 			return success;
 		}
 		
