@@ -231,8 +231,12 @@ namespace IXVEVO.Mobile.Locations
 		{
 			get
 			{
-				// Unlike the IPv4 property, this dereferences ActiveLanDevice without a null
-				// check, so it throws when no active LAN device exists.
+				// Like the IPv4 property, this yields an empty string when no active LAN device
+				// exists.
+				if ( Helper.EthernetHelper.ActiveLanDevice == null )
+				{
+					return String.Empty;
+				}
 				IPAddress ip = IXVEVO.Mobile.Helper.EthernetHelper.GetIpv6Address( Helper.EthernetHelper.ActiveLanDevice.FriendlyName );
 				if ( ip != null )
 				{
@@ -308,8 +312,8 @@ namespace IXVEVO.Mobile.Locations
 		#region public interface
 
 		/// <summary>
-		/// Address fields are compared by reference, so two triggers loaded separately with the
-		/// same address are not equal; the SSID and profile use string value equality, with null
+		/// Address fields are compared by value, so two triggers loaded separately with the
+		/// same address are equal; the SSID and profile use string value equality, with null
 		/// matching only null.
 		/// </summary>
 		public bool Equals( LocationTrigger trigger )
@@ -325,9 +329,9 @@ namespace IXVEVO.Mobile.Locations
 				else if ( ( LanEnabled == trigger.LanEnabled ) &&
 					( LanType == trigger.LanType ) &&
 					( ( LanNetworkIpv4 == null ) == ( trigger.LanNetworkIpv4 == null ) ) &&
-					( ( LanNetworkIpv4 == null ) || ( LanNetworkIpv4 == trigger.LanNetworkIpv4 ) && LanNetworkIpv4 == trigger.LanNetworkIpv4 ) &&
+					( ( LanNetworkIpv4 == null ) || LanNetworkIpv4.Equals( trigger.LanNetworkIpv4 ) ) &&
 					( ( LanNetworkIpv6 == null ) == ( trigger.LanNetworkIpv6 == null ) ) &&
-					( ( LanNetworkIpv6 == null ) || ( LanNetworkIpv6 == trigger.LanNetworkIpv6 ) && LanNetworkIpv6 == trigger.LanNetworkIpv6 ) &&
+					( ( LanNetworkIpv6 == null ) || LanNetworkIpv6.Equals( trigger.LanNetworkIpv6 ) ) &&
 					( WlanEnabled == trigger.WlanEnabled ) &&
 					( ( WlanSsid == null ) == ( trigger.WlanSsid == null ) ) &&
 					( ( WlanSsid == null ) || ( ( WlanSsid != trigger.WlanSsid ) == false ) ) &&
@@ -513,10 +517,10 @@ namespace IXVEVO.Mobile.Locations
 				IPAddress ipv4 = ParseIpAddress( LanIpv4Address );
 				if ( ipv4 != null )
 				{
-					// The mask lookup can return null even when an IPv4 address was found, and
-					// GetAddressBytes then throws.
+					// The mask lookup can return null even when an IPv4 address was found; the
+					// address is then kept unmasked.
 					IPAddress ipv4Mask = GetLanIpv4SubnetMask();
-					byte[] maskBytes = ipv4Mask.GetAddressBytes();
+					byte[] maskBytes = ( ipv4Mask != null ) ? ipv4Mask.GetAddressBytes() : new byte[ 0 ];
 					byte[] ipv4Bytes = ipv4.GetAddressBytes();
 
 					// Note: below modifies the ipv4bytes IPAddress to be the network itself.
