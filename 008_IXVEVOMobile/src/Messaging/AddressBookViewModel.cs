@@ -52,6 +52,8 @@ namespace IXVEVO.Mobile.Messaging
 			if (addressbookCollection != null)
 			{
 				_addressBookList = new List<AddressBookBase>();
+				_contactEntriesList = new ObservableCollection<Contact>();
+				ContactEntriesList = new CollectionViewSource();
 
 				// 1.) Get Address Book List
 				GetAddressBookList();
@@ -59,9 +61,8 @@ namespace IXVEVO.Mobile.Messaging
 				// 2.) Get contact List
 				if (AddressBookList.Count > 0)
 				{
-					// ContactEntriesList is created only when at least one book is valid; with
-					// none, RefreshContactList, search, sort and Refresh will meet a null view
-					// source.
+					// ContactEntriesList is created above, before the address book list is
+					// loaded, so it exists even when no book is valid.
 					if (_contactEntriesList == null)
 						_contactEntriesList = new ObservableCollection<Contact>();
 					if (ContactEntriesList == null)
@@ -85,8 +86,9 @@ namespace IXVEVO.Mobile.Messaging
 			List<AddressBookBase> bookList = addressbookCollection.AddressBooks;
 			 Global.Log.Verbose("unfileter addressbook count: "+ bookList.Count.ToString());
 
-			// Rebuilt from scratch on each call; handlers are attached again to books that were
-			// valid before, so repeated calls subscribe the same book more than once.
+			// Rebuilt from scratch on each call; handlers are detached before being attached, so
+			// each book stays subscribed only once.
+			AddressBookBase previousSelection = _addressBookSelection;
 			_addressBookSelection = null;
 			_addressBookList.Clear(); //empty list
 
@@ -104,6 +106,7 @@ namespace IXVEVO.Mobile.Messaging
 					{
                                                 Global.Log.Verbose(addressbook.Type.ToString() + " is valid");
 						_addressBookList.Add(addressbook);
+                                                ((ViewModelBase)addressbook).PropertyChanged -= AddressBookViewModel_PropertyChanged;
                                                 ((ViewModelBase)addressbook).PropertyChanged += AddressBookViewModel_PropertyChanged;
 
 						// if preferedAddressBookType is equal to the selected address book type then  set _addressBookSelection  
@@ -150,7 +153,9 @@ namespace IXVEVO.Mobile.Messaging
 			}
 			// Going through the property refreshes the contact list when the selection changed and
 			// always raises the change notification.
-			AddressBookSelection = _addressBookSelection;
+			AddressBookBase newSelection = _addressBookSelection;
+			_addressBookSelection = previousSelection;
+			AddressBookSelection = newSelection;
 
 			Global.Log.TraceOut();
 		}
