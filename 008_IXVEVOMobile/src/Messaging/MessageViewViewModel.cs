@@ -406,15 +406,15 @@ namespace IXVEVO.Mobile.Messaging
 		}
 
         /// <summary>
-        /// A msgid of 0 selects the last item in collection order, not in sort order. That line
-        /// does no empty check, so it throws on an empty folder. Any other id falls back to the
+        /// A msgid of 0 selects the last item in collection order, not in sort order. On an empty
+        /// folder nothing is selected. Any other id falls back to the
         /// last item when it is not found.
         /// </summary>
         public void SelectMessage(bool received, long msgid)
         {
             SelectFolder(received ? Sms.FolderType.Inbox : Sms.FolderType.SentItems);
 
-            if (msgid == 0)
+            if (msgid == 0 && messageList.Count > 0)
             {
                 MessageSelection = messageList[messageList.Count - 1];
             }
