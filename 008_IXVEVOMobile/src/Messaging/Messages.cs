@@ -256,13 +256,14 @@ namespace IXVEVO.Mobile.Messaging
             ProcessHelper.UiThreadTryInvoke(() => ConversationDeleted(displayname));
         }
         /// <summary>
-        /// Deleting can remove inbox or outbox messages, so both totals are reread. UnreadCount is
-        /// left unchanged here.
+        /// Deleting can remove inbox or outbox messages, so the total, unsent and unread counts are
+        /// all reread.
         /// </summary>
         private void ConversationDeleted(string displayname)
         {
             Count = Sms.Instance.TotalCount;
             UnsentCount = Sms.Instance.TotalUnsentCount;
+            UnreadCount = Sms.Instance.TotalUnreadCount;
         }
 
         private void sms_MessageDeleted(long id, string displayName)
@@ -273,6 +274,7 @@ namespace IXVEVO.Mobile.Messaging
         {
             Count = Sms.Instance.TotalCount;
             UnsentCount = Sms.Instance.TotalUnsentCount;
+            UnreadCount = Sms.Instance.TotalUnreadCount;
         }
 
         /// <summary>
