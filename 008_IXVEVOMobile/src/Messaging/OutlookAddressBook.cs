@@ -80,13 +80,13 @@ namespace IXVEVO.Mobile.Messaging
 				{
 					try
 					{
-						// The wrapper is created once and kept; if Initialize throws, the field
-						// still holds the uninitialized wrapper, so the next call skips Initialize
-						// and returns IsInitialized.
+						// The wrapper is kept only once Initialize returns; if Initialize throws,
+						// the field stays null, so the next call creates and initializes again.
 						if (outlookWrapper == null)
 						{
-							outlookWrapper = new OutlookWrapper();
-							outlookWrapper.Initialize();
+							OutlookWrapper wrapper = new OutlookWrapper();
+							wrapper.Initialize();
+							outlookWrapper = wrapper;
 						}
 						valid = outlookWrapper.IsInitialized;
 					}
