@@ -126,6 +126,20 @@ namespace IXVEVO.Tests
         }
 
         [Fact]
+        public void ProfileSwitchDeferredByAnErrorWaitsForReadyUnlessTheModemPowersOff()
+        {
+            const uint ProfileSwitchingError = 0xA3010C1B;
+            var switching = new WwanAutoProfileSwitching();
+
+            Assert.False(switching.ShouldTryAutoSelectNextProfileOnError(ProfileSwitchingError, DeviceState.Searching));
+            Assert.True(switching.ShouldTryAutoSelectNextProfile(DeviceState.Ready));
+
+            Assert.False(switching.ShouldTryAutoSelectNextProfileOnError(ProfileSwitchingError, DeviceState.Searching));
+            Assert.False(switching.ShouldTryAutoSelectNextProfile(DeviceState.Off));
+            Assert.False(switching.ShouldTryAutoSelectNextProfile(DeviceState.Ready));
+        }
+
+        [Fact]
         public void PowerToggleCommandTogglesTheDevice()
         {
             var radio = new TestRadio(DeviceType.Bluetooth);

@@ -66,6 +66,7 @@ namespace IXVEVO.Tests
 
             Assert.True(otherIdentity.IsEqual(card));
             Assert.False(otherSetting.IsEqual(card));
+            Assert.False(new DataGlobalInfo(text + Sep + "CBS=1").IsEqual(card));
 
             // The read-only identifiers travel through the text it writes.
             var copy = new DataGlobalInfo(card.Sml);

@@ -116,6 +116,16 @@ namespace IXVEVO.Tests
             Assert.Equal("HomeNet", loaded.Trigger.WlanSsid);
             Assert.True(loaded.ProxySettings.ProxyEnabled);
             Assert.Equal("proxy.home.test", loaded.ProxySettings.HttpProxyServerAddress);
+
+            // A change of letter case only is a rename too.
+            loaded.Name = "OFFICE";
+            Assert.Equal("OFFICE", loaded.Name);
+
+            // A location dragged to another place keeps that place once saved and loaded again.
+            Assert.True(manager.AddLocation(new Location("Garden")));
+            Assert.True(manager.MoveLocation(manager.GetLocationIndex("Garden"), manager.GetLocationIndex("Office")));
+            Assert.True(manager.Load());
+            Assert.True(manager.GetLocationIndex("Garden") < manager.GetLocationIndex("Office"));
         }
 
         [Fact]
