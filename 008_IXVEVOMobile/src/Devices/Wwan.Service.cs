@@ -9,8 +9,8 @@ using IXVEVO.Mobile.Resource.Properties;
 namespace IXVEVO.Mobile.Devices
 {
     /// <summary>
-    /// Members of the mobile broadband device that its other pieces (Wwan.cs, Wwan.2.cs,
-    /// Wwan.3.cs, Wwan.Common.cs) use and none of them declares: the service object and the
+    /// Members of the mobile broadband device that its other pieces (Wwan.cs, Wwan.Commands.cs,
+    /// Wwan.Internals.cs, Wwan.Common.cs) use and none of them declares: the service object and the
     /// wiring of its events, the backing fields of the events and prompts, and the properties the
     /// pieces set.
     /// </summary>
