@@ -1,6 +1,6 @@
 /*
  * Stand-in for the device's activation library (GoWireless\GWControl.dll), which can't be had
- * here. Built by 007_ValreRex/ValreRex.csproj into libGWControl.so; ValreRex.exe.config maps the
+ * here. Built by ValreRex/ValreRex.csproj into libGWControl.so; ValreRex.exe.config maps the
  * library name to it. It acts as a device: calls fail until GWControlInit, a started activation,
  * selfcare or network trigger reports done on the third poll, after which the device is active.
  * Tests only: GWCONTROL_FAIL set to an entry point's name makes that call fail.
