@@ -212,7 +212,7 @@ public partial class WlanNetworkPassword
     /// utility (e.g. WZC) and this dialog must adjust accordingly to display
     /// new password connection controls or close out.
     /// </summary>
-    private void WlanProperyChangedEventHandler(object sender, PropertyChangedEventArgs arg)
+    private void WlanPropertyChangedEventHandler(object sender, PropertyChangedEventArgs arg)
     {
         // Only State changes affect the dialog.
         if (arg.PropertyName == "State")
@@ -329,13 +329,13 @@ public partial class WlanNetworkPassword
     private void StyleWindow_Loaded(object sender, RoutedEventArgs e)
     {
         // Subscribe event handler to update form if wlan connects or connection attempted by another source (i.e. WZC)
-        Wlan.Instance.PropertyChanged += WlanProperyChangedEventHandler;
+        Wlan.Instance.PropertyChanged += WlanPropertyChangedEventHandler;
     }
 
     private void StyleWindow_Unloaded(object sender, RoutedEventArgs e)
     {
         // Unsubscribe the event handler since we are closing 
-        Wlan.Instance.PropertyChanged -= WlanProperyChangedEventHandler;
+        Wlan.Instance.PropertyChanged -= WlanPropertyChangedEventHandler;
     }
 }
 }

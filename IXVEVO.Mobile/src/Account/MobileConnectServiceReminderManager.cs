@@ -27,7 +27,7 @@ namespace IXVEVO.Mobile.Account
             {
                 // The _isEnabled guard means repeated Start calls arm only one delay timer. Device
                 // events are not subscribed until the delay elapses.
-                _startUpDelayTimeOut = new IXVEVO.Mobile.Helper.TimeoutTimer(DealyedStart, IXVEVO.Mobile.Policies.WwanPolicies.Instance.CaldeRixConnectServiceReminderDelaySeconds);
+                _startUpDelayTimeOut = new IXVEVO.Mobile.Helper.TimeoutTimer(DelayedStart, IXVEVO.Mobile.Policies.WwanPolicies.Instance.CaldeRixConnectServiceReminderDelaySeconds);
                 _startUpDelayTimeOut.Start();
                 _isEnabled = true;
             }
@@ -181,7 +181,7 @@ namespace IXVEVO.Mobile.Account
             return userInteracted;
         }
 
-        private void DealyedStart()
+        private void DelayedStart()
         {
             Global.Log.TraceIn();
 

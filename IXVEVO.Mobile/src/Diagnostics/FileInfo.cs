@@ -12,17 +12,17 @@ namespace IXVEVO.Mobile.Diagnostics
 
             if (File.Exists(fileName))
             {
-                string tMaybeOff = FileVersionInfo.GetVersionInfo(fileName).FileVersion;
-                if (!string.IsNullOrEmpty(tMaybeOff))
+                string tFileVersion = FileVersionInfo.GetVersionInfo(fileName).FileVersion;
+                if (!string.IsNullOrEmpty(tFileVersion))
                 {
-                    tMaybeOff = tMaybeOff.Replace(",", ".").Replace(". ", ".").Trim();
-                    int tLabel = tMaybeOff.IndexOfAny(new char[] { ' ', '(' });
+                    tFileVersion = tFileVersion.Replace(",", ".").Replace(". ", ".").Trim();
+                    int tLabel = tFileVersion.IndexOfAny(new char[] { ' ', '(' });
                     if (tLabel > 0)
                     {
-                        tMaybeOff = tMaybeOff.Substring(0, tLabel);
+                        tFileVersion = tFileVersion.Substring(0, tLabel);
                     }
                     // A label after the numbers is dropped; throws if the rest holds other text or fewer than two parts.
-                    Version tVers = new Version(tMaybeOff);
+                    Version tVers = new Version(tFileVersion);
                     tVersion = tVers.Major.ToString() + "." + tVers.Minor.ToString() + "." + tVers.Build.ToString() + "." + tVers.Revision.ToString();
                 }
             }

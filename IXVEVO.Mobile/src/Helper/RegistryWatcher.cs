@@ -7,7 +7,7 @@ namespace IXVEVO.Mobile.Helper
     public class RegistryWatcher
     {
         #region Member Fields
-        private Thread   _watcherTread;
+        private Thread   _watcherThread;
         private IntPtr   _eventHandler;
         private bool     _isRunning;
         private string   _registryKey       = string.Empty;
@@ -45,10 +45,10 @@ namespace IXVEVO.Mobile.Helper
                     {
                         _eventHandler = WindowsApi.CreateEvent(IntPtr.Zero, false, false, string.Empty);
                     }
-                    _watcherTread = new Thread(Run);
+                    _watcherThread = new Thread(Run);
                     _isRunning = true;
-                    _watcherTread.IsBackground = true;
-                    _watcherTread.Start();
+                    _watcherThread.IsBackground = true;
+                    _watcherThread.Start();
                 }
             }
         }
@@ -97,7 +97,7 @@ namespace IXVEVO.Mobile.Helper
                     WindowsApi.SetEvent(_eventHandler);
                     // Join runs while the lock is held, so a Start call from another thread waits
                     // until the watcher has ended.
-                    _watcherTread.Join();
+                    _watcherThread.Join();
                     // Clear any signal left unconsumed so the next Start does not wake at once.
                     WindowsApi.WaitForSingleObject(_eventHandler, 0);
                 }
