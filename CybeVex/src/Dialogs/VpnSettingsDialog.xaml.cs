@@ -91,9 +91,9 @@ namespace CybeVex.Dialogs
         {
             bool changed = true;
             if (_vpnSettings.AutoConnect == checkBoxAutoVpn.IsChecked.GetValueOrDefault() &&
-                (_vpnSettings.VpnType != VPNPreferences.VpnTypes.None || !radioButtonNone.IsChecked.GetValueOrDefault()) &&
-                (_vpnSettings.VpnType != VPNPreferences.VpnTypes.MicrosoftVpn || !radioButtonMicrosoftVpn.IsChecked.GetValueOrDefault()) &&
-                (_vpnSettings.VpnType != VPNPreferences.VpnTypes.CustomVpn || !radioButtonCustom.IsChecked.GetValueOrDefault()) &&
+                (_vpnSettings.VpnType != VPNPreferences.VpnTypes.None || radioButtonNone.IsChecked.GetValueOrDefault()) &&
+                (_vpnSettings.VpnType != VPNPreferences.VpnTypes.MicrosoftVpn || radioButtonMicrosoftVpn.IsChecked.GetValueOrDefault()) &&
+                (_vpnSettings.VpnType != VPNPreferences.VpnTypes.CustomVpn || radioButtonCustom.IsChecked.GetValueOrDefault()) &&
                 (
                     (_vpnSettings.MicrosoftVpn == null && comboBoxMicrosoftVpn.SelectedItem == null) ||
                     (comboBoxMicrosoftVpn.SelectedItem != null && _vpnSettings.MicrosoftVpn == comboBoxMicrosoftVpn.SelectedItem.ToString())

@@ -5,7 +5,7 @@ using System.Net.NetworkInformation;
 namespace IXVEVO.Mobile.Diagnostics
 {
     /// <summary>
-    /// Passes if the mobile broadband adapter's DNS servers answer a ping.
+    /// Passes if one of the mobile broadband adapter's DNS servers answers a ping.
     /// </summary>
     public class DnsIPAddressTest : Test
     {
@@ -60,14 +60,13 @@ namespace IXVEVO.Mobile.Diagnostics
                                             if (pingReply.Status == IPStatus.Success)
                                             {
                                                 testResults.Append((IXVEVO.Mobile.Resource.Properties.Strings.DiagsTestRoundTrip + " " + pingReply.RoundtripTime + "\n"));
-                                                // passed reflects only the last server tried: a
-                                                // success then a failure fails the test overall.
+                                                // One answering server passes the test, whichever
+                                                // servers fail after it.
                                                 passed = true;
                                             }
                                             else
                                             {
                                                 testResults.Append((IXVEVO.Mobile.Resource.Properties.Strings.DiagsTestPingAddress + " " + dnsAddress.ToString() + " failed - reason - " + pingReply.Status.ToString() + "\n"));
-                                                passed = false;
                                             }
                                         }
                                     }
