@@ -61,7 +61,7 @@ namespace IXVEVO.Mobile.Diagnostics
                                             {
                                                 testResults.Append((IXVEVO.Mobile.Resource.Properties.Strings.DiagsTestRoundTrip + " " + pingReply.RoundtripTime + "\n"));
                                                 // One answering server passes the test, whichever
-                                                // servers fail after it.
+                                                // others fail before or after it.
                                                 passed = true;
                                             }
                                             else
